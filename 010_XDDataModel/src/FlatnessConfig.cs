@@ -1,0 +1,12 @@
+using CommunicationOper;
+using MvvmHelper;
+
+namespace XDDataModel
+{
+    /// <summary>
+    /// Empty on purpose of this file: it holds no settings yet.
+    /// </summary>
+    public class FlatnessConfig
+    {
+    }
+}
