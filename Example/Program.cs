@@ -1,0 +1,21 @@
+using System;
+
+namespace Example
+{
+    /// <summary>
+    /// The caller's part of the measuring program, whose window is not in the repository:
+    /// one device family a case, started as `Example &lt;family&gt; &lt;arguments&gt;`.
+    /// </summary>
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            switch (args.Length > 0 ? args[0] : "")
+            {
+                default:
+                    Console.Error.WriteLine("usage: Example <family> <arguments>");
+                    return 2;
+            }
+        }
+    }
+}
