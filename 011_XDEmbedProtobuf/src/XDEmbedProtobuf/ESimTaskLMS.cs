@@ -113,7 +113,7 @@ namespace XDEmbedProtobuf
                     dataStorehouse.ProcessedData.LTimeStamp = sdata.PXdData.PXd3D.Timestamp;
                     if (sdata.PXdData.PXd3D.RtData != null)
                     {
-                        dataStorehouse.ProcessedData.LaserStatus = sdata.PXdData.PXd3D.RtData.LaserStatus;
+                        dataStorehouse.ProcessedData.LaserStatus = (NordeRio.LaserStatus)sdata.PXdData.PXd3D.RtData.LaserStatus;
                         dataStorehouse.ProcessedData.LaserDistance = sdata.PXdData.PXd3D.RtData.LaserPos;
                         dataStorehouse.ProcessedData.StraightXX = sdata.PXdData.PXd3D.RtData.StraightnessXX;
                         dataStorehouse.ProcessedData.StraightYY = sdata.PXdData.PXd3D.RtData.StraightnessYY;
@@ -127,8 +127,8 @@ namespace XDEmbedProtobuf
                         dataStorehouse.ProcessedData.AirCompOnly = sdata.PXdData.PXd3D.RtData.LaserPos;
                         dataStorehouse.ProcessedData.NoseTemperature = sdata.PXdData.PXd3D.RtData.NoseTemp;
                         dataStorehouse.ProcessedData.TubeTemperature = sdata.PXdData.PXd3D.RtData.TubeTemp;
-                        dataStorehouse.OverLimit.StraightnessXX = sdata.PXdData.PXd3D.RtData.StrXXRange;
-                        dataStorehouse.OverLimit.StraightnessYY = sdata.PXdData.PXd3D.RtData.StrYYRange;
+                        dataStorehouse.OverLimit.StraightnessXX = (NordeRio.RangeStatus)sdata.PXdData.PXd3D.RtData.StrXXRange;
+                        dataStorehouse.OverLimit.StraightnessYY = (NordeRio.RangeStatus)sdata.PXdData.PXd3D.RtData.StrYYRange;
                         // With no filtered data, raw RtData values stand in for the "New" distance
                         // and straightness, so ProcessedDataNew is always filled whenever RtData
                         // exists.
@@ -155,8 +155,8 @@ namespace XDEmbedProtobuf
                     dataStorehouse.ProcessedData.AngleA = sdata.PXdData.PXdAngle.AngleA;
                     dataStorehouse.ProcessedData.AngleB = sdata.PXdData.PXdAngle.AngleB;
                     dataStorehouse.ProcessedData.AngleIntensity = sdata.PXdData.PXdAngle.Intensity;
-                    dataStorehouse.OverLimit.AngleA = sdata.PXdData.PXdAngle.AngleARange;
-                    dataStorehouse.OverLimit.AngleB = sdata.PXdData.PXdAngle.AngleBRange;
+                    dataStorehouse.OverLimit.AngleA = (NordeRio.RangeStatus)sdata.PXdData.PXdAngle.AngleARange;
+                    dataStorehouse.OverLimit.AngleB = (NordeRio.RangeStatus)sdata.PXdData.PXdAngle.AngleBRange;
                     // Angle values are written to ProcessedDataNew only when no filtered block
                     // exists, so FltData angles take precedence.
                     if (sdata.PXdData.PXd3D == null || sdata.PXdData.PXd3D.FltData == null)
@@ -169,8 +169,8 @@ namespace XDEmbedProtobuf
                 {
                     dataStorehouse.ProcessedData.LevelMeasurement = sdata.PXdData.PXdLevel.MeaLevel;
                     dataStorehouse.ProcessedData.LevelReference = sdata.PXdData.PXdLevel.RefLevel;
-                    dataStorehouse.OverLimit.LevelMeasure = sdata.PXdData.PXdLevel.MeaLevelRange;
-                    dataStorehouse.OverLimit.LevelReference = sdata.PXdData.PXdLevel.RefLevelRange;
+                    dataStorehouse.OverLimit.LevelMeasure = (NordeRio.RangeStatus)sdata.PXdData.PXdLevel.MeaLevelRange;
+                    dataStorehouse.OverLimit.LevelReference = (NordeRio.RangeStatus)sdata.PXdData.PXdLevel.RefLevelRange;
                     // Level values follow the same rule: FltData takes precedence when it is
                     // present.
                     if (sdata.PXdData.PXd3D == null || sdata.PXdData.PXd3D.FltData == null)
@@ -224,6 +224,11 @@ namespace XDEmbedProtobuf
                 dataStorehouse.ProcessedData.LaserDistance = dataStorehouse.ProcessedData.LaserDistance / num2 * num3;
                 dataStorehouse.ProcessedDataNew.LaserDistance = dataStorehouse.ProcessedDataNew.LaserDistance / num2 * num3;
             }
+            // The sliding window runs where the laser head's task runs its own: with the filter on.
+            if (base.Settings.FilterApply && base.Settings.ControllerMode != 0x00 && base.Settings.SlidWindowSize >= 0)
+            {
+                SlidWindowProcess4D(ref dataStorehouse);
+            }
         }
 
         private void SlidWindowProcess4D(ref DataStorehouse dataStorehouse)
@@ -249,11 +254,11 @@ namespace XDEmbedProtobuf
                     }
                     else
                     {
-                        dataStorehouse.ProcessedDataNew.LaserDistance = m_filter.Avg(SlidDataIndex4D, Gbuffer_LIN);
-                        dataStorehouse.ProcessedDataNew.AngleA = m_filter.Avg(SlidDataIndex4D, Gbuffer_AA);
-                        dataStorehouse.ProcessedDataNew.AngleB = m_filter.Avg(SlidDataIndex4D, Gbuffer_BB);
-                        dataStorehouse.ProcessedDataNew.StraightXX = m_filter.Avg(SlidDataIndex4D, Gbuffer_StrXX);
-                        dataStorehouse.ProcessedDataNew.StraightYY = m_filter.Avg(SlidDataIndex4D, Gbuffer_StrYY);
+                        dataStorehouse.ProcessedDataNew.LaserDistance = m_filter.Avg(SlidDataIndex4D, Gbuffer_LIN, null);
+                        dataStorehouse.ProcessedDataNew.AngleA = m_filter.Avg(SlidDataIndex4D, Gbuffer_AA, null);
+                        dataStorehouse.ProcessedDataNew.AngleB = m_filter.Avg(SlidDataIndex4D, Gbuffer_BB, null);
+                        dataStorehouse.ProcessedDataNew.StraightXX = m_filter.Avg(SlidDataIndex4D, Gbuffer_StrXX, null);
+                        dataStorehouse.ProcessedDataNew.StraightYY = m_filter.Avg(SlidDataIndex4D, Gbuffer_StrYY, null);
                     }
                     // The threshold is taken from the averaged value, not from the raw reading.
                     double num = 100.0 + dataStorehouse.ProcessedDataNew.LaserDistance / 2000.0;
