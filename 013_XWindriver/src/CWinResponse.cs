@@ -100,7 +100,8 @@ namespace XWindriver
       DATARDY,
       DATAWRONG,
       ERR_COMMUNICATION,
-      ERR_UNKNOWN_HEADER
+      ERR_UNKNOWN_HEADER,
+      Succeed = DATARDY
    };
 
    public enum PowerType

@@ -81,6 +81,14 @@ namespace XWindriver
         API_SPINDLE = 183,
         API_SWIVEL = 184,
         API_UNKNOWN = 185,
+        BallBar = API_BALLBAR,
+        Laser = API_LASER_ENCODER,
+        Tilt = API_TILT,
+        Probe = API_PROBE,
+        Collimator = API_AUTOCOLLIMATOR,
+        Compliance = API_COMPLIANCE,
+        Spindle = API_SPINDLE,
+        Swivel = API_SWIVEL,
     }
 
     /// <summary>

@@ -1471,7 +1471,7 @@ namespace TorsaTec
             do
             {
                 floatBytes = new byte[1024];
-                result = this.pWinnerDriverModule.ReadLaserCnf(floatBytes, ref length, tryCount);
+                result = this.pWinnerDriverModule.ReadLaserCnf(floatBytes, out length, tryCount);
                 // Copies only the bytes reported for this chunk. This overflows pCnfBuff if the
                 // total exceeds its length.
                 Array.Copy(floatBytes, 0, pCnfBuff, readLength, length);
