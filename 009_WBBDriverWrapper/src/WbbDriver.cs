@@ -9,11 +9,6 @@ namespace WBBDriverWrapper
         [DllImport("WbbDriver.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern int OpenBleDevice();
 
-        /// <summary>
-        /// Callers pass a delegate that is marshalled to a native function pointer, and the GC can
-        /// collect that delegate while native code still calls it. Keep a managed reference alive
-        /// for as long as scanning or streaming runs.
-        /// </summary>
         [DllImport("WbbDriver.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern void CloseBleDevice();
 
@@ -56,6 +51,11 @@ namespace WBBDriverWrapper
         [DllImport("WbbDriver.dll", CallingConvention = CallingConvention.Cdecl)]
         static extern int StopBleDeviceDataTransmit();
 
+        // The delegates handed to the driver are marshalled to native function pointers that the
+        // driver calls later: kept referenced here so the GC does not collect them under it.
+        static GetBleDevCallBackDelegate bleDevCallBack;
+        static GetBleWbbRtDataCallBackDelegate bleWbbRtDataCallBack;
+
         //define the functions
         public int OpenWbbDevice()
         {
@@ -74,6 +74,7 @@ namespace WBBDriverWrapper
 
         public int ScanWbbDevice(GetBleDevCallBackDelegate del)
         {
+            bleDevCallBack = del;
             return ScanBleDevice(del);
         }
 
@@ -90,11 +91,11 @@ namespace WBBDriverWrapper
         public int GetWbbDeviceSn(ref string sn)
         {
             // The native call writes into a 9-byte unmanaged buffer, so it must not write more
-            // than 9 bytes. PtrToStringAuto reads until a terminator, and FreeHGlobal follows the
+            // than 9 bytes. PtrToStringAnsi reads until a terminator, and FreeHGlobal follows the
             // read because the string is copied out first.
             IntPtr p = Marshal.AllocHGlobal(9);
             int result = GetBleDeviceSn(p);
-            sn = Marshal.PtrToStringAuto(p);
+            sn = Marshal.PtrToStringAnsi(p);
             Marshal.FreeHGlobal(p);
             return result;
         }
@@ -103,7 +104,7 @@ namespace WBBDriverWrapper
         {
             IntPtr p = Marshal.AllocHGlobal(9);
             int result = GetBleDeviceFmVer(p);
-            fmVer = Marshal.PtrToStringAuto(p);
+            fmVer = Marshal.PtrToStringAnsi(p);
             Marshal.FreeHGlobal(p);
             return result;
         }
@@ -130,6 +131,7 @@ namespace WBBDriverWrapper
 
         public int StartWbbDeviceDataTransmit(GetBleWbbRtDataCallBackDelegate del)
         {
+            bleWbbRtDataCallBack = del;
             return StartBleDeviceDataTransmit(del);
         }
 
