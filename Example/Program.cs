@@ -13,6 +13,7 @@ namespace Example
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "ballbar": return BallbarExample.Run(args);
+                case "embedded": return EmbeddedExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
