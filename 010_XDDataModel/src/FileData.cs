@@ -1,5 +1,3 @@
-using MvvmHelper;
-using Unit;
 
 namespace XDDataModel
 {

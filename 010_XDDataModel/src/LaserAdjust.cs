@@ -1,5 +1,3 @@
-using CommunicationOper;
-using XWinner.LaserSystem.Classes;
 
 namespace XDDataModel
 {

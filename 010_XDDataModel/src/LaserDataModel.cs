@@ -1,4 +1,3 @@
-using CommunicationOper;
 
 namespace XDDataModel
 {

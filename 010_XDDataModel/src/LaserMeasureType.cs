@@ -1,5 +1,3 @@
-using CommunicationOper;
-using MvvmHelper;
 
 namespace XDDataModel
 {

@@ -1,6 +1,4 @@
-using MvvmHelper;
 using System.Collections.Generic;
-using Unit;
 
 namespace XDDataModel
 {

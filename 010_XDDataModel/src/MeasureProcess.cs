@@ -1,4 +1,3 @@
-using MvvmHelper;
 
 namespace XDDataModel
 {
