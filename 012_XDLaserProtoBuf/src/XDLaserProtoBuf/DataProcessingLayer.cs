@@ -6,6 +6,8 @@ using Google.Protobuf;
 using XDDataModel;
 using XdLaserComm;
 using NordeRio;
+using RawData = XdLaserComm.RawData;
+using ProcessedData = XdLaserComm.ProcessedData;
 
 namespace XDLaserProtoBuf
 {

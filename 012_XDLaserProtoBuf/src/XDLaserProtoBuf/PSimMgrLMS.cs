@@ -28,6 +28,8 @@ namespace XDLaserProtoBuf
 
             // A serial-number reply triggers GetSerialNo, which also starts realtime streaming.
             this.dataProcess.UpdateSerialNo += GetSerialNo; // 获取激光器序列号
+            // Each decoded realtime frame goes to the current task's recorder.
+            this.dataProcess.UpdateHouseKeeping += house => this.transferRealtimeData?.Invoke(house);
         }
 
         protected override bool Init(string szIP)
@@ -48,13 +50,6 @@ namespace XDLaserProtoBuf
                 Task.Run(() =>
                 {
                     this.xDCommand.SendConnectLaserCmd(false);
-
-                    while (true)
-                    {
-                        // 更新数据
-                        object a = new object();
-                        this.transferRealtimeData?.Invoke(a);
-                    }
                 });
 
                 
@@ -124,6 +119,13 @@ namespace XDLaserProtoBuf
         public override void StopDataTransfer()
         {
             this.xDCommand.SendStopRTDCmd();
+        }
+
+        /// <summary>
+        /// The laser keeps its own settings: nothing to hand it when the task's environment changes.
+        /// </summary>
+        protected override void WindUpSetting()
+        {
         }
 
         protected override CSimTask CreateSubTask()

@@ -15,7 +15,7 @@ namespace XDLaserProtoBuf
         int error = 0;
 
         //current connect 
-        Socket msocket = null;
+        volatile Socket msocket = null;
         IPEndPoint miPEndPoint;
         IPEndPoint targetIPEndPoint;
         /// <summary>
@@ -37,7 +37,7 @@ namespace XDLaserProtoBuf
             savebuffObj = new object();
             SendBuff = new BuffModel();
             m_lstSender = new List<BuffModel>();
-            
+            recvBuff = new List<BuffModel>();
         }
 
         ~UdpComm()
@@ -90,7 +90,9 @@ namespace XDLaserProtoBuf
 
             if (msocket != null)
             {
+                // The worker threads end once their socket is no longer the current one.
                 msocket.Close();
+                msocket = null;
             }
         }
 
@@ -107,11 +109,19 @@ namespace XDLaserProtoBuf
             // fragmentation.
             byte[] EachSendFrm = new byte[1472];
             int EachSendLen = 1472;
-            while (true)
+            Socket socket = msocket;
+            while (socket == msocket)
             {
                 if (GetSendDataFrame(ref EachSendFrm, ref EachSendLen))
                 {
-                    msocket.SendTo(EachSendFrm, EachSendLen, SocketFlags.None, targetIPEndPoint);
+                    try
+                    {
+                        socket.SendTo(EachSendFrm, EachSendLen, SocketFlags.None, targetIPEndPoint);
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        return;
+                    }
                 }
             }
         }
@@ -124,14 +134,14 @@ namespace XDLaserProtoBuf
         public void RecvMsg()
         {
             EndPoint endPoint = new IPEndPoint(IPAddress.Any, this.targetPort);
-            recvBuff = new List<BuffModel>();
-            while (true)
+            Socket socket = msocket;
+            while (socket == msocket)
             {
                 
                 byte[] buf = new byte[1472];
                 try
                 {
-                    int len = msocket.ReceiveFrom(buf, ref endPoint);
+                    int len = socket.ReceiveFrom(buf, ref endPoint);
                     // Datagrams of one byte or less are dropped. A new array is allocated for each
                     // receive, because the queued entries keep a reference to it.
                     if (len > 1)
@@ -146,13 +156,17 @@ namespace XDLaserProtoBuf
                 {
                     error = ex.ErrorCode;
                 }
+                catch (ObjectDisposedException)
+                {
+                    return;
+                }
             }
         }
 
         public void GetRecMsgFromBuff(Action<byte[], int> ParserRecvFram)
         {
-
-            while (true)
+            Socket socket = msocket;
+            while (socket == msocket)
             {
                 if (recvBuff.Count > 0)
                 {
@@ -175,12 +189,10 @@ namespace XDLaserProtoBuf
         {
             lock (msenderObj)
             {
-                // The same SendBuff object is reused, and its buf is replaced on each call. A
-                // frame queued earlier but not yet sent is overwritten by the next one.
-                this.SendBuff.buf = new byte[ulBuffLen];
-                this.SendBuff.len = ulBuffLen;
-                Array.Copy(btSendBuff, this.SendBuff.buf, ulBuffLen);
-                m_lstSender.Add(this.SendBuff);
+                // Each frame gets its own BuffModel, so frames queued back to back stay apart.
+                BuffModel frame = new BuffModel { buf = new byte[ulBuffLen], len = ulBuffLen };
+                Array.Copy(btSendBuff, frame.buf, ulBuffLen);
+                m_lstSender.Add(frame);
                
             }
             return true; 
