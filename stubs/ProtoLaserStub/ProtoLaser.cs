@@ -24,6 +24,7 @@ namespace ProtoLaserStub
 
         public uint Serial { get; set; } = 4321;
         public int Resets { get; private set; }
+        public bool Transfer => transfer;
 
         public ProtoLaser(string address)
         {
