@@ -146,7 +146,7 @@ namespace XDDataModel
                     {
                         if (smp != 3)
                         {
-                            MeasureCount = nonAverageIncrease.Count * isUin1OrBir2;
+                            MeasureCount = nonAverageIncrease.Count * isUin1OrBir2 * runtimes;
                         }
                     }
                 }
@@ -184,7 +184,7 @@ namespace XDDataModel
 
                 if (nonAverageIncrease != null)
                 {
-                    MeasureCount = nonAverageIncrease.Count * isUin1OrBir2;
+                    MeasureCount = nonAverageIncrease.Count * isUin1OrBir2 * runtimes;
                 }
 
                 RaisedPropertyChanged("NonAverageIncrease");

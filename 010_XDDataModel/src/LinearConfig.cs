@@ -120,6 +120,9 @@ namespace XDDataModel
                     }
                 }
 
+                // Kept so the save below names this change, not the sample information's save it
+                // sets off on the way.
+                string[] changedName = PropertyName;
                 directionType = value;
                 // The field is assigned before this block, so the checks below read the new
                 // direction. IsUin1OrBir2 becomes 2 for bidirectional and 1 otherwise.
@@ -144,6 +147,7 @@ namespace XDDataModel
                     }
                 }
 
+                PropertyName = changedName;
                 RaisedPropertyChanged(nameof(DirectionType));
 		SaveObjectMethod(this);
             }
