@@ -14,6 +14,7 @@ namespace Example
             {
                 case "ballbar": return BallbarExample.Run(args);
                 case "compensation": return CompensationExample.Run(args);
+                case "xdlaser": return XdLaserExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
