@@ -123,7 +123,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FrameWithWrongLengthOrChecksumIsDropped()
+        public void FrameWithWrongMagicLengthOrChecksumIsDropped()
         {
             var reply = new Response { MsgType = XdMsgType.XdCmdResponse, CmdID = CtrlCmdID.Connect, ErrCode = 0 };
             reply.RetValue.Add(1);
@@ -134,8 +134,11 @@ namespace Tests
             badSum[4]++;
             byte[] badLength = (byte[])good.Clone();
             badLength[2]++;
+            byte[] badMagic = (byte[])good.Clone();
+            badMagic[0]++;
             layer.ParserRecvFram(badSum, badSum.Length);
             layer.ParserRecvFram(badLength, badLength.Length);
+            layer.ParserRecvFram(badMagic, badMagic.Length);
             Assert.False(layer.IsConnected());
 
             layer.ParserRecvFram(good, good.Length);

@@ -140,6 +140,10 @@ namespace XDLaserProtoBuf
 
             XDCommFrm xd = new XDCommFrm();
             xd.FrmID = BitConverter.ToUInt16(btRecvBuff, 0);
+            if (xd.FrmID != ID_XDCOMMFRM)
+            {
+                return false;
+            }
             xd.DataLen = BitConverter.ToUInt16(btRecvBuff, 2);
             xd.ChkCode = BitConverter.ToUInt16(btRecvBuff, 4);
             // The declared payload must fit inside what was received. Without this check GetRange
