@@ -127,7 +127,7 @@ namespace SwivelCheck
             number_of_points_for_averaging_ = number_of_points * 100;
             // Wakes the worker thread, which is blocked on this completion source; the caller then
             // blocks until the worker sets the result.
-            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_SinglePoint_Both);
+            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_LevelEncoder);
 
             ErrorType ret = measurement_result_wait_.Task.Result;
 
@@ -158,7 +158,7 @@ namespace SwivelCheck
             measurement_result_wait_ = new TaskCompletionSource<ErrorType>();
 
             number_of_points_for_averaging_ = number_of_points * 100;
-            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_SinglePoint_Encoder);
+            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_Encoder);
 
 
             ErrorType ret = measurement_result_wait_.Task.Result;
@@ -217,10 +217,10 @@ namespace SwivelCheck
 
         private void CreateMeasurementFunctionMap()
         {
-            measurement_function_map_[MeasurementMode.MeasurementMode_SinglePoint_Encoder] =
+            measurement_function_map_[MeasurementMode.MeasurementMode_Encoder] =
             SinglePointMeasurementEncoder;
 
-            measurement_function_map_[MeasurementMode.MeasurementMode_SinglePoint_Both] =
+            measurement_function_map_[MeasurementMode.MeasurementMode_LevelEncoder] =
             SinglePointMeasurementLevelAndEncoder;
         }
 

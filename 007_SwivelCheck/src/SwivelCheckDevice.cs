@@ -204,7 +204,7 @@ namespace SwivelCheck
         /// </summary>
         public ErrorType GetAveragedLevelAndEncoderData(int number_of_points)
         {
-            return task_manager_.SinglePointMeasurementEncoder(TaskMode.TaskMode_SinglePointLevelAndEncoderCompensate, number_of_points);
+            return task_manager_.SinglePointMeasurementEncoder(TaskMode.TaskMode_SinglePointLevelEncoder, number_of_points);
         }
 
         public ErrorType GetAveragedEncoderData(int number_of_points)

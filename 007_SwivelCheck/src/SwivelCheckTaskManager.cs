@@ -204,24 +204,24 @@ namespace SwivelCheck
             task_function_map_[TaskMode.TaskMode_SetEncoderPGain] = SetEncoderPGain;
             task_function_map_[TaskMode.TaskMode_SetEncoderIGain] = SetEncoderIGain;
             task_function_map_[TaskMode.TaskMode_SetEncoderDGain] = SetEncoderDGain;
-            task_function_map_[TaskMode.TaskMode_SetTachGain] = SetTachGain;
+            task_function_map_[TaskMode.TaskMode_TachGain] = SetTachGain;
             task_function_map_[TaskMode.TaskMode_LevelJogTo] = LevelJogTo;
-            task_function_map_[TaskMode.TaskMode_SetLevelPGain] = SetLevelPGain;
-            task_function_map_[TaskMode.TaskMode_SetLevelIGain] = SetLevelIGain;
-            task_function_map_[TaskMode.TaskMode_SetLevelDGain] = SetLevelDGain;
-            task_function_map_[TaskMode.TaskMode_SetMotorOPMode] = SetMotorOPMode;
-            task_function_map_[TaskMode.TaskMode_SetEncoderCommand] = SetEncoderCommand;
-            task_function_map_[TaskMode.TaskMode_SetManualMotorDriveStrength] = SetManualMotorDriveStrength;
-            task_function_map_[TaskMode.TaskMode_SetPIDControlMode] = SetPIDControlMode;
+            task_function_map_[TaskMode.TaskMode_LevelPGain] = SetLevelPGain;
+            task_function_map_[TaskMode.TaskMode_LevelIGain] = SetLevelIGain;
+            task_function_map_[TaskMode.TaskMode_LevelDGain] = SetLevelDGain;
+            task_function_map_[TaskMode.TaskMode_MotorOPMode] = SetMotorOPMode;
+            task_function_map_[TaskMode.TaskMode_EncoderCommand] = SetEncoderCommand;
+            task_function_map_[TaskMode.TaskMode_MotorDriveStrength] = SetManualMotorDriveStrength;
+            task_function_map_[TaskMode.TaskMode_PIDControlMode] = SetPIDControlMode;
             task_function_map_[TaskMode.TaskMode_SetOPMode] = SetOPMode;
             task_function_map_[TaskMode.TaskMode_SetPhysicalSetup] = SetPhysicalSetup;
             task_function_map_[TaskMode.TaskMode_SinglePointLevelEncoder] = SinglePointMeasurementLevelAndEncoder;
             task_function_map_[TaskMode.TaskMode_SinglePointEncoder] = SinglePointMeasurementEncoder;
-            task_function_map_[TaskMode.TaskMode_SetLissajousCurveData] = SetLissajousCurveData;
-            task_function_map_[TaskMode.TaskMode_SetEnc1SinOff] = SetEnc1SinOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc1CosOff] = SetEnc1CosOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc2SinOff] = SetEnc2SinOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc2CosOff] = SetEnc2CosOff;
+            task_function_map_[TaskMode.TaskMode_SetSendLissajousCurveData] = SetLissajousCurveData;
+            task_function_map_[TaskMode.TaskMode_SetENC1SINOFF] = SetEnc1SinOff;
+            task_function_map_[TaskMode.TaskMode_SetENC1COSOFF] = SetEnc1CosOff;
+            task_function_map_[TaskMode.TaskMode_SetENC2SINOFF] = SetEnc2SinOff;
+            task_function_map_[TaskMode.TaskMode_SetENC2COSOFF] = SetEnc2CosOff;
         }
 
         /// <summary>

@@ -8,5 +8,6 @@ namespace SwivelCheck.Common
         PhysicalSetup_Rotary,     // 0 - Rotary
         PhysicalSetup_Flange,     // 1 - Flange
         PhysicalSetup_Shank,      // 2 - Shank
+        PhysicalSetup_Linear,     // 3 - Linear: Home first brings the level reading near zero
     }
 }
