@@ -123,7 +123,6 @@ namespace SwivelCheck
 
         public bool ConnectCommandClient(int port, int timeout, string ip)
         {
-            ip = "192.168.4.1";
             if (!this.mcommand_socket.Connect(ip, port, timeout))
             {
                 return false;

@@ -62,12 +62,13 @@ namespace SwivelCheck
         }
 
         /// <summary>
-        /// Connects the command socket on port 18301 with a 2000 ms timeout. Only this method and
-        /// StartRTData set deviceConnceted, and every command checks it before building a frame.
+        /// Connects the command socket on port 18301 of ip_address (the device's fixed address when
+        /// none is given) with a 2000 ms timeout. Only this method and StartRTData set
+        /// deviceConnceted, and every command checks it before building a frame.
         /// </summary>
-        public ErrorType Connect()
+        public ErrorType Connect(string ip_address = null)
         {
-            ip = "192.168.4.1";
+            ip = string.IsNullOrEmpty(ip_address) ? CommunicationDefine.Ip : ip_address;
 
             if (!ConnectCommandClient(18301, 2000, ip) )
             {
@@ -395,9 +396,7 @@ namespace SwivelCheck
                 payload_serialize.Add(val_buffer[i]);
             }
 
-            // This sends the SET_ENCODER_I command byte, so the device receives the same frame
-            // that SetEncoderIGain sends.
-            AssembleCommand(CommandIdentfier.SET_ENCODER_I, payload_out, payload_serialize);
+            AssembleCommand(CommandIdentfier.SET_ENCODER_D, payload_out, payload_serialize);
 
             if (SerializeAndSend(payload_out))
             {
@@ -860,10 +859,6 @@ namespace SwivelCheck
         }
 
 
-        /// <summary>
-        /// The physical-setup value is sent under the SET_ENCODER_D command byte, not
-        /// PHYSICAL_MODE.
-        /// </summary>
         public ErrorType SetPhysicalSetup(PhysicalSetup op_mode)
         {
             if (!deviceConnceted)
@@ -882,7 +877,7 @@ namespace SwivelCheck
                 payload_serialize.Add(val_buffer[i]);
             }
 
-            AssembleCommand(CommandIdentfier.SET_ENCODER_D, payload_out, payload_serialize);
+            AssembleCommand(CommandIdentfier.PHYSICAL_MODE, payload_out, payload_serialize);
 
             if (SerializeAndSend(payload_out))
             {
@@ -1129,6 +1124,18 @@ namespace SwivelCheck
                     break;
                 case CommandIdentfier.GET_DEVICE_SN:
                     payload_out.Add((byte)0xf4);
+                    break;
+                case CommandIdentfier.SET_ENC1_COSOFF:
+                    payload_out.Add((byte)0x10);
+                    break;
+                case CommandIdentfier.SET_ENC1_SINOFF:
+                    payload_out.Add((byte)0x11);
+                    break;
+                case CommandIdentfier.SET_ENC2_COSOFF:
+                    payload_out.Add((byte)0x12);
+                    break;
+                case CommandIdentfier.SET_ENC2_SINOFF:
+                    payload_out.Add((byte)0x13);
                     break;
                 // CONNECT adds no command byte, and the check below also leaves out its payload
                 // and trailer, so its frame stays empty.

@@ -73,8 +73,7 @@ namespace SwivelCheck
 
         ~SwivelCheckDataCollection()
         {
-            // Runs on the finalizer thread and can throw if the mode source already holds a
-            // result.
+            // Runs on the finalizer thread.
             StopDataCollectionProc();
         }
 
@@ -102,9 +101,9 @@ namespace SwivelCheck
 
             if (measurement_mode_assigned_ != null)
             {
-                // Idle wakes the worker so it can see the cancellation and exit; SetResult throws
-                // if a result was already set.
-                measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_Idle);
+                // Idle wakes the worker so it can see the cancellation and exit; a source that
+                // already holds a result (a second stop) is left as it is.
+                measurement_mode_assigned_.TrySetResult(MeasurementMode.MeasurementMode_Idle);
             }
         }
 

@@ -57,18 +57,22 @@ namespace SwivelCheck
             {
                 return ErrorType.ErrorType_InvalidCallbackParameter;
             }
-            // The connect task is queued with a null parameter, so ip_address, prm_files_path and
-            // callback_parameter take no part beyond the callback registration.
-            object param = null;
-            return task_manager_.AssignTask(TaskMode.TaskMode_Connect, param);
+            // The connect task is queued with the device address (the device's fixed address when
+            // null); prm_files_path takes no part.
+            return task_manager_.AssignTask(TaskMode.TaskMode_Connect, ip_address);
         }
 
         /// <summary>
-        /// Accepts any callback and always returns success without storing it.
+        /// Hands the callback on to the task manager; the sampler calls it with every new record.
         /// </summary>
         public ErrorType SetRealTimeCallback(Action<SwivelCheckRealTimeData, object> call_function, object callback_param =null)
         {
-            return ErrorType.ErrorType_Success;
+            return task_manager_.SetCallback(call_function, callback_param);
+        }
+
+        public bool IsDeviceConnected()
+        {
+            return task_manager_.IsDeviceConnected();
         }
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace SwivelCheck
                         measure_task_sm_ = (byte)HardwareConnection.Wait_Connection;
                         break;
                     case (byte)HardwareConnection.Wait_Connection:
-                        error = hw_comm_.Connect();
+                        error = hw_comm_.Connect(task_parameter_map_[current_task_] as string);
                         measure_task_sm_ = (byte)HardwareConnection.Wait_RTDataSampling;
                         // A failed connect skips straight to Connection_Complete, which returns
                         // the error without starting sampling.
@@ -1289,8 +1289,8 @@ namespace SwivelCheck
                 }
             }
            
-            // Lets only one task run at a time. current_task_ goes back to Idle only in the
-            // completion callback, or in AbortCurrentTask.
+            // Lets only one task run at a time. current_task_ goes back to Idle only when the task
+            // completes, just before its callback, or in AbortCurrentTask.
             if (current_task_ != TaskMode.TaskMode_Idle)
             {
                 return ErrorType.ErrorType_OtherTaskRunning;
@@ -1345,22 +1345,23 @@ namespace SwivelCheck
 
                 }
 
+                //task done: idle before the callback, so the caller may start its next task from it
+                TaskMode done_task = current_task_;
+                current_task_ = TaskMode.TaskMode_Idle;
+
                 //send back the size and pointer of data by callback function in swivelcheck.cs
-                if ((current_task_ == TaskMode.TaskMode_SinglePointLevelEncoder) ||
-                       (current_task_ == TaskMode.TaskMode_SinglePointEncoder))
+                if ((done_task == TaskMode.TaskMode_SinglePointLevelEncoder) ||
+                       (done_task == TaskMode.TaskMode_SinglePointEncoder))
                 {
                     // Only the two single-point measurement tasks report the size of
                     // measure_points_. Every other task reports size 0, although the result still
                     // carries the same list.
-                    SendCallback(current_task_, task_success, error, (uint)measure_points_.Count);
+                    SendCallback(done_task, task_success, error, (uint)measure_points_.Count);
                 }
                 else
                 {
-                    SendCallback(current_task_, task_success, error);
+                    SendCallback(done_task, task_success, error);
                 }
-
-                //task done
-                current_task_ = TaskMode.TaskMode_Idle;
 
             }, task_function_map_[current_task_]);
             return ErrorType.ErrorType_Success;
