@@ -14,11 +14,14 @@ namespace RenmeNo
 		/// Every private method forwards its arguments unchanged to this field and returns its
 		/// result as is.
 		/// </summary>
-		private SwivelCheck swivelCheck;
+		private SwivelCheckDeviceAdapter swivelCheck;
 
-		public SwivelCheck()
+		/// <summary>
+		/// ip_address is the checker's address; null keeps the device's fixed address.
+		/// </summary>
+		public SwivelCheck(string ip_address = null)
 		{
-			swivelCheck = new SwivelCheck();
+			swivelCheck = new SwivelCheckDeviceAdapter(ip_address);
 		}
 
 		~SwivelCheck()
