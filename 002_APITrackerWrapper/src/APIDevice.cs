@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Runtime.InteropServices;
-using API_CS_Wrapper;
 using System.IO;
 
 namespace APITrackerWrapper
@@ -120,7 +119,7 @@ namespace APITrackerWrapper
         [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "SwitchToTrack", CallingConvention = CallingConvention.Cdecl)]
         private static extern int SwitchToTrackCPP();
 
-        [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "SwitchToPosition", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "SwitchToIdle", CallingConvention = CallingConvention.Cdecl)]
         private static extern int SwitchToIdleCPP();
 
         [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "SwitchToPosition", CallingConvention = CallingConvention.Cdecl)]
@@ -508,10 +507,6 @@ namespace APITrackerWrapper
             return SwitchToPositionCPP();
         }
 
-        /// <summary>
-        /// Shares its native entry point with SwitchToPosition through the SwitchToIdleCPP
-        /// declaration.
-        /// </summary>
         public int SwitchToIdle()
         {
             return SwitchToIdleCPP();
@@ -694,6 +689,81 @@ namespace APITrackerWrapper
         public int GetRTDiagData(ref APIOTIIGeneric.TCKDIAGDATA tCKDIAGDATA)
         {
             return GetRTDiagDataCPP(ref tCKDIAGDATA);
+        }
+
+        public int AccSearch()
+        {
+            return AccSearchCPP();
+        }
+
+        public int BKSightChecking()
+        {
+            return BKSightCheckingCPP();
+        }
+
+        public int BKSightOperation()
+        {
+            return BKSightOperationCPP();
+        }
+
+        /// <summary>
+        /// Same copy-in, call, copy-out pattern as JogTo, between the namespace-level vectors and
+        /// the APIGeneric ones the native call takes.
+        /// </summary>
+        public int GetBKCheckingResult(ref D_VECTOR4 dv4, ref D_VECTOR2 dv2, ref bool chkPass)
+        {
+            APIGeneric.D_VECTOR4 aDv4 = new APIGeneric.D_VECTOR4 { x = dv4.x, y = dv4.y, z = dv4.z, w = dv4.w };
+            APIGeneric.D_VECTOR2 aDv2 = new APIGeneric.D_VECTOR2 { x = dv2.x, y = dv2.y };
+            int iRc = getBKCheckingResultCPP(ref aDv4, ref aDv2, ref chkPass);
+
+            dv4.x = aDv4.x;
+            dv4.y = aDv4.y;
+            dv4.z = aDv4.z;
+            dv4.w = aDv4.w;
+            dv2.x = aDv2.x;
+            dv2.y = aDv2.y;
+
+            return iRc;
+        }
+
+        public int OpenIVisionDlg(IntPtr p)
+        {
+            return OpenIVisionDlgCPP(p);
+        }
+
+        public int PowerEnable()
+        {
+            return powerEnableCPP();
+        }
+
+        public int PowerDisable()
+        {
+            return powerDisableCPP();
+        }
+
+        public int StartCamera(int numberOfTimes)
+        {
+            return StartCameraCPP(numberOfTimes);
+        }
+
+        public int StartStreaming(IntPtr p)
+        {
+            return StartStreamingCPP(p);
+        }
+
+        public int StopStreaming()
+        {
+            return StopStreamingCPP();
+        }
+
+        public int TrackerCommandTrigger()
+        {
+            return TrackerCommandTriggerCPP();
+        }
+
+        public int VirtualLevel()
+        {
+            return VirtualLevelCPP();
         }
     }
 }

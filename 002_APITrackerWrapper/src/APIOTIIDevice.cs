@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
-using APIOTIIGeneric;
 
 namespace APITrackerWrapper
 {
@@ -180,6 +179,9 @@ namespace APITrackerWrapper
 
         [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "TrackerCommandTrigger", CallingConvention = CallingConvention.Cdecl)]
         private static extern int TrackerCommandTriggerCPP();
+
+        [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "startRateFilterMeasure", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int StartRateFilterMeasureCPP(int iPeirod, bool bWarning = false);
 
         [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "StartStreaming", CallingConvention = CallingConvention.Cdecl)]
         private static extern int StartStreamingCPP(IntPtr p);
@@ -679,6 +681,93 @@ namespace APITrackerWrapper
         public int GetRTDiagData(ref APIOTIIGeneric.TCKDIAGDATA tCKDIAGDATA)
         {
             return GetRTDiagDataCPP(ref tCKDIAGDATA);
+        }
+
+        public int AccSearch()
+        {
+            return AccSearchCPP();
+        }
+
+        public int BKSightChecking()
+        {
+            return BKSightCheckingCPP();
+        }
+
+        public int BKSightOperation()
+        {
+            return BKSightOperationCPP();
+        }
+
+        /// <summary>
+        /// Same copy-in, call, copy-back pattern as JogTo, between the namespace-level vectors and
+        /// the APIOTIIGeneric ones the native call takes.
+        /// </summary>
+        public int GetBKCheckingResult(ref D_VECTOR4 dv4, ref D_VECTOR2 dv2, ref bool chkPass)
+        {
+            APIOTIIGeneric.D_VECTOR4 aDv4 = new APIOTIIGeneric.D_VECTOR4 { x = dv4.x, y = dv4.y, z = dv4.z, w = dv4.w };
+            APIOTIIGeneric.D_VECTOR2 aDv2 = new APIOTIIGeneric.D_VECTOR2 { x = dv2.x, y = dv2.y };
+            int res = getBKCheckingResultCPP(ref aDv4, ref aDv2, ref chkPass);
+
+            dv4.x = aDv4.x;
+            dv4.y = aDv4.y;
+            dv4.z = aDv4.z;
+            dv4.w = aDv4.w;
+            dv2.x = aDv2.x;
+            dv2.y = aDv2.y;
+
+            return res;
+        }
+
+        public int GetSigmaMeasurement(ref D_VECTOR3 result, ref bool bDone, ref bool bValid, ref double average, ref double max, ref double rms)
+        {
+            APIOTIIGeneric.D_VECTOR3 aResult = new APIOTIIGeneric.D_VECTOR3 { x = result.x, y = result.y, z = result.z };
+            int res = getSigmaMeasurementCPP(ref aResult, ref bDone, ref bValid, ref average, ref max, ref rms);
+
+            result.x = aResult.x;
+            result.y = aResult.y;
+            result.z = aResult.z;
+
+            return res;
+        }
+
+        public int OpenIVisionDlg(IntPtr p)
+        {
+            return OpenIVisionDlgCPP(p);
+        }
+
+        public int StartCamera(int numberOfTimes)
+        {
+            return StartCameraCPP(numberOfTimes);
+        }
+
+        public int StartRateFilterMeasure(int iPeirod, bool bWarning = false)
+        {
+            return StartRateFilterMeasureCPP(iPeirod, bWarning);
+        }
+
+        public int StartSigmaMeasure(ulong avgTime, IntPtr hDone, int sigma)
+        {
+            return startSigmaMeasureCPP(avgTime, new HandleRef(this, hDone), sigma);
+        }
+
+        public int StartStreaming(IntPtr p)
+        {
+            return StartStreamingCPP(p);
+        }
+
+        public int StopStreaming()
+        {
+            return StopStreamingCPP();
+        }
+
+        public int TrackerCommandTrigger()
+        {
+            return TrackerCommandTriggerCPP();
+        }
+
+        public int VirtualLevel()
+        {
+            return VirtualLevelCPP();
         }
     }
 }
