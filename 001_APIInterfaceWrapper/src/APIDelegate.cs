@@ -2,6 +2,8 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 using APITrackerWrapper;
+using TrackerTaskCallback = APITrackerWrapper.CallBackDelegate;
+using FIFO_INFO = APITrackerWrapper.APIOTIIGeneric.FIFO_INFO;
 
 namespace APIInterfaceWrapper
 {

@@ -1,4 +1,6 @@
 using APITrackerWrapper;
+using TrackerTaskCallback = APITrackerWrapper.CallBackDelegate;
+using FIFO_INFO = APITrackerWrapper.APIOTIIGeneric.FIFO_INFO;
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -525,8 +527,8 @@ namespace APIInterfaceWrapper
             m_tempRtInfo.ResetPosition = m_aRtInfo._ResetPosition;
             m_tempRtInfo.Status = m_aRtInfo._Status;
             m_tempRtInfo.status_ind = m_aRtInfo._status_ind;
-            m_tempRtInfo.sTriggerIP = m_aRtInfo._sTriggerIP;
-            m_tempRtInfo.sTriggerT3 = m_aRtInfo._sTriggerT3;
+            m_tempRtInfo.sTriggerIP = (short)m_aRtInfo._sTriggerIP;
+            m_tempRtInfo.sTriggerT3 = (short)m_aRtInfo._sTriggerT3;
             m_tempRtInfo.Target_Velocity = m_aRtInfo._Target_Velocity;
             m_tempRtInfo.tgAirTemp = m_aRtInfo._tgAirTemp;
             m_tempRtInfo.TGLevelX_OverLimit = m_aRtInfo._TGLevelX_OverLimit;
@@ -1014,5 +1016,40 @@ namespace APIInterfaceWrapper
         {
             return APIExternFunction.VirtualLevel(applyCalculatedVLFrame);
         }
+
+        #region IAPIDevice
+        // The interface's members in its own forms, each forwarded to the method above; the
+        // ref parameters take what the out parameters bring back.
+        int IAPIDevice.Connect(string sPath, int nDev, CallBackDelegate del, IntPtr param, string ip) => Connect(sPath, nDev, del, param, ip);
+        int IAPIDevice.Disconnect() => DisConnect();
+        int IAPIDevice.GetAccID(ref int id) => getAccID(out id);
+        int IAPIDevice.GetAccType(System.Text.StringBuilder pAccType) => getAccType(pAccType);
+        bool IAPIDevice.GetAPIErrorMessage(System.Text.StringBuilder str, int errorCode) => getAPIErrorMessage(str, errorCode);
+        int IAPIDevice.GetCurrentTask() => getCurrentTask();
+        int IAPIDevice.GetBKCheckingResult(ref D_VECTOR4 dv4, ref D_VECTOR2 dv2, ref bool chkPass) => getBKCheckingResult(out dv4, out dv2, out chkPass);
+        int IAPIDevice.GetDataCaptureMode(ref TCK_CAPTUREMODE mode) => getDataCaptureMode(out mode);
+        int IAPIDevice.GetDeviceString(System.Text.StringBuilder pDevString) => getDeviceString(pDevString);
+        int IAPIDevice.GetDIReleaseDate(System.Text.StringBuilder pReleaseDate) => getDIReleaseDate(pReleaseDate);
+        int IAPIDevice.GetDIVersion(System.Text.StringBuilder pVersion) => getDIVersion(pVersion);
+        int IAPIDevice.GetFirmwareVersion(System.Text.StringBuilder pControlVersion) => getFirmwareVersion(pControlVersion);
+        int IAPIDevice.GetFirmwareVersion(ref uint majRev, ref uint minRev) => getFirmwareVersion(out majRev, out minRev);
+        int IAPIDevice.GetIVisionMode(ref INNOVO_CAMERA_MODE mode) => getIVisionMode(out mode);
+        int IAPIDevice.GetLicenseOwner(System.Text.StringBuilder sLO) => getLicenseOwner(sLO);
+        int IAPIDevice.GetSigmaMeasurement(ref D_VECTOR3 result, ref bool bDone, ref bool bValid, ref double average, ref double max, ref double rms) => getSigmaMeasurement(out result, out bDone, out bValid, out average, out max, out rms);
+        int IAPIDevice.GetRTData(ref REALTIME_INFO rtInfo) => getRTData(out rtInfo);
+        // This SDK exports neither diagnostic data nor a camera start.
+        int IAPIDevice.GetRTDiagData(ref APIOTIIGeneric.TCKDIAGDATA tCKDIAGDATA) => APITrackerWrapper.APIGeneric.API_ERROR_FXN_NOTIMPLEMENTED;
+        int IAPIDevice.StartCamera(int numberOfTimes) => APITrackerWrapper.APIGeneric.API_ERROR_FXN_NOTIMPLEMENTED;
+        int IAPIDevice.GetTaskStatus(out int nCur, out int nTotal) => getTaskStatus(out nCur, out nTotal);
+        int IAPIDevice.GetTrackerID(ref int id) => getTrackerID(out id);
+        int IAPIDevice.GetTrackerType(System.Text.StringBuilder pTrackerType, ref TRACKER_TYPE type) => getTrackerType(pTrackerType, out type);
+        int IAPIDevice.IsADMAvailable(ref bool bAvailable) => isADMAvailable(out bAvailable);
+        int IAPIDevice.IsIFMAvailable(ref bool bAvailable) => isIFMAvailable(out bAvailable);
+        int IAPIDevice.IsLevelSensorAvailable(ref bool bAvailable) => isLevelSensorAvailable(out bAvailable);
+        int IAPIDevice.OpenIVisionDlg(IntPtr p) => openIVisionDlg(p);
+        int IAPIDevice.StartSigmaMeasure(ulong avgTime, IntPtr hDone, int sigma) => startSigmaMeasure((uint)avgTime, new HandleRef(this, hDone), sigma);
+        int IAPIDevice.VirtualLevel() => VirtualLevel();
+        int IAPIDevice.StartRateFilterMeasure(int iPeirod, bool bWarning) => startRateFilterMeasure(iPeirod, bWarning);
+        #endregion
     }
 }

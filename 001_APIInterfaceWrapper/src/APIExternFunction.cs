@@ -2,6 +2,8 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 using APITrackerWrapper;
+using TrackerTaskCallback = APITrackerWrapper.CallBackDelegate;
+using FIFO_INFO = APITrackerWrapper.APIOTIIGeneric.FIFO_INFO;
 
 namespace APIInterfaceWrapper
 {

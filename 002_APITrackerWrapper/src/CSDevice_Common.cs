@@ -13,7 +13,8 @@ namespace APITrackerWrapper
     SHAKE2DRIVE_ON,
     TEACHING_ON,
     TEACH_EXECUTE_ON,
-    VIDEO_MODE_ON
+    VIDEO_MODE_ON,
+    INNOVO_CAMERA_D230_MODE
   }
 
   [StructLayout(LayoutKind.Sequential)]
@@ -308,7 +309,8 @@ namespace APITrackerWrapper
     TCK_CAPTURE_SCAN,
     TCK_CAPTURE_EVENT_ONLY,
     TCK_CAPTURE_TEMPORAL_RATEFILTER,
-    TCK_CAPTURE_DYNAMIC_RATEFILTER
+    TCK_CAPTURE_DYNAMIC_RATEFILTER,
+    _8_TCKDATA
 
 #pragma warning restore CS1591
   }
