@@ -31,6 +31,22 @@ namespace APIInterfaceWrapper
         private IntPtr hLib;
 
         /// <summary>
+        /// Loads the SDK from its file, so that its exports can be bound by name.
+        /// </summary>
+        public APIDelegate(string dllPath)
+        {
+            hLib = LoadLibraryEx(dllPath, IntPtr.Zero, LoadLibraryFlags.LOAD_WITH_ALTERED_SEARCH_PATH);
+        }
+
+        /// <summary>
+        /// Binds the export named like the delegate type T.
+        /// </summary>
+        public T Function<T>() where T : Delegate
+        {
+            return (T)Invoke(typeof(T).Name, typeof(T));
+        }
+
+        /// <summary>
         /// Values match the Win32 LOAD_LIBRARY_* flags and can be combined with bitwise OR. The
         /// SEARCH_* flags limit where dependent libraries are looked for.
         /// </summary>
@@ -73,6 +89,8 @@ namespace APIInterfaceWrapper
         }
 
         #region Delegate types
+        public delegate void LoadObject();
+
         public delegate int PointTo(ref TARGET_Cartesian tg);
         /// <summary>
         /// The type parameter is a placeholder named like the struct and is not tied to

@@ -48,7 +48,8 @@ namespace APIInterfaceWrapper
         #region Constructor
         /// <summary>
         /// Records what this instance loaded. Null means LoadObject was not called; false means the
-        /// parameterless constructor loaded the object from the API_SDK folder. Dispose calls
+        /// parameterless constructor loaded the object from the API_SDK folder, true that the folder
+        /// constructor loaded it from the given folder. Dispose calls
         /// ReleaseObject only in the false case.
         /// </summary>
         bool? _initialWithPath = null;
@@ -70,8 +71,19 @@ namespace APIInterfaceWrapper
                 throw new Exception(Environment.CurrentDirectory + @"\API_SDK\" + API_DLL_NAME + " dose not exists! ");
         }
 
+        /// <summary>
+        /// Loads the SDK of dllDirectory and makes its object there. The calls of this class still
+        /// go through APIExternFunction, so they reach that SDK when it is the library the
+        /// API_SDK path resolves to.
+        /// </summary>
         public APIDevice(string dllDirectory)
         {
+            string path = Path.Combine(dllDirectory, API_DLL_NAME);
+            if (!File.Exists(path))
+                throw new Exception(path + " dose not exists! ");
+            new APIDelegate(path).Function<APIDelegate.LoadObject>()();
+            m_tempRtInfo = new REALTIME_INFO();
+            _initialWithPath = true;
         }
 
         /// <summary>
