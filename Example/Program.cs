@@ -13,6 +13,8 @@ namespace Example
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "tracker-sdk": return TrackerSdkExample.Run(args);
+                case "ballbar": return BallbarExample.Run(args);
+                case "compensation": return CompensationExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
