@@ -12,6 +12,7 @@ namespace Example
         {
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "tracker-sdk": return TrackerSdkExample.Run(args);
                 case "ballbar": return BallbarExample.Run(args);
                 case "embedded": return EmbeddedExample.Run(args);
                 case "compensation": return CompensationExample.Run(args);

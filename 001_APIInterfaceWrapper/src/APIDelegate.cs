@@ -2,6 +2,8 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 using APITrackerWrapper;
+using TrackerTaskCallback = APITrackerWrapper.CallBackDelegate;
+using FIFO_INFO = APITrackerWrapper.APIOTIIGeneric.FIFO_INFO;
 
 namespace APIInterfaceWrapper
 {
@@ -27,6 +29,22 @@ namespace APIInterfaceWrapper
         /// so FreeLibrary must not run while any of them is still in use.
         /// </summary>
         private IntPtr hLib;
+
+        /// <summary>
+        /// Loads the SDK from its file, so that its exports can be bound by name.
+        /// </summary>
+        public APIDelegate(string dllPath)
+        {
+            hLib = LoadLibraryEx(dllPath, IntPtr.Zero, LoadLibraryFlags.LOAD_WITH_ALTERED_SEARCH_PATH);
+        }
+
+        /// <summary>
+        /// Binds the export named like the delegate type T.
+        /// </summary>
+        public T Function<T>() where T : Delegate
+        {
+            return (T)Invoke(typeof(T).Name, typeof(T));
+        }
 
         /// <summary>
         /// Values match the Win32 LOAD_LIBRARY_* flags and can be combined with bitwise OR. The
@@ -71,6 +89,8 @@ namespace APIInterfaceWrapper
         }
 
         #region Delegate types
+        public delegate void LoadObject();
+
         public delegate int PointTo(ref TARGET_Cartesian tg);
         /// <summary>
         /// The type parameter is a placeholder named like the struct and is not tied to

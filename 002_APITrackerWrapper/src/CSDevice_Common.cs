@@ -13,7 +13,8 @@ namespace APITrackerWrapper
     SHAKE2DRIVE_ON,
     TEACHING_ON,
     TEACH_EXECUTE_ON,
-    VIDEO_MODE_ON
+    VIDEO_MODE_ON,
+    INNOVO_CAMERA_D230_MODE
   }
 
   [StructLayout(LayoutKind.Sequential)]
@@ -55,24 +56,6 @@ namespace APITrackerWrapper
     OFF,
     BLINKING,
     ADMFLY
-  }
-
-  /// <summary>
-  /// These are flag bits, so values may be combined with bitwise OR when loading a library.
-  /// </summary>
-  public enum LoadLibraryFlags : uint
-  {
-    DONT_RESOLVE_DLL_REFERENCES = 0x00000001,
-    LOAD_IGNORE_CODE_AUTHZ_LEVEL = 0x00000010,
-    LOAD_LIBRARY_AS_DATAFILE = 0x00000002,
-    LOAD_LIBRARY_AS_DATAFILE_EXCLUSIVE = 0x00000040,
-    LOAD_LIBRARY_AS_IMAGE_RESOURCE = 0x00000020,
-    LOAD_LIBRARY_SEARCH_APPLICATION_DIR = 0x00000200,
-    LOAD_LIBRARY_SEARCH_DEFAULT_DIRS = 0x00001000,
-    LOAD_LIBRARY_SEARCH_DLL_LOAD_DIR = 0x00000100,
-    LOAD_LIBRARY_SEARCH_SYSTEM32 = 0x00000800,
-    LOAD_LIBRARY_SEARCH_USER_DIRS = 0x00000400,
-    LOAD_WITH_ALTERED_SEARCH_PATH = 0x00000008,
   }
 
   /// <summary>
@@ -326,7 +309,8 @@ namespace APITrackerWrapper
     TCK_CAPTURE_SCAN,
     TCK_CAPTURE_EVENT_ONLY,
     TCK_CAPTURE_TEMPORAL_RATEFILTER,
-    TCK_CAPTURE_DYNAMIC_RATEFILTER
+    TCK_CAPTURE_DYNAMIC_RATEFILTER,
+    _8_TCKDATA
 
 #pragma warning restore CS1591
   }
