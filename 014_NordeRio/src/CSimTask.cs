@@ -1565,10 +1565,9 @@ namespace NordeRio
                         // The interval in ms becomes a count of cycles of timeCycle, rounded up.
                         // Example: at 0.5 ms per cycle, 2000 ms gives 4000 and 0.7 ms gives 2.
                         triIntervalTimes = (int)Math.Ceiling(timingInterval / this.timeCycle);// /0.5(ms)
-                        // The cache holds about 100 ms of records, truncated. Example: 0.5 ms
-                        // gives 200 records, 2000 ms gives 0. Any interval above 100 ms gives an
-                        // empty cache.
-                        m_iNumberOfCacheExecution = (int)(100 / timingInterval);/* Number of cached executions, cache for the very first records. */
+                        // The cache holds about 100 ms of records, truncated, and at least one
+                        // record. Example: 0.5 ms gives 200 records, 2000 ms gives 1.
+                        m_iNumberOfCacheExecution = Math.Max(1, (int)(100 / timingInterval));/* Number of cached executions, cache for the very first records. */
                         this.triggeredCount = 1;
                         // The cache size is records times channels per record.
                         m_ptrFIFOrecordCache = new FIFORecord[m_iNumberOfCacheExecution * m_iPacketSize];
