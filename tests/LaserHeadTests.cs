@@ -67,16 +67,21 @@ namespace Tests
             }
         }
 
-        static List<FIFORecord[]> Run(CSimMgrLMS mgr, int size, Action trigger = null)
+        /// <summary>Starts the task, fires the triggers and waits until it completes.</summary>
+        static void Run(CSimMgrLMS mgr, Action trigger = null)
         {
             Assert.True(mgr.StartSimTask());
             trigger?.Invoke();
             Until(() => mgr.SimTask.MONgetTaskStatus() == TaskStatusLMS.TASK_COMPLETE);
+        }
+
+        static List<FIFORecord[]> Retrieve(CSimTask task, int size)
+        {
             var records = new List<FIFORecord[]>();
-            for (int i = mgr.SimTask.DRgetNumRecords(); i > 0; i--)
+            for (int i = task.DRgetNumRecords(); i > 0; i--)
             {
                 var r = new FIFORecord[size];
-                Assert.True(mgr.SimTask.DRretrieveRecord(r, size, records.Count));
+                Assert.True(task.DRretrieveRecord(r, size, records.Count));
                 records.Add(r);
             }
             return records;
@@ -133,18 +138,227 @@ namespace Tests
                 CSimTask task = Streaming(mgr, RawAqb, Distance);
                 Assert.True(task.EXsetNumberExec(3));
                 Assert.True(task.EVsetCommandedStore());
-                List<FIFORecord[]> records = Run(mgr, 2, () =>
+                Run(mgr, () =>
                 {
                     for (int i = 0; i < 3; i++) { mgr.CommandedTrigger(); Thread.Sleep(30); }
                 });
+                Assert.Equal(3, task.DRgetNumRecords());
+                Assert.True(task.DRdeleteRecord());
+                FIFORecord[] newest = task.RetrieveOneRecord();
+                List<FIFORecord[]> records = Retrieve(task, 2);
 
-                Assert.Equal(3, records.Count);
-                Assert.True(records[2][0].Raw > records[0][0].Raw);
+                Assert.Equal(2, records.Count);
+                Assert.Equal(records[1][0].Raw, newest[0].Raw);
+                Assert.True(records[1][0].Raw > records[0][0].Raw);
                 foreach (FIFORecord[] r in records)
                     Assert.InRange(r[1].Processed / r[0].Raw, MmPerCount * 0.9999, MmPerCount * 1.0001);
-
-                Assert.False(task.DRretrieveRecord(new FIFORecord[2], 2, 3));
+                Assert.False(task.DRretrieveRecord(new FIFORecord[2], 2, 2));
                 Assert.Equal(25, CSimManager.ErrorMessageNumber);
+                Assert.False(task.DRdeleteRecord());
+                Assert.Equal(31, CSimManager.ErrorMessageNumber);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void TimerTaskStoresOneRecordAnIntervalAlsoAbove100ms()
+        {
+            using (Head(5))
+            {
+                CSimMgrLMS mgr = Strapped(5);
+                CSimTask task = Streaming(mgr, 0, APIDataTypes.pTimeStamp);
+                Assert.True(task.EXsetNumberExec(3));
+                Assert.False(task.EVsetTimerStore(0.1));
+                Assert.Equal(27, CSimManager.ErrorMessageNumber);
+                Assert.True(task.EVsetTimerStore(150));
+                Run(mgr);
+                List<FIFORecord[]> records = Retrieve(task, 1);
+                Assert.Equal(3, records.Count);
+                Assert.InRange(records[2][0].Processed - records[1][0].Processed, 150, 152);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void AutomaticTaskStoresAtEachTargetPosition()
+        {
+            using (LaserHead head = Head(6, 0))
+            {
+                head.Position = 5 / MmPerCount;
+                CSimMgrLMS mgr = Strapped(6);
+                CSimTask task = Streaming(mgr, 0, Distance);
+                Assert.True(task.EXsetNumberExec(2));
+                Assert.False(task.EVsetAutomaticStore(new double[] { 5, 5, 5, 0.5 }));
+                Assert.True(task.EVsetAutomaticStore(new double[] { 5, 10, 5, 0.5 }));
+                Run(mgr, () =>
+                {
+                    Until(() => task.DRgetNumRecords() == 1);
+                    head.Position = 10 / MmPerCount;
+                });
+                List<FIFORecord[]> records = Retrieve(task, 1);
+                Assert.Equal(5, records[0][0].Processed, 3);
+                Assert.Equal(10, records[1][0].Processed, 3);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void TaskTransitionsAndTheirErrors()
+        {
+            using (Head(7))
+            {
+                Assert.False(new CSimMgrLMS().StartSimTask());
+                Assert.Equal((int)ErrorMessage.NullTask, CSimManager.ErrorMessageNumber);
+                CSimMgrLMS mgr = Strapped(7);
+                CSimTask task = mgr.CreateSimTask();
+                Assert.False(task.DCsetup(0, 0));
+                Assert.Equal(19, CSimManager.ErrorMessageNumber);
+                Assert.True(task.DCsetup(RawAqb, 0));
+                Assert.False(task.EVsetCommandedStore());
+                Assert.Equal(17, CSimManager.ErrorMessageNumber);
+                Assert.False(mgr.StartSimTask());
+                Assert.Equal(17, CSimManager.ErrorMessageNumber);
+                Assert.True(task.EXsetNumberExec(5));
+                Assert.True(task.EVsetCommandedStore());
+
+                Assert.True(mgr.StartSimTask());
+                Assert.False(mgr.StartSimTask());
+                Assert.Equal("SIM Task Mode Illegal Transition....(15)", mgr.GetErrorMessage(CSimManager.ErrorMessageNumber));
+                Assert.False(task.EXsetNumberExec(3));
+                Assert.True(mgr.PauseSimTask());
+                Assert.Equal(TaskStatusLMS.TASK_PAUSE, task.MONgetTaskStatus());
+                Assert.False(mgr.PauseSimTask());
+                Assert.True(mgr.ResumeSimTask());
+                Assert.True(mgr.StopSimTask());
+                Assert.Equal(TaskStatusLMS.TASK_ABORT, task.MONgetTaskStatus());
+                Assert.False(mgr.ResumeSimTask());
+                Assert.False(mgr.StopSimTask());
+                Assert.Equal(15, CSimManager.ErrorMessageNumber);
+                Assert.True(mgr.StartSimTask());
+                Assert.True(mgr.DeleteSimTask());
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void LiveDataReachesMonitorPushAndDiagnosticLists()
+        {
+            using (Head(8))
+            {
+                CSimMgrLMS mgr = Strapped(8);
+                CSimTask task = Streaming(mgr, RawStatus, Distance);
+                FIFORecord[] now = Monitor(task, RawStatus, Distance, 2);
+                Assert.Equal(0xC000, now[0].Raw);
+                Assert.True(now[1].Processed > 0);
+                Assert.False(task.MONgetData(RawStatus, Distance, new FIFORecord[2], 1));
+                Assert.Equal(23, CSimManager.ErrorMessageNumber);
+
+                mgr.SetLedBlank();
+                Until(() => Monitor(task, RawStatus, 0, 1)[0].Raw == 0xC001);
+
+                int pushed = 0;
+                mgr.XDLaserSWCommunication(data => pushed++);
+                Until(() => pushed > 10);
+
+                task.SetSignal_Index(0);
+                task.SetSignal_Index(1);
+                Thread.Sleep(100);
+                List<double> times = null, distances = null;
+                task.GetDiagnoticData(ref times, ref distances);
+                Assert.NotEmpty(times);
+                Assert.Equal(times.Count, distances.Count);
+                List<double> all = task.GetDataList();
+                int collected = all.Count;
+                Thread.Sleep(100);
+                Assert.Equal(collected, all.Count);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void HeadAdministrationReachesTheHead()
+        {
+            using (LaserHead head = Head(9))
+            {
+                CSimMgrLMS mgr = Strapped(9);
+                var cnf = new byte[5 * 1024];
+                Assert.True(mgr.ReadLaserCnf(cnf, out int length));
+                Assert.Equal(head.Cnf, Encoding.ASCII.GetString(cnf, 0, length));
+
+                string longCnf = head.Cnf + new string(' ', 1500 - head.Cnf.Length);
+                Assert.True(mgr.WriteLaserCnf(Encoding.ASCII.GetBytes(longCnf), longCnf.Length));
+                Until(() => head.Cnf == longCnf);
+                Assert.True(mgr.ReadLaserCnf(cnf, out length));
+                Assert.Equal(1500, length);
+
+                byte[] ini = Encoding.ASCII.GetBytes("INI FROM THE HOST");
+                Assert.True(mgr.SetLaserIni(ini, ini.Length));
+                var read = new byte[ini.Length];
+                Assert.True(mgr.GetLaserIni(read, read.Length));
+                Assert.Equal(ini, read);
+                Assert.True(mgr.SaveLaserIni());
+                Assert.Equal(ini, head.SavedIni);
+
+                Assert.Equal(0, mgr.SetIPConfig("127.0.3.9", "255.0.0.0", "127.0.3.1"));
+                Assert.Equal(0, mgr.RetrieveIPConfig(out string ip, out string netmask, out string gateway));
+                Assert.Equal(new[] { "127.0.3.9", "255.0.0.0", "127.0.3.1" }, new[] { ip, netmask, gateway });
+
+                mgr.SetLaserSerialNo(4321);
+                Until(() => head.Serial == 4321);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void HotResetZeroesTheDistance()
+        {
+            using (LaserHead head = Head(10, 0))
+            {
+                head.Position = 100000;
+                CSimMgrLMS mgr = Strapped(10);
+                CSimTask task = Streaming(mgr, 0, Distance);
+                Assert.Equal(100000 * MmPerCount, Monitor(task, 0, Distance, 1)[0].Processed, 3);
+                Assert.True(mgr.Reset(ResetType.HOT));
+                Until(() => Math.Abs(Monitor(task, 0, Distance, 1)[0].Processed) < 1e-9);
+                Assert.True(mgr.Reset(ResetType.COLD));
+
+                Assert.False(mgr.Reset((ResetType)3));
+                Assert.Equal((int)ErrorMessage.APILMSControllerReset, CSimManager.ErrorMessageNumber);
+                mgr.CreateSimTask();
+                Assert.Equal((int)ErrorMessage.TaskNotCreated, CSimManager.ErrorMessageNumber);
+                mgr.Unstrap();
+                Assert.False(mgr.Reset(ResetType.COLD));
+                Assert.Equal((int)ErrorMessage.UnstrappedInController, CSimManager.ErrorMessageNumber);
+            }
+        }
+
+        [Fact]
+        public void FilteredDistanceIsTheWindowMeanUnlessTheFilterIsOff()
+        {
+            using (Head(11))
+            {
+                CSimMgrLMS mgr = Strapped(11);
+                CSimTask task = Streaming(mgr, 0, Distance | Filtered);
+                foreach (bool filter in new[] { true, false })
+                {
+                    Assert.True(mgr.TaskEnvironment(Environment(filter)));
+                    Thread.Sleep(100);
+                    Assert.True(task.DCsetup(0, Distance | Filtered));
+                    Assert.True(task.EXsetNumberExec(60));
+                    Assert.True(task.EVsetTimerStore(0.5));
+                    Run(mgr);
+                    List<FIFORecord[]> records = Retrieve(task, 2);
+                    var outputs = new List<double>();
+                    foreach (FIFORecord[] r in records)
+                    {
+                        if (outputs.Count == 0 || outputs[outputs.Count - 1] != r[0].Processed)
+                            outputs.Add(r[0].Processed);
+                        double expected = !filter ? r[0].Processed
+                            : outputs.Count >= 4 ? outputs.Skip(outputs.Count - 4).Average() : r[1].Processed;
+                        Assert.Equal(expected, r[1].Processed, 9);
+                    }
+                    Assert.True(outputs.Count > 10);
+                }
                 mgr.Unstrap();
             }
         }
