@@ -12,6 +12,7 @@ namespace Example
         {
             switch (args.Length > 0 ? args[0] : "")
             {
+                case "laser": return LaserExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
