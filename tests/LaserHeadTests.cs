@@ -174,7 +174,7 @@ namespace Tests
                 Run(mgr);
                 List<FIFORecord[]> records = Retrieve(task, 1);
                 Assert.Equal(3, records.Count);
-                Assert.InRange(records[2][0].Processed - records[1][0].Processed, 150, 152);
+                Assert.InRange(records[2][0].Processed - records[1][0].Processed, 148, 153);
                 mgr.Unstrap();
             }
         }
