@@ -13,6 +13,9 @@ namespace Example
             switch (args.Length > 0 ? args[0] : "")
             {
                 case "laser": return LaserExample.Run(args);
+                case "ballbar": return BallbarExample.Run(args);
+                case "compensation": return CompensationExample.Run(args);
+                case "xdlaser": return XdLaserExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
