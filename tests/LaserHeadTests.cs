@@ -263,14 +263,17 @@ namespace Tests
                 task.SetSignal_Index(0);
                 task.SetSignal_Index(1);
                 Thread.Sleep(100);
-                List<double> times = null, distances = null;
-                task.GetDiagnoticData(ref times, ref distances);
-                Assert.NotEmpty(times);
-                Assert.Equal(times.Count, distances.Count);
                 List<double> all = task.GetDataList();
+                Thread.Sleep(50);
                 int collected = all.Count;
                 Thread.Sleep(100);
                 Assert.Equal(collected, all.Count);
+                task.SetSignal_Index(3);
+                List<double> times = null, distances = null;
+                task.GetDiagnoticData(ref times, ref distances);
+                Assert.NotEmpty(times);
+                Assert.Equal(all, times);
+                Assert.Equal(times.Count, distances.Count);
                 mgr.Unstrap();
             }
         }
