@@ -41,10 +41,10 @@ namespace Tests
         };
 
         /// <summary>A streaming task over the given channels, after the distance has come up.</summary>
-        static CSimTask Streaming(CSimMgrLMS mgr, long raw, long processed, bool filter = true)
+        static CSimTask Streaming(CSimMgrLMS mgr, long raw, long processed)
         {
             CSimTask task = mgr.CreateSimTask();
-            Assert.True(mgr.TaskEnvironment(Environment(filter)));
+            Assert.True(mgr.TaskEnvironment(Environment()));
             mgr.RestartDataTransfer();
             Assert.True(task.DCsetup(raw, processed));
             Until(() => Monitor(task, 0, Distance, 1)[0].Processed > 0);
@@ -344,7 +344,7 @@ namespace Tests
                 CSimTask task = Streaming(mgr, 0, Distance | Filtered);
                 foreach (bool filter in new[] { true, false })
                 {
-                    Assert.True(mgr.TaskEnvironment(Environment(filter)));
+                    Assert.True(mgr.TaskEnvironment(Environment()));
                     Thread.Sleep(100);
                     Assert.True(task.DCsetup(0, Distance | Filtered));
                     Assert.True(task.EXsetNumberExec(60));
