@@ -344,7 +344,7 @@ namespace Tests
                 CSimTask task = Streaming(mgr, 0, Distance | Filtered);
                 foreach (bool filter in new[] { true, false })
                 {
-                    Assert.True(mgr.TaskEnvironment(Environment()));
+                    Assert.True(mgr.TaskEnvironment(Environment(filter)));
                     Thread.Sleep(100);
                     Assert.True(task.DCsetup(0, Distance | Filtered));
                     Assert.True(task.EXsetNumberExec(60));
