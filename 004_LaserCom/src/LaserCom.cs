@@ -597,7 +597,7 @@ namespace LaserCom
             pkgCmd[3] = 0;
             pkgCmd[4] = (byte)LASER_COMMAND_SET_INI;
 
-            Array.Copy(pCnfBuff, 0, pkgCmd, 4, lBuffLenth);
+            Array.Copy(pCnfBuff, 0, pkgCmd, 5, lBuffLenth);
 
             UInt32 sum = 0;
             int i = 2;

@@ -65,12 +65,6 @@ namespace LaserHeadStub
                 catch (Exception) { if (running) continue; return; }
                 if (c.Length < 6 || c[0] != 0x7E || c[1] != 0x5D)
                     continue;
-                if (c[2] == 2)   // SET_INI: the host writes its data from byte 4 on
-                {
-                    Ini = Slice(c, 4, c.Length - 7);
-                    Reply(from, Frame(1, 0, 0, new byte[5]));
-                    continue;
-                }
                 switch (c[4])
                 {
                     case 1: host = from; streaming = true; break;
@@ -86,6 +80,7 @@ namespace LaserHeadStub
                         byte[] a = IPAddress.TryParse(IpConfig[get], out var ip) ? ip.GetAddressBytes() : new byte[4];
                         Reply(from, Frame(1, 0, 11, new byte[] { c[5], a[3], a[2], a[1], a[0] }));
                         break;
+                    case 12: Ini = Slice(c, 5, c.Length - 7); Reply(from, Frame(1, 0, 0, new byte[5])); break;
                     case 13: Reply(from, Frame(1, 1, 13, Ini)); break;
                     case 14:   // WRITE_CNF: chunks of 1000 bytes carry 0 in byte 3, the last one 1 and gets a reply
                         pendingCnf.Write(c, 5, c.Length - 7);
