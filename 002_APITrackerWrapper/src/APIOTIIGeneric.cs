@@ -624,6 +624,7 @@ namespace APITrackerWrapper
 
 			private float airHumidity;
 
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
 			private float[] materialTemp;
 
 			private float tgAirTemp;
