@@ -83,6 +83,7 @@ namespace Tracker
         CancellationTokenSource m_ctsUpdateRT;
         private void RtTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
+            GetRTData(ref realTimeInfo);
         }
 
         TorsaTec.CSimMgrLMS cSimMgrLMS;

@@ -165,25 +165,32 @@ namespace Tracker
                 }
                 else if (strDefAxis2.Contains("Z"))
                 {
-                    if (strDefAxis1.Contains("+")) { dmUserFrame.dvz = VectorsSub(ref B, ref A); }
-                    else if (strDefAxis1.Contains("-")) { dmUserFrame.dvz = VectorsSub(ref A, ref B); }
-                    if (strDefAxis2.Contains("X"))
-                    {
-                        if (strDefAxis2.Contains("+")) { dmUserFrame.dvx = VectorsSub(ref C, ref A); }
-                        else if (strDefAxis2.Contains("-")) { dmUserFrame.dvx = VectorsSub(ref A, ref C); }
-                        dmUserFrame.dvy = VectorsCrossProduct(ref dmUserFrame.dvz, ref dmUserFrame.dvx);
-                        dmUserFrame.dvx = VectorsCrossProduct(ref dmUserFrame.dvy, ref dmUserFrame.dvz);
-                    }
-                    else if (strDefAxis2.Contains("Y"))
-                    {
-                        if (strDefAxis2.Contains("+")) { dmUserFrame.dvy = VectorsSub(ref C, ref A); }
-                        else if (strDefAxis2.Contains("-")) { dmUserFrame.dvy = VectorsSub(ref A, ref C); }
-                        dmUserFrame.dvx = VectorsCrossProduct(ref dmUserFrame.dvy, ref dmUserFrame.dvz);
-                        dmUserFrame.dvy = VectorsCrossProduct(ref dmUserFrame.dvz, ref dmUserFrame.dvx);
-                    }
-                    else if (strDefAxis2.Contains("Z")) { return false; }
-
+                    if (strDefAxis2.Contains("+")) { dmUserFrame.dvz = VectorsSub(ref C, ref A); }
+                    else if (strDefAxis2.Contains("-")) { dmUserFrame.dvz = VectorsSub(ref A, ref C); }
+                    dmUserFrame.dvx = VectorsCrossProduct(ref dmUserFrame.dvy, ref dmUserFrame.dvz);
+                    dmUserFrame.dvz = VectorsCrossProduct(ref dmUserFrame.dvx, ref dmUserFrame.dvy);
                 }
+
+            }
+            else if (strDefAxis1.Contains("Z"))
+            {
+                if (strDefAxis1.Contains("+")) { dmUserFrame.dvz = VectorsSub(ref B, ref A); }
+                else if (strDefAxis1.Contains("-")) { dmUserFrame.dvz = VectorsSub(ref A, ref B); }
+                if (strDefAxis2.Contains("X"))
+                {
+                    if (strDefAxis2.Contains("+")) { dmUserFrame.dvx = VectorsSub(ref C, ref A); }
+                    else if (strDefAxis2.Contains("-")) { dmUserFrame.dvx = VectorsSub(ref A, ref C); }
+                    dmUserFrame.dvy = VectorsCrossProduct(ref dmUserFrame.dvz, ref dmUserFrame.dvx);
+                    dmUserFrame.dvx = VectorsCrossProduct(ref dmUserFrame.dvy, ref dmUserFrame.dvz);
+                }
+                else if (strDefAxis2.Contains("Y"))
+                {
+                    if (strDefAxis2.Contains("+")) { dmUserFrame.dvy = VectorsSub(ref C, ref A); }
+                    else if (strDefAxis2.Contains("-")) { dmUserFrame.dvy = VectorsSub(ref A, ref C); }
+                    dmUserFrame.dvx = VectorsCrossProduct(ref dmUserFrame.dvy, ref dmUserFrame.dvz);
+                    dmUserFrame.dvy = VectorsCrossProduct(ref dmUserFrame.dvz, ref dmUserFrame.dvx);
+                }
+                else if (strDefAxis2.Contains("Z")) { return false; }
 
             }
 
