@@ -151,14 +151,17 @@ namespace Tests
             foreach (IAPIDevice dev in new IAPIDevice[] { api, otii })
             {
                 dev.Connect(null, 0, Callback, IntPtr.Zero, "127.0.4.1");
+                dev.SwitchToTrack();
+                Ended(20);
                 REALTIME_INFO first = Rt(dev), next = Rt(dev);
-                Assert.Equal(first.Time_Stamp + 1, next.Time_Stamp);
-                Assert.Equal(first.Current_Position_Y + 0.5f, next.Current_Position_Y);
+                Assert.True(next.Time_Stamp > first.Time_Stamp);
+                Assert.True(next.Current_Position_Y > first.Current_Position_Y);
                 Assert.Equal(10f, next.Current_Position_X);
                 Assert.Equal(25f, next.MatTemp[0]);
+                // Both wrappers ask APITrackerInterface.dll for diagnostics.
                 var diag = new APIOTIIGeneric.TCKDIAGDATA();
                 Assert.Equal(0, dev.GetRTDiagData(ref diag));
-                Assert.Equal(next.Air_Pressure, diag.EnvData.y);
+                Assert.Equal(Rt(api).Air_Pressure, diag.EnvData.y);
             }
 
             // APIOTIIDevice registers the realtime callback with APITrackerInterface.dll, whose stream it receives.

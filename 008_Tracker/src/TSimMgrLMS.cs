@@ -251,7 +251,10 @@ namespace Tracker
 
         public void SetStaticEnvironment(float airt,float airp,float mat)
         {
-
+            // Fixed values with automatic updates off: the humidity stays at the latest reading,
+            // the material temperature goes to the task's settings.
+            base.SimTask.Settings.MatTemperature = mat;
+            maPIDevice.SetEnvironment(airp, airt, realTimeInfo.Air_Humidity, false, 5000);
         }
 
         public override void SetTrackerEnvironmentWhenStartSampling(bool flag)

@@ -110,8 +110,8 @@ namespace NordeRio
             }
             else
             {
-                // 将布尔值转换为数字（Convert boolean to number）
-                errorMessage = Convert.ToInt32(status);
+                // A failed Init reports the port initialization error, (2) in the message table.
+                errorMessage = 2;
                 wasPortInitialized = false;
             }
 

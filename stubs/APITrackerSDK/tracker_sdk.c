@@ -4,7 +4,8 @@
  * (see stub.mk). It exports every function 002_APITrackerWrapper imports (Cdecl, a C# bool parameter
  * is a 4-byte int, strings are char*), keeps the state the calls set, answers the getters from it,
  * fills REALTIME_INFO records in the layout the C# declares (APIGeneric, or APIOTIIGeneric with OTII)
- * with a target that moves 0.5 mm along Y per record, and runs tasks (Home, switches, jogs, searches)
+ * with a target that, while the tracker is in track mode, moves 0.5 mm along Y per record (Home brings
+ * it back to Y = 1000 mm), and runs tasks (Home, switches, jogs, searches)
  * on a thread for about 50 ms, then calls the connect callback with a TASK_RESULT.
  * The tracker answers at the address in APITRACKER_STANDIN_IP, or at any address when it is unset.
  */
@@ -95,7 +96,7 @@ static int connected, mode, power = 1, frontSight = 1, leveled, bkChecked, captu
 static int task, taskCur, taskTotal = 5, streaming, sigmaOn;
 static float pressure = 760, temperature = 20, humidity = 50, az, el;
 static int autoEnv = 1;
-static unsigned tick, camFrames;
+static unsigned tick, travel, camFrames;
 static uint64_t sigmaEnd;
 static CALLBACK taskCallback, rtCallback;
 static void *taskParam, *streamParam;
@@ -114,11 +115,12 @@ static void report(int id, int success, int error)
     if (taskCallback) taskCallback(&r, taskParam);
 }
 
-/* One record from the state; each record moves the target 0.5 mm along Y. */
+/* One record from the state; in track mode each record moves the target 0.5 mm along Y. */
 static void fill(REALTIME_INFO *rt)
 {
     pthread_mutex_lock(&lock);
     unsigned t = tick++;
+    float y = 1000.0f + 0.5f * (mode == 2 ? travel++ : travel);
     memset(rt, 0, sizeof *rt);
     rt->Warm_Up_Time = 1;
     rt->bWeather = (U1)autoEnv;
@@ -126,7 +128,7 @@ static void fill(REALTIME_INFO *rt)
     rt->Operation_Mode = mode;
     rt->Time_Stamp = t;
     rt->X = rt->X_Filter = 10.0f;
-    rt->Y = rt->Y_Filter = 1000.0f + 0.5f * t;
+    rt->Y = rt->Y_Filter = y;
     rt->Z = rt->Z_Filter = 20.0f;
     rt->Laser_Distance = rt->Laser_Distance_Filter = rt->ADM[5] = sqrtf(rt->X * rt->X + rt->Y * rt->Y + rt->Z * rt->Z);
     rt->Laser_Intensity = 0.8f;
@@ -156,7 +158,7 @@ static void *run_task(void *arg)
     pthread_mutex_lock(&lock);
     if (!aborted) {
         switch (id) {
-        case T_HOME: mode = 2; tick = 0; az = el = 0; break;
+        case T_HOME: mode = 2; travel = 0; az = el = 0; break;
         case T_SWITCH_IDLE: mode = 0; break;
         case T_SWITCH_POSITION: mode = 1; break;
         case T_SWITCH_TRACK: case T_TARGET_SEARCH: case T_ACC_SEARCH: mode = 2; break;
