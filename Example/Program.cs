@@ -14,6 +14,8 @@ namespace Example
             {
                 case "ballbar": return BallbarExample.Run(args);
                 case "compensation": return CompensationExample.Run(args);
+                case "xdlaser": return XdLaserExample.Run(args);
+                case "swivel": return SwivelExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;

@@ -73,8 +73,7 @@ namespace SwivelCheck
 
         ~SwivelCheckDataCollection()
         {
-            // Runs on the finalizer thread and can throw if the mode source already holds a
-            // result.
+            // Runs on the finalizer thread.
             StopDataCollectionProc();
         }
 
@@ -102,9 +101,9 @@ namespace SwivelCheck
 
             if (measurement_mode_assigned_ != null)
             {
-                // Idle wakes the worker so it can see the cancellation and exit; SetResult throws
-                // if a result was already set.
-                measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_Idle);
+                // Idle wakes the worker so it can see the cancellation and exit; a source that
+                // already holds a result (a second stop) is left as it is.
+                measurement_mode_assigned_.TrySetResult(MeasurementMode.MeasurementMode_Idle);
             }
         }
 
@@ -127,7 +126,7 @@ namespace SwivelCheck
             number_of_points_for_averaging_ = number_of_points * 100;
             // Wakes the worker thread, which is blocked on this completion source; the caller then
             // blocks until the worker sets the result.
-            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_SinglePoint_Both);
+            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_LevelEncoder);
 
             ErrorType ret = measurement_result_wait_.Task.Result;
 
@@ -158,7 +157,7 @@ namespace SwivelCheck
             measurement_result_wait_ = new TaskCompletionSource<ErrorType>();
 
             number_of_points_for_averaging_ = number_of_points * 100;
-            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_SinglePoint_Encoder);
+            measurement_mode_assigned_.SetResult(MeasurementMode.MeasurementMode_Encoder);
 
 
             ErrorType ret = measurement_result_wait_.Task.Result;
@@ -217,10 +216,10 @@ namespace SwivelCheck
 
         private void CreateMeasurementFunctionMap()
         {
-            measurement_function_map_[MeasurementMode.MeasurementMode_SinglePoint_Encoder] =
+            measurement_function_map_[MeasurementMode.MeasurementMode_Encoder] =
             SinglePointMeasurementEncoder;
 
-            measurement_function_map_[MeasurementMode.MeasurementMode_SinglePoint_Both] =
+            measurement_function_map_[MeasurementMode.MeasurementMode_LevelEncoder] =
             SinglePointMeasurementLevelAndEncoder;
         }
 

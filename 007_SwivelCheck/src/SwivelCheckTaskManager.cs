@@ -204,24 +204,24 @@ namespace SwivelCheck
             task_function_map_[TaskMode.TaskMode_SetEncoderPGain] = SetEncoderPGain;
             task_function_map_[TaskMode.TaskMode_SetEncoderIGain] = SetEncoderIGain;
             task_function_map_[TaskMode.TaskMode_SetEncoderDGain] = SetEncoderDGain;
-            task_function_map_[TaskMode.TaskMode_SetTachGain] = SetTachGain;
+            task_function_map_[TaskMode.TaskMode_TachGain] = SetTachGain;
             task_function_map_[TaskMode.TaskMode_LevelJogTo] = LevelJogTo;
-            task_function_map_[TaskMode.TaskMode_SetLevelPGain] = SetLevelPGain;
-            task_function_map_[TaskMode.TaskMode_SetLevelIGain] = SetLevelIGain;
-            task_function_map_[TaskMode.TaskMode_SetLevelDGain] = SetLevelDGain;
-            task_function_map_[TaskMode.TaskMode_SetMotorOPMode] = SetMotorOPMode;
-            task_function_map_[TaskMode.TaskMode_SetEncoderCommand] = SetEncoderCommand;
-            task_function_map_[TaskMode.TaskMode_SetManualMotorDriveStrength] = SetManualMotorDriveStrength;
-            task_function_map_[TaskMode.TaskMode_SetPIDControlMode] = SetPIDControlMode;
+            task_function_map_[TaskMode.TaskMode_LevelPGain] = SetLevelPGain;
+            task_function_map_[TaskMode.TaskMode_LevelIGain] = SetLevelIGain;
+            task_function_map_[TaskMode.TaskMode_LevelDGain] = SetLevelDGain;
+            task_function_map_[TaskMode.TaskMode_MotorOPMode] = SetMotorOPMode;
+            task_function_map_[TaskMode.TaskMode_EncoderCommand] = SetEncoderCommand;
+            task_function_map_[TaskMode.TaskMode_MotorDriveStrength] = SetManualMotorDriveStrength;
+            task_function_map_[TaskMode.TaskMode_PIDControlMode] = SetPIDControlMode;
             task_function_map_[TaskMode.TaskMode_SetOPMode] = SetOPMode;
             task_function_map_[TaskMode.TaskMode_SetPhysicalSetup] = SetPhysicalSetup;
             task_function_map_[TaskMode.TaskMode_SinglePointLevelEncoder] = SinglePointMeasurementLevelAndEncoder;
             task_function_map_[TaskMode.TaskMode_SinglePointEncoder] = SinglePointMeasurementEncoder;
-            task_function_map_[TaskMode.TaskMode_SetLissajousCurveData] = SetLissajousCurveData;
-            task_function_map_[TaskMode.TaskMode_SetEnc1SinOff] = SetEnc1SinOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc1CosOff] = SetEnc1CosOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc2SinOff] = SetEnc2SinOff;
-            task_function_map_[TaskMode.TaskMode_SetEnc2CosOff] = SetEnc2CosOff;
+            task_function_map_[TaskMode.TaskMode_SetSendLissajousCurveData] = SetLissajousCurveData;
+            task_function_map_[TaskMode.TaskMode_SetENC1SINOFF] = SetEnc1SinOff;
+            task_function_map_[TaskMode.TaskMode_SetENC1COSOFF] = SetEnc1CosOff;
+            task_function_map_[TaskMode.TaskMode_SetENC2SINOFF] = SetEnc2SinOff;
+            task_function_map_[TaskMode.TaskMode_SetENC2COSOFF] = SetEnc2CosOff;
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace SwivelCheck
                         measure_task_sm_ = (byte)HardwareConnection.Wait_Connection;
                         break;
                     case (byte)HardwareConnection.Wait_Connection:
-                        error = hw_comm_.Connect();
+                        error = hw_comm_.Connect(task_parameter_map_[current_task_] as string);
                         measure_task_sm_ = (byte)HardwareConnection.Wait_RTDataSampling;
                         // A failed connect skips straight to Connection_Complete, which returns
                         // the error without starting sampling.
@@ -1289,8 +1289,8 @@ namespace SwivelCheck
                 }
             }
            
-            // Lets only one task run at a time. current_task_ goes back to Idle only in the
-            // completion callback, or in AbortCurrentTask.
+            // Lets only one task run at a time. current_task_ goes back to Idle only when the task
+            // completes, just before its callback, or in AbortCurrentTask.
             if (current_task_ != TaskMode.TaskMode_Idle)
             {
                 return ErrorType.ErrorType_OtherTaskRunning;
@@ -1345,22 +1345,23 @@ namespace SwivelCheck
 
                 }
 
+                //task done: idle before the callback, so the caller may start its next task from it
+                TaskMode done_task = current_task_;
+                current_task_ = TaskMode.TaskMode_Idle;
+
                 //send back the size and pointer of data by callback function in swivelcheck.cs
-                if ((current_task_ == TaskMode.TaskMode_SinglePointLevelEncoder) ||
-                       (current_task_ == TaskMode.TaskMode_SinglePointEncoder))
+                if ((done_task == TaskMode.TaskMode_SinglePointLevelEncoder) ||
+                       (done_task == TaskMode.TaskMode_SinglePointEncoder))
                 {
                     // Only the two single-point measurement tasks report the size of
                     // measure_points_. Every other task reports size 0, although the result still
                     // carries the same list.
-                    SendCallback(current_task_, task_success, error, (uint)measure_points_.Count);
+                    SendCallback(done_task, task_success, error, (uint)measure_points_.Count);
                 }
                 else
                 {
-                    SendCallback(current_task_, task_success, error);
+                    SendCallback(done_task, task_success, error);
                 }
-
-                //task done
-                current_task_ = TaskMode.TaskMode_Idle;
 
             }, task_function_map_[current_task_]);
             return ErrorType.ErrorType_Success;

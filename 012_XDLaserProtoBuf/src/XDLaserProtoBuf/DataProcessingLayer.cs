@@ -6,6 +6,8 @@ using Google.Protobuf;
 using XDDataModel;
 using XdLaserComm;
 using NordeRio;
+using RawData = XdLaserComm.RawData;
+using ProcessedData = XdLaserComm.ProcessedData;
 
 namespace XDLaserProtoBuf
 {
@@ -138,6 +140,10 @@ namespace XDLaserProtoBuf
 
             XDCommFrm xd = new XDCommFrm();
             xd.FrmID = BitConverter.ToUInt16(btRecvBuff, 0);
+            if (xd.FrmID != ID_XDCOMMFRM)
+            {
+                return false;
+            }
             xd.DataLen = BitConverter.ToUInt16(btRecvBuff, 2);
             xd.ChkCode = BitConverter.ToUInt16(btRecvBuff, 4);
             // The declared payload must fit inside what was received. Without this check GetRange
