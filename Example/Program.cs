@@ -16,6 +16,7 @@ namespace Example
                 case "compensation": return CompensationExample.Run(args);
                 case "xdlaser": return XdLaserExample.Run(args);
                 case "swivel": return SwivelExample.Run(args);
+                case "tracker": return TrackerExample.Run(args);
                 default:
                     Console.Error.WriteLine("usage: Example <family> <arguments>");
                     return 2;
