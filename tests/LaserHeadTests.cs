@@ -19,6 +19,8 @@ namespace Tests
         /// <summary>mm a count: wavelength / 8 × the air index at 20 °C, 760 mmHg, 50 %.</summary>
         const double MmPerCount = 0.000632991 / 8 * 0.99973;
 
+        // The host binds port octet × 100 on every address: octet 10 (port 1000) is left out, that is
+        // the protobuf lasers' port, and their tests may run at the same time.
         static LaserHead Head(int octet, double velocity = 10) =>
             new LaserHead("127.0.3." + octet, Cnf) { Velocity = velocity };
 
@@ -315,7 +317,7 @@ namespace Tests
         [Fact]
         public void HotResetZeroesTheDistance()
         {
-            using (LaserHead head = Head(10, 0))
+            using (LaserHead head = Head(12, 0))
             {
                 head.Position = 100000;
                 CSimMgrLMS mgr = Strapped(10);
