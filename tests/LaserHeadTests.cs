@@ -320,7 +320,7 @@ namespace Tests
             using (LaserHead head = Head(12, 0))
             {
                 head.Position = 100000;
-                CSimMgrLMS mgr = Strapped(10);
+                CSimMgrLMS mgr = Strapped(12);
                 CSimTask task = Streaming(mgr, 0, Distance);
                 Assert.Equal(100000 * MmPerCount, Monitor(task, 0, Distance, 1)[0].Processed, 3);
                 Assert.True(mgr.Reset(ResetType.HOT));
