@@ -122,5 +122,15 @@ namespace Tests
             Assert.Equal(new[] { "X1", "N/A" }, new[] { copy.str1stPath, copy.AvgMatTempString });
             Assert.Equal(4, changed.Count);
         }
+
+        [Fact]
+        public void AngleCopyHoldsTheOriginalsValuesInListsOfItsOwn()
+        {
+            var angle = new AngleDA { strAngA = "A", SignB = -1, AngAList = new List<float> { 0.5f, 1.5f } };
+            var copy = new AngleDA(angle);
+            copy.AngAList.Add(2.5f);
+            Assert.Equal(new object[] { "A", -1, 3 }, new object[] { copy.strAngA, copy.SignB, copy.AngAList.Count });
+            Assert.Equal(new List<float> { 0.5f, 1.5f }, angle.AngAList);
+        }
     }
 }

@@ -106,7 +106,7 @@ namespace XDDataModel
 
         public AngleDA(AngleDA angleDA)
         {
-            this.Clone();
+            JsonConvert.PopulateObject(JsonConvert.SerializeObject(angleDA), this);
         }
 
         public string strAngA { get; set; }
