@@ -76,6 +76,30 @@ namespace Tests
         }
 
         [Fact]
+        public void RefusedCallsGiveTheDriversCodeAndLeaveTheStreamRunning()
+        {
+            driver.OpenWbbDevice();
+            string sn = null, fmVer = null;
+            Assert.Equal(-3, driver.GetWbbDeviceSn(ref sn));
+            Assert.Equal(-3, driver.GetWbbDeviceFmVer(ref fmVer));
+            Assert.Equal(new[] { "", "" }, new[] { sn, fmVer });
+
+            Connect();
+            int count = 0;
+            Assert.Equal(0, driver.StartWbbDeviceDataTransmit(data => { Interlocked.Increment(ref count); return 0; }));
+            Assert.Equal(-4, driver.StartWbbDeviceDataTransmit(data => 0));
+            int before = count;
+            for (int i = 0; i < 20 && Volatile.Read(ref count) < before + 20; i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Thread.Sleep(50);
+            }
+            Assert.True(count >= before + 20);
+            driver.StopWbbDeviceDataTransmit();
+        }
+
+        [Fact]
         public void ReadsBarAndExtensionLengths()
         {
             Connect();

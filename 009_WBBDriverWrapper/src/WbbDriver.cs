@@ -52,7 +52,8 @@ namespace WBBDriverWrapper
         static extern int StopBleDeviceDataTransmit();
 
         // The delegates handed to the driver are marshalled to native function pointers that the
-        // driver calls later: kept referenced here so the GC does not collect them under it.
+        // driver calls later: kept referenced here, once the driver accepts them, so the GC does
+        // not collect them under it.
         static GetBleDevCallBackDelegate bleDevCallBack;
         static GetBleWbbRtDataCallBackDelegate bleWbbRtDataCallBack;
 
@@ -74,8 +75,9 @@ namespace WBBDriverWrapper
 
         public int ScanWbbDevice(GetBleDevCallBackDelegate del)
         {
-            bleDevCallBack = del;
-            return ScanBleDevice(del);
+            int result = ScanBleDevice(del);
+            if (result == 0) bleDevCallBack = del;
+            return result;
         }
 
         public int ConnectWbbDevice(bd_addr BleAddress, bool IsWaitForComplete)
@@ -94,6 +96,7 @@ namespace WBBDriverWrapper
             // than 9 bytes. PtrToStringAnsi reads until a terminator, and FreeHGlobal follows the
             // read because the string is copied out first.
             IntPtr p = Marshal.AllocHGlobal(9);
+            Marshal.WriteByte(p, 0);   // empty, as a refused call leaves it
             int result = GetBleDeviceSn(p);
             sn = Marshal.PtrToStringAnsi(p);
             Marshal.FreeHGlobal(p);
@@ -103,6 +106,7 @@ namespace WBBDriverWrapper
         public int GetWbbDeviceFmVer(ref string fmVer)
         {
             IntPtr p = Marshal.AllocHGlobal(9);
+            Marshal.WriteByte(p, 0);
             int result = GetBleDeviceFmVer(p);
             fmVer = Marshal.PtrToStringAnsi(p);
             Marshal.FreeHGlobal(p);
@@ -131,8 +135,9 @@ namespace WBBDriverWrapper
 
         public int StartWbbDeviceDataTransmit(GetBleWbbRtDataCallBackDelegate del)
         {
-            bleWbbRtDataCallBack = del;
-            return StartBleDeviceDataTransmit(del);
+            int result = StartBleDeviceDataTransmit(del);
+            if (result == 0) bleWbbRtDataCallBack = del;
+            return result;
         }
 
         public int StopWbbDeviceDataTransmit()
