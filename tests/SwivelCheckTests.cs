@@ -167,6 +167,7 @@ namespace Tests
                     (() => s.Device.SetEnc1CosOff(6), TaskMode.TaskMode_SetENC1COSOFF, 0x10, BitConverter.GetBytes(6)),
                     (() => s.Device.SetEnc2SinOff(7), TaskMode.TaskMode_SetENC2SINOFF, 0x13, BitConverter.GetBytes(7)),
                     (() => s.Device.SetEnc2CosOff(8), TaskMode.TaskMode_SetENC2COSOFF, 0x12, BitConverter.GetBytes(8)),
+                    (() => s.Device.SetPIDControlMode(1f), TaskMode.TaskMode_PIDControlMode, 0x0E, new byte[4]),
                 };
                 foreach (var c in cases)
                 {
@@ -176,8 +177,6 @@ namespace Tests
                     Assert.Equal(c.code, s.Stub.Codes()[before]);
                     Assert.Equal(c.payload, s.Stub.LastPayload(c.code));
                 }
-                s.Run(s.Device.SetPIDControlMode(1f), TaskMode.TaskMode_PIDControlMode);
-                Assert.Equal(OperationMode.OperationMode_Level, (OperationMode)s.Stub.OpMode);
             }
         }
 

@@ -918,6 +918,7 @@ namespace SwivelCheck
                         svady_task_sm_ = (byte)OPCheckPhase.OP_Set;
                         break;
                     case (byte)OPCheckPhase.OP_Set:
+                        error = hw_comm_.SwitchToPIDControl();
                         svady_task_sm_ = (byte)OPCheckPhase.OP_Exit;
                         break;
                     case (byte)OPCheckPhase.OP_Exit:
