@@ -1,6 +1,7 @@
 // A plain stand-in for the protobuf laser of 012_XDLaserProtoBuf, not the real device: it listens on
 // (address, 1000) of a loopback address, answers each CtrlCmd with a Response and, while transfer is on,
-// streams RealtimeData from a position it moves by a fixed step every 10 ms.
+// streams RealtimeData from a position it moves by a fixed step every 10 ms. It keeps the dead path and the
+// weather-station state (0 inactive, 1 active, 2 auto) it is sent.
 using System;
 using System.Linq;
 using System.Net;
@@ -24,6 +25,8 @@ namespace ProtoLaserStub
 
         public uint Serial { get; set; } = 4321;
         public int Resets { get; private set; }
+        public uint DeadPath { get; private set; }
+        public uint WeatherStation { get; private set; }
         public bool Transfer => transfer;
 
         public ProtoLaser(string address)
@@ -72,6 +75,8 @@ namespace ProtoLaserStub
                     case CtrlCmdID.GetSerialNum: reply.RetValue.Add(Serial); break;
                     case CtrlCmdID.TransferData: transfer = first == 1; break;
                     case CtrlCmdID.ResetLaser: position = 0; Resets++; break;
+                    case CtrlCmdID.SetDeadpath: DeadPath = first; break;
+                    case CtrlCmdID.ActiveWeatherStation: WeatherStation = first; break;
                 }
                 Send(reply);
             }

@@ -99,6 +99,31 @@ namespace Tests
         }
 
         [Fact]
+        public void TaskEnvironmentSendsTheDeadPathAndTheWeatherStationState()
+        {
+            using (var laser = new ProtoLaser("127.0.9.7"))
+            {
+                var mgr = new PSimMgrLMS();
+                Assert.True(mgr.Strap("127.0.9.7"));
+                mgr.CreateSimTask();
+                const uint units = APIDataTypes.LINEAR_METRIC | APIDataTypes.TEMP_CELSIUS | APIDataTypes.AIR_PRESSURE_METRIC;
+                var env = new EnvironmentConfig
+                {
+                    ControlSwitch = APIDataTypes.USE_SENSOR_AIR_INFO | APIDataTypes.USE_SENSOR_AIRPRESS_INFO | units,
+                    Dead_Path_Distance = 250, MaterialCoefficient = 11.5,
+                    Man_AirTemperature = 20, Man_AirPressure = 760, Man_RelativeHumidity = 50, Man_MatTemperature = 20,
+                };
+                Assert.True(mgr.TaskEnvironment(env));
+                Until(() => laser.DeadPath == 250 && laser.WeatherStation == 1);
+
+                env.ControlSwitch = APIDataTypes.USE_MAN_AIR_INFO | APIDataTypes.USE_MAN_AIRPRESS_INFO | units;
+                Assert.True(mgr.TaskEnvironment(env));
+                Until(() => laser.WeatherStation == 0);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
         public void CommandLayerConnectsAndReadsTheSerial()
         {
             using (new ProtoLaser("127.0.9.5") { Serial = 777 })

@@ -122,10 +122,13 @@ namespace XDLaserProtoBuf
         }
 
         /// <summary>
-        /// The laser keeps its own settings: nothing to hand it when the task's environment changes.
+        /// Hands the task's environment to the laser: the dead path, and its weather station active
+        /// when the wave compensation takes the laser's sensors, inactive when it is entered by hand.
         /// </summary>
         protected override void WindUpSetting()
         {
+            this.xDCommand.SendSetDeadPathCmd((float)this.SimTask.Settings.DeadPathDist);
+            this.xDCommand.SendActiveWeatherStationCmd(this.SimTask.Settings.WaveComp == 0 ? 0u : 1u, 0u);
         }
 
         protected override CSimTask CreateSubTask()
