@@ -78,15 +78,22 @@ namespace Tests
         }
 
         [Fact]
-        public void DeviceMadeFromTheSdkFolderLoadsItsSdkAndDrivesIt()
+        public void DeviceMadeFromAnotherFolderDrivesThatFoldersSdk()
         {
-            Assert.Throws<Exception>(() => new APIDevice(Path.GetFullPath("no such folder")));
-            using (var fromFolder = new APIDevice(Path.GetFullPath("API_SDK")))
+            string folder = Path.Combine(Path.GetTempPath(), "APIInterface2-" + Guid.NewGuid());
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine("API_SDK", "APIInterface2.dll"), Path.Combine(folder, "APIInterface2.dll"));
+            using (var fromFolder = new APIDevice(folder))
             {
                 Connected(fromFolder);
-                Assert.Equal(0, fromFolder.getTrackerID(out int id));
+                var point = new TARGET_CARTESIAN { x = 100, y = 0, z = 50 };
+                Assert.Equal(0, fromFolder.PointTo(ref point));
+                Assert.Equal(0, fromFolder.getRTData(out REALTIME_INFO rt));
+                Assert.Equal(50, rt.Current_Position_Z, 3);
+                Assert.False(dev.IsConnected());
                 Assert.Equal(0, fromFolder.DisConnect());
             }
+            Directory.Delete(folder, true);
         }
 
         [Fact]

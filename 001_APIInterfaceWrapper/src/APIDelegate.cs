@@ -91,12 +91,20 @@ namespace APIInterfaceWrapper
         #region Delegate types
         public delegate void LoadObject();
 
+        public delegate void ReleaseObject();
+
         public delegate int PointTo(ref TARGET_Cartesian tg);
         /// <summary>
         /// The type parameter is a placeholder named like the struct and is not tied to
         /// TARGET_Cartesian. Any type given for it must have the same native layout.
         /// </summary>
         public delegate int PointTo<TARGET_CARTESIAN>(ref TARGET_CARTESIAN tg);
+
+        /// <summary>
+        /// The export for TARGET_CARTESIAN: the generic type above is named PointTo`1, which the
+        /// library does not export, and a generic type cannot be bound to a function pointer.
+        /// </summary>
+        public delegate int PointTo2(ref TARGET_CARTESIAN tg);
 
         public delegate int ADMAutoSet(bool flag);
 

@@ -8,10 +8,11 @@ using System.Runtime.InteropServices;
 namespace APIInterfaceWrapper
 {
     /// <summary>
-    /// Every member forwards to static members of APIExternFunction, so all instances drive the
-    /// same loaded library and connection. The instance fields hold only scratch buffers and the
-    /// connect callback. Optional handle arguments that are left out reach the library as
-    /// IntPtr.Zero.
+    /// Every member of an instance made by the parameterless constructor forwards to static members
+    /// of APIExternFunction, so all such instances drive the same loaded library and connection; an
+    /// instance made from a folder forwards to that folder's library through its APIDelegate. The
+    /// other instance fields hold only scratch buffers and the connect callback. Optional handle
+    /// arguments that are left out reach the library as IntPtr.Zero.
     /// </summary>
     public class APIDevice : APITrackerWrapper.IAPIDevice, IDisposable
     {
@@ -49,10 +50,15 @@ namespace APIInterfaceWrapper
         /// <summary>
         /// Records what this instance loaded. Null means LoadObject was not called; false means the
         /// parameterless constructor loaded the object from the API_SDK folder, true that the folder
-        /// constructor loaded it from the given folder. Dispose calls
-        /// ReleaseObject only in the false case.
+        /// constructor loaded it from the given folder. Dispose calls ReleaseObject of the library that
+        /// loaded it: APIExternFunction's in the false case, _apiDelegate's in the true case.
         /// </summary>
         bool? _initialWithPath = null;
+        /// <summary>
+        /// The library of the folder constructor, which every call of this instance goes to; null for
+        /// the parameterless constructor, whose calls go through APIExternFunction.
+        /// </summary>
+        APIDelegate _apiDelegate;
         public APIDevice()
         {
             // The path is relative, so the result depends on Environment.CurrentDirectory at
@@ -72,16 +78,16 @@ namespace APIInterfaceWrapper
         }
 
         /// <summary>
-        /// Loads the SDK of dllDirectory and makes its object there. The calls of this class still
-        /// go through APIExternFunction, so they reach that SDK when it is the library the
-        /// API_SDK path resolves to.
+        /// Loads the SDK of dllDirectory and makes its object there; the calls of this instance go to
+        /// that SDK through _apiDelegate.
         /// </summary>
         public APIDevice(string dllDirectory)
         {
             string path = Path.Combine(dllDirectory, API_DLL_NAME);
             if (!File.Exists(path))
                 throw new Exception(path + " dose not exists! ");
-            new APIDelegate(path).Function<APIDelegate.LoadObject>()();
+            _apiDelegate = new APIDelegate(path);
+            _apiDelegate.Function<APIDelegate.LoadObject>()();
             m_tempRtInfo = new REALTIME_INFO();
             _initialWithPath = true;
         }
@@ -96,6 +102,8 @@ namespace APIInterfaceWrapper
 
             if (_initialWithPath == false)
                 APIExternFunction.ReleaseObject();
+            else
+                _apiDelegate.Function<APIDelegate.ReleaseObject>()();
         }
 
         /// <summary>
@@ -111,18 +119,18 @@ namespace APIInterfaceWrapper
 
         public int AbortTask()
         {
-            return APIExternFunction.AbortTask();
+            return _apiDelegate == null ? APIExternFunction.AbortTask() : _apiDelegate.Function<APIDelegate.AbortTask>()();
         }
 
         public int AccInspect()
         {
-            return APIExternFunction.AccInspect();
+            return _apiDelegate == null ? APIExternFunction.AccInspect() : _apiDelegate.Function<APIDelegate.AccInspect>()();
         }
 
 
         public int AccMeasure(int avg_time = 750, bool bWarning = false)
         {
-            return APIExternFunction.AccMeasure(avg_time, bWarning);
+            return _apiDelegate == null ? APIExternFunction.AccMeasure(avg_time, bWarning) : _apiDelegate.Function<APIDelegate.AccMeasure>()(avg_time, bWarning);
         }
 
         /// <summary>
@@ -131,23 +139,23 @@ namespace APIInterfaceWrapper
         /// </summary>
         public int AccScan(int avg_time = 750, bool bWarning = false, TrackerTaskCallback pScanCallBk = null, IntPtr? p = null)
         {
-            return APIExternFunction.AccScan(avg_time, bWarning, pScanCallBk, p.GetValueOrDefault());
+            return _apiDelegate == null ? APIExternFunction.AccScan(avg_time, bWarning, pScanCallBk, p.GetValueOrDefault()) : _apiDelegate.Function<APIDelegate.AccScan>()(avg_time, bWarning, pScanCallBk, p.GetValueOrDefault());
         }
 
 
         public int AccSearch()
         {
-            return APIExternFunction.AccSearch();
+            return _apiDelegate == null ? APIExternFunction.AccSearch() : _apiDelegate.Function<APIDelegate.AccSearch>()();
         }
 
         public int ADMAutoSet(bool flag)
         {
-            return APIExternFunction.ADMAutoSet(flag);
+            return _apiDelegate == null ? APIExternFunction.ADMAutoSet(flag) : _apiDelegate.Function<APIDelegate.ADMAutoSet>()(flag);
         }
 
         public int ADMReset()
         {
-            return APIExternFunction.ADMReset();
+            return _apiDelegate == null ? APIExternFunction.ADMReset() : _apiDelegate.Function<APIDelegate.ADMReset>()();
         }
 
         /// <summary>
@@ -155,36 +163,36 @@ namespace APIInterfaceWrapper
         /// </summary>
         public int applyVirtualLevel(bool bEnableVL, bool bAbsoluteMode = true, double[] fixedRxyz = null)
         {
-            return APIExternFunction.applyVirtualLevel(bEnableVL, bAbsoluteMode, fixedRxyz);
+            return _apiDelegate == null ? APIExternFunction.applyVirtualLevel(bEnableVL, bAbsoluteMode, fixedRxyz) : _apiDelegate.Function<APIDelegate.applyVirtualLevel>()(bEnableVL, bAbsoluteMode, fixedRxyz);
         }
 
         public int autoDetect(double dTime, TrackerTaskCallback pTaskCallBk, IntPtr? p = null)
         {
-            return APIExternFunction.autoDetect(dTime, pTaskCallBk, p.GetValueOrDefault());
+            return _apiDelegate == null ? APIExternFunction.autoDetect(dTime, pTaskCallBk, p.GetValueOrDefault()) : _apiDelegate.Function<APIDelegate.autoDetect>()(dTime, pTaskCallBk, p.GetValueOrDefault());
         }
         public int BKSightChecking()
         {
-            return APIExternFunction.BKSightChecking();
+            return _apiDelegate == null ? APIExternFunction.BKSightChecking() : _apiDelegate.Function<APIDelegate.BKSightChecking>()();
         }
 
         public int BKSightOperation()
         {
-            return APIExternFunction.BKSightOperation();
+            return _apiDelegate == null ? APIExternFunction.BKSightOperation() : _apiDelegate.Function<APIDelegate.BKSightOperation>()();
         }
 
         public int Calibration(RAPIDSCAN_CALIBRATION RSCal, int iGroupNumber)
         {
-            return APIExternFunction.Calibration(RSCal, iGroupNumber);
+            return _apiDelegate == null ? APIExternFunction.Calibration(RSCal, iGroupNumber) : _apiDelegate.Function<APIDelegate.Calibration>()(RSCal, iGroupNumber);
         }
 
         public int CameraSearch(float timeout = 10.0F)
         {
-            return APIExternFunction.CameraSearch(timeout);
+            return _apiDelegate == null ? APIExternFunction.CameraSearch(timeout) : _apiDelegate.Function<APIDelegate.CameraSearch>()(timeout);
         }
 
         public int closeIVisionDlg(IntPtr? p = null)
         {
-            return APIExternFunction.closeIVisionDlg(p.GetValueOrDefault());
+            return _apiDelegate == null ? APIExternFunction.closeIVisionDlg(p.GetValueOrDefault()) : _apiDelegate.Function<APIDelegate.closeIVisionDlg>()(p.GetValueOrDefault());
         }
 
         public int Connect(String sPath, int nDev, TrackerTaskCallback pTaskCallBk, IntPtr? param = null, String ip = null)
@@ -197,7 +205,7 @@ namespace APIInterfaceWrapper
                 // lives.
                 if (m_connectCallBack == null)
                     m_connectCallBack = pTaskCallBk;
-                return APIExternFunction.Connect(sPath, nDev, pTaskCallBk, param.GetValueOrDefault(), ip);
+                return _apiDelegate == null ? APIExternFunction.Connect(sPath, nDev, pTaskCallBk, param.GetValueOrDefault(), ip) : _apiDelegate.Function<APIDelegate.Connect>()(sPath, nDev, pTaskCallBk, param.GetValueOrDefault(), ip);
             }
             catch (Exception exp)
             {
@@ -211,22 +219,25 @@ namespace APIInterfaceWrapper
 
         public int DisConnect()
         {
-            return APIExternFunction.DisConnect();
+            return _apiDelegate == null ? APIExternFunction.DisConnect() : _apiDelegate.Function<APIDelegate.DisConnect>()();
         }
 
         public void DisplayAPIErrorMessage(int errorCode)
         {
-            APIExternFunction.DisplayAPIErrorMessage(errorCode);
+            if (_apiDelegate == null)
+                APIExternFunction.DisplayAPIErrorMessage(errorCode);
+            else
+                _apiDelegate.Function<APIDelegate.DisplayAPIErrorMessage>()(errorCode);
         }
 
         public int displayAttitudes()
         {
-            return APIExternFunction.displayAttitudes();
+            return _apiDelegate == null ? APIExternFunction.displayAttitudes() : _apiDelegate.Function<APIDelegate.displayAttitudes>()();
         }
 
         public int EnableCameraMode(bool flag)
         {
-            return APIExternFunction.EnableCameraMode(flag);
+            return _apiDelegate == null ? APIExternFunction.EnableCameraMode(flag) : _apiDelegate.Function<APIDelegate.EnableCameraMode>()(flag);
         }
 
         public int EnableCameraMode(INNOVO_CAMERA_MODE mode, F_VECTOR4 captureCriteria, TCK_CAPTUREMODE dataMode = TCK_CAPTUREMODE._8_TCKDATA, IntPtr? hWnd = null, string teachPath = null)
@@ -240,27 +251,27 @@ namespace APIInterfaceWrapper
 
             // An omitted hWnd becomes IntPtr.Zero, and a null teachPath is passed through
             // unchanged.
-            return APIExternFunction.EnableCameraMode(camMode, captureCriteria, dataMode, hWnd.GetValueOrDefault(), teachPath);
+            return _apiDelegate == null ? APIExternFunction.EnableCameraMode(camMode, captureCriteria, dataMode, hWnd.GetValueOrDefault(), teachPath) : _apiDelegate.Function<APIDelegate.EnableCameraMode2>()(camMode, captureCriteria, dataMode, hWnd.GetValueOrDefault(), teachPath);
         }
 
         public int getAccID(out int id)
         {
-            return APIExternFunction.getAccID(out id);
+            return _apiDelegate == null ? APIExternFunction.getAccID(out id) : _apiDelegate.Function<APIDelegate.getAccID>()(out id);
         }
 
         public int getAccSerialNumber(out int sn)
         {
-            return APIExternFunction.getAccSerialNumber(out sn);
+            return _apiDelegate == null ? APIExternFunction.getAccSerialNumber(out sn) : _apiDelegate.Function<APIDelegate.getAccSerialNumber>()(out sn);
         }
 
         public int getAccType(System.Text.StringBuilder pAccType)
         {
-            return APIExternFunction.getAccType(pAccType);
+            return _apiDelegate == null ? APIExternFunction.getAccType(pAccType) : _apiDelegate.Function<APIDelegate.getAccType>()(pAccType);
         }
 
         public int getActiveProbeStylus(out F_VECTOR4 tipoffset, out float diameter, System.Text.StringBuilder id, out bool isVertical)
         {
-            return APIExternFunction.getActiveProbeStylus(out tipoffset, out diameter, id, out isVertical);
+            return _apiDelegate == null ? APIExternFunction.getActiveProbeStylus(out tipoffset, out diameter, id, out isVertical) : _apiDelegate.Function<APIDelegate.getActiveProbeStylus>()(out tipoffset, out diameter, id, out isVertical);
         }
         /// <summary>
         /// The library writes into a local vector, and the result reaches tipoffset one component
@@ -269,7 +280,7 @@ namespace APIInterfaceWrapper
         public int getActiveProbeStylus(out F_VECTOR4 tipoffset, out float diameter, System.Text.StringBuilder id, out bool isVertical, out uint tipPos)
         {
             F_VECTOR4 localVector= new F_VECTOR4();
-            int nResult = APIExternFunction.getActiveProbeStylus(out localVector, out diameter, id, out isVertical, out tipPos);
+            int nResult = _apiDelegate == null ? APIExternFunction.getActiveProbeStylus(out localVector, out diameter, id, out isVertical, out tipPos) : _apiDelegate.Function<APIDelegate.getActiveProbeStylus2>()(out localVector, out diameter, id, out isVertical, out tipPos);
             tipoffset.x = localVector.x;
             tipoffset.y = localVector.y;
             tipoffset.z = localVector.z;
@@ -279,12 +290,12 @@ namespace APIInterfaceWrapper
 
         public int getADMAutosetStatus(out bool bAutosetOn)
         {
-            return APIExternFunction.getADMAutosetStatus(out bAutosetOn);
+            return _apiDelegate == null ? APIExternFunction.getADMAutosetStatus(out bAutosetOn) : _apiDelegate.Function<APIDelegate.getADMAutosetStatus>()(out bAutosetOn);
         }
 
         public bool getAPIErrorMessage(System.Text.StringBuilder str, int errorCode)
         {
-            return APIExternFunction.getAPIErrorMessage(str, errorCode);
+            return _apiDelegate == null ? APIExternFunction.getAPIErrorMessage(str, errorCode) : _apiDelegate.Function<APIDelegate.getAPIErrorMessage>()(str, errorCode);
         }
 
         /// <summary>
@@ -295,7 +306,7 @@ namespace APIInterfaceWrapper
         {
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
-            int nResult = APIExternFunction.getAveragedTipPos(out a1, out a2, ptrMatrix, out bNew);
+            int nResult = _apiDelegate == null ? APIExternFunction.getAveragedTipPos(out a1, out a2, ptrMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getAveragedTipPos>()(out a1, out a2, ptrMatrix, out bNew);
             v3.x = a1.x;
             v3.y = a1.y;
             v3.z = a1.z;
@@ -309,7 +320,7 @@ namespace APIInterfaceWrapper
         {
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
-            int nResult = APIExternFunction.getAveragedTipVectorFrame(out a1, out a2, pMatrix, out bNew);
+            int nResult = _apiDelegate == null ? APIExternFunction.getAveragedTipVectorFrame(out a1, out a2, pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getAveragedTipVectorFrame>()(out a1, out a2, pMatrix, out bNew);
             v3.x = a1.x;
             v3.y = a1.y;
             v3.z = a1.z;
@@ -328,7 +339,7 @@ namespace APIInterfaceWrapper
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
             D_VECTOR3 a3 = new D_VECTOR3();
-            int nResult = APIExternFunction.getAveragedTipVectorFrame(out a1, out a2, out a3, pMatrix, out bNew);
+            int nResult = _apiDelegate == null ? APIExternFunction.getAveragedTipVectorFrame(out a1, out a2, out a3, pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getAveragedTipVectorFrame2>()(out a1, out a2, out a3, pMatrix, out bNew);
             v3.x = a1.x;
             v3.y = a1.y;
             v3.z = a1.z;
@@ -349,7 +360,7 @@ namespace APIInterfaceWrapper
         {
             D_VECTOR4 a1 = new D_VECTOR4();
             D_VECTOR2 a2 = new D_VECTOR2();
-            int nResult = APIExternFunction.getBKCheckingResult(out a1, out a2, out bChkPass);
+            int nResult = _apiDelegate == null ? APIExternFunction.getBKCheckingResult(out a1, out a2, out bChkPass) : _apiDelegate.Function<APIDelegate.getBKCheckingResult>()(out a1, out a2, out bChkPass);
             angles.x = a1.x;
             angles.y = a1.y;
             angles.z = a1.z;
@@ -361,46 +372,46 @@ namespace APIInterfaceWrapper
 
         public int getCurrentTask()
         {
-            return APIExternFunction.getCurrentTask();
+            return _apiDelegate == null ? APIExternFunction.getCurrentTask() : _apiDelegate.Function<APIDelegate.getCurrentTask>()();
         }
 
         public int getDataCaptureMode(out TCK_CAPTUREMODE mode)
         {
-            return APIExternFunction.getDataCaptureMode(out mode);
+            return _apiDelegate == null ? APIExternFunction.getDataCaptureMode(out mode) : _apiDelegate.Function<APIDelegate.getDataCaptureMode>()(out mode);
         }
 
         public int getDeviceString(System.Text.StringBuilder pDevString)
         {
-            return APIExternFunction.getDeviceString(pDevString);
+            return _apiDelegate == null ? APIExternFunction.getDeviceString(pDevString) : _apiDelegate.Function<APIDelegate.getDeviceString>()(pDevString);
         }
 
         public int getDIReleaseDate(System.Text.StringBuilder pReleaseDate)
         {
-            return APIExternFunction.getDIReleaseDate(pReleaseDate);
+            return _apiDelegate == null ? APIExternFunction.getDIReleaseDate(pReleaseDate) : _apiDelegate.Function<APIDelegate.getDIReleaseDate>()(pReleaseDate);
         }
 
         public int getDIVersion(System.Text.StringBuilder pVersion)
         {
-            return APIExternFunction.getDIVersion(pVersion);
+            return _apiDelegate == null ? APIExternFunction.getDIVersion(pVersion) : _apiDelegate.Function<APIDelegate.getDIVersion>()(pVersion);
         }
 
         public int getFirmwareVersion(out uint majRev, out uint minRev)
         {
-            return APIExternFunction.getFirmwareVersion(out majRev, out minRev);
+            return _apiDelegate == null ? APIExternFunction.getFirmwareVersion(out majRev, out minRev) : _apiDelegate.Function<APIDelegate.getFirmwareVersion>()(out majRev, out minRev);
         }
         public int getFirmwareVersion(System.Text.StringBuilder pControlVersion)
         {
-            return APIExternFunction.getFirmwareVersion(pControlVersion);
+            return _apiDelegate == null ? APIExternFunction.getFirmwareVersion(pControlVersion) : _apiDelegate.Function<APIDelegate.getFirmwareVersion2>()(pControlVersion);
         }
 
         public int getHomePosition(out POLAR_REF pr, int nIdx = 0)
         {
-            return APIExternFunction.getHomePosition(out pr, nIdx);
+            return _apiDelegate == null ? APIExternFunction.getHomePosition(out pr, nIdx) : _apiDelegate.Function<APIDelegate.getHomePosition>()(out pr, nIdx);
         }
 
         public int getIPButtonStatus(ref REALTIME_INFO rt, out API_IP_BUTTON_STATUS bs1, out API_IP_BUTTON_STATUS bs2, out API_IP_BUTTON_STATUS bs3)
         {
-            var res = APIExternFunction.getIPButtonStatus(ref rt, out bs1, out bs2, out bs3);
+            var res = _apiDelegate == null ? APIExternFunction.getIPButtonStatus(ref rt, out bs1, out bs2, out bs3) : _apiDelegate.Function<APIDelegate.getIPButtonStatus>()(ref rt, out bs1, out bs2, out bs3);
             return res;
         }
 
@@ -410,7 +421,7 @@ namespace APIInterfaceWrapper
             // (int)TCK_CAPTUREMODE._8_TCKDATA reads back as D230; every other value is cast
             // unchanged, including values that have no named INNOVO_CAMERA_MODE member. mode is
             // set whatever result reports.
-            int result = APIExternFunction.getIVisionMode(out int tempMode);
+            int result = _apiDelegate == null ? APIExternFunction.getIVisionMode(out int tempMode) : _apiDelegate.Function<APIDelegate.getIVisionMode>()(out tempMode);
             if (tempMode == (int)TCK_CAPTUREMODE._8_TCKDATA)
                 mode = INNOVO_CAMERA_MODE.INNOVO_CAMERA_D230_MODE;
             else
@@ -422,38 +433,38 @@ namespace APIInterfaceWrapper
 
         public int getLicenseOwner(System.Text.StringBuilder sLO)
         {
-            return APIExternFunction.getLicenseOwner(sLO);
+            return _apiDelegate == null ? APIExternFunction.getLicenseOwner(sLO) : _apiDelegate.Function<APIDelegate.getLicenseOwner>()(sLO);
         }
 
         public bool getMeasurement(out D_VECTOR4 data)
         {
-            return APIExternFunction.getMeasurement(out data);
+            return _apiDelegate == null ? APIExternFunction.getMeasurement(out data) : _apiDelegate.Function<APIDelegate.getMeasurement>()(out data);
         }
 
 
         public int getModel(out APIDEVICE_MODEL nMod)
         {
-            return APIExternFunction.getModel(out nMod);
+            return _apiDelegate == null ? APIExternFunction.getModel(out nMod) : _apiDelegate.Function<APIDelegate.getModel>()(out nMod);
         }
 
         public bool getNextScanLine(out ScanLine line)
         {
-            return APIExternFunction.getNextScanLine(out line);
+            return _apiDelegate == null ? APIExternFunction.getNextScanLine(out line) : _apiDelegate.Function<APIDelegate.getNextScanLine>()(out line);
         }
 
         public int GetNumberOfLines()
         {
-            return APIExternFunction.GetNumberOfLines();
+            return _apiDelegate == null ? APIExternFunction.GetNumberOfLines() : _apiDelegate.Function<APIDelegate.GetNumberOfLines>()();
         }
 
         public bool getRateFilterMeasurement(out D_VECTOR4 data)
         {
-            return APIExternFunction.getRateFilterMeasurement(out data);
+            return _apiDelegate == null ? APIExternFunction.getRateFilterMeasurement(out data) : _apiDelegate.Function<APIDelegate.getRateFilterMeasurement>()(out data);
         }
 
         public int getRotationMatrix(out double[] pRot)
         {
-            return APIExternFunction.getRotationMatrix(out pRot);
+            return _apiDelegate == null ? APIExternFunction.getRotationMatrix(out pRot) : _apiDelegate.Function<APIDelegate.getRotationMatrix>()(out pRot);
         }
 
         /// <summary>
@@ -465,7 +476,7 @@ namespace APIInterfaceWrapper
         {
             // The copy below runs whatever ret reports, so rtInfo is filled even on failure. Check
             // ret before using it.
-            int ret = APIExternFunction.getRTData(out m_aRtInfo);
+            int ret = _apiDelegate == null ? APIExternFunction.getRTData(out m_aRtInfo) : _apiDelegate.Function<APIDelegate.getRTData>()(out m_aRtInfo);
 
             m_tempRtInfo.AdmHWFail = m_aRtInfo._AdmHWFail;
             m_tempRtInfo.AdmIntensityLow = m_aRtInfo._AdmIntensityLow;
@@ -565,22 +576,22 @@ namespace APIInterfaceWrapper
 
         public uint getScanLineDensity()
         {
-            return APIExternFunction.getScanLineDensity();
+            return _apiDelegate == null ? APIExternFunction.getScanLineDensity() : _apiDelegate.Function<APIDelegate.getScanLineDensity>()();
         }
 
         public int getSigmaMeasurement(out D_VECTOR3 result, out bool bDone, out bool bValid, out double avg, out double max, out double rms)
         {
-            return APIExternFunction.getSigmaMeasurement(out result, out bDone, out bValid, out avg, out max, out rms);
+            return _apiDelegate == null ? APIExternFunction.getSigmaMeasurement(out result, out bDone, out bValid, out avg, out max, out rms) : _apiDelegate.Function<APIDelegate.getSigmaMeasurement>()(out result, out bDone, out bValid, out avg, out max, out rms);
 
         }
         public int getSigmaMeasurement(out D_VECTOR3 result, out bool bDone, out bool bValid, out double avg, out double max, out double rms, out D_VECTOR3 stsRotation, out bool bIsAccData)
         {
-            return APIExternFunction.getSigmaMeasurement(out result, out bDone, out bValid, out avg, out max, out rms, out stsRotation, out bIsAccData);
+            return _apiDelegate == null ? APIExternFunction.getSigmaMeasurement(out result, out bDone, out bValid, out avg, out max, out rms, out stsRotation, out bIsAccData) : _apiDelegate.Function<APIDelegate.getSigmaMeasurement2>()(out result, out bDone, out bValid, out avg, out max, out rms, out stsRotation, out bIsAccData);
         }
 
         public int getSMRADMOffset(out float offset)
         {
-            return APIExternFunction.getSMRADMOffset(out offset);
+            return _apiDelegate == null ? APIExternFunction.getSMRADMOffset(out offset) : _apiDelegate.Function<APIDelegate.getSMRADMOffset>()(out offset);
         }
 
         /// <summary>
@@ -588,155 +599,155 @@ namespace APIInterfaceWrapper
         /// </summary>
         public int GetSMRTransformationMatrix(ref double[][] pMatrix)
         {
-            return APIExternFunction.GetSMRTransformationMatrix(ref pMatrix);
+            return _apiDelegate == null ? APIExternFunction.GetSMRTransformationMatrix(ref pMatrix) : _apiDelegate.Function<APIDelegate.GetSMRTransformationMatrix>()(ref pMatrix);
         }
 
         public int getSTSDynamicMeasurement(out D_VECTOR8 data)
         {
-            return APIExternFunction.getSTSDynamicMeasurement(out data);
+            return _apiDelegate == null ? APIExternFunction.getSTSDynamicMeasurement(out data) : _apiDelegate.Function<APIDelegate.getSTSDynamicMeasurement>()(out data);
         }
 
         public int getSystemUptime(out int uptime)
         {
-            return APIExternFunction.getSystemUptime(out uptime);
+            return _apiDelegate == null ? APIExternFunction.getSystemUptime(out uptime) : _apiDelegate.Function<APIDelegate.getSystemUptime>()(out uptime);
         }
 
         public int getT3VirtualLevelFrame(out double[] pT3LevelFrame, out double[] calcVLFrame, out double[] fixedRxyz)
         {
-            return APIExternFunction.getT3VirtualLevelFrame(out pT3LevelFrame, out calcVLFrame, out fixedRxyz);
+            return _apiDelegate == null ? APIExternFunction.getT3VirtualLevelFrame(out pT3LevelFrame, out calcVLFrame, out fixedRxyz) : _apiDelegate.Function<APIDelegate.getT3VirtualLevelFrame>()(out pT3LevelFrame, out calcVLFrame, out fixedRxyz);
         }
 
         public int getTaskStatus(out int nCur, out int nTotal)
         {
-            return APIExternFunction.getTaskStatus(out nCur, out nTotal);
+            return _apiDelegate == null ? APIExternFunction.getTaskStatus(out nCur, out nTotal) : _apiDelegate.Function<APIDelegate.getTaskStatus>()(out nCur, out nTotal);
         }
 
         public int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] ptrMatrix, out bool bNew)
         {
-            return APIExternFunction.getTipPos(out v3, out dev, out ptrMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipPos(out v3, out dev, out ptrMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipPos>()(out v3, out dev, out ptrMatrix, out bNew);
         }
 
         public int getTipVector(out D_VECTOR3 vector)
         {
-            return APIExternFunction.getTipVector(out vector);
+            return _apiDelegate == null ? APIExternFunction.getTipVector(out vector) : _apiDelegate.Function<APIDelegate.getTipVector>()(out vector);
         }
 
         public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] pMatrix, out bool bNew)
         {
-            return APIExternFunction.getTipVectorFrame(out v3, out dev, out pMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out dev, out pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame>()(out v3, out dev, out pMatrix, out bNew);
 
         }
 
         public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, out double[][] pMatrix, out bool bNew)
         {
-            return APIExternFunction.getTipVectorFrame(out v3, out deviation, out vector, out pMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out deviation, out vector, out pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame2>()(out v3, out deviation, out vector, out pMatrix, out bNew);
         }
 
         public int getTipVectorFrameRT(out double[][] pMatrix)
         {
-            return APIExternFunction.getTipVectorFrameRT(out pMatrix);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrameRT(out pMatrix) : _apiDelegate.Function<APIDelegate.getTipVectorFrameRT>()(out pMatrix);
         }
 
         public int getTrackerID(out int id)
         {
-            return APIExternFunction.getTrackerID(out id);
+            return _apiDelegate == null ? APIExternFunction.getTrackerID(out id) : _apiDelegate.Function<APIDelegate.getTrackerID>()(out id);
         }
 
         public int getTrackerIP(out byte[] pbIPAddress)
         {
-            return APIExternFunction.getTrackerIP(out pbIPAddress);
+            return _apiDelegate == null ? APIExternFunction.getTrackerIP(out pbIPAddress) : _apiDelegate.Function<APIDelegate.getTrackerIP>()(out pbIPAddress);
         }
 
         public int getTrackerType(System.Text.StringBuilder pTrackerType, out TRACKER_TYPE type)
         {
-            return APIExternFunction.getTrackerType(pTrackerType, out type);
+            return _apiDelegate == null ? APIExternFunction.getTrackerType(pTrackerType, out type) : _apiDelegate.Function<APIDelegate.getTrackerType>()(pTrackerType, out type);
         }
 
         public int getTransformMatrix(out double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true)
         {
-            return APIExternFunction.getTransformMatrix(out pTransform, mod, bScannerVector);
+            return _apiDelegate == null ? APIExternFunction.getTransformMatrix(out pTransform, mod, bScannerVector) : _apiDelegate.Function<APIDelegate.getTransformMatrix>()(out pTransform, mod, bScannerVector);
         }
 
         public int getVirtualLevelOffset(out double[] virtualLvlOffset)
         {
-            return APIExternFunction.getVirtualLevelOffset(out virtualLvlOffset);
+            return _apiDelegate == null ? APIExternFunction.getVirtualLevelOffset(out virtualLvlOffset) : _apiDelegate.Function<APIDelegate.getVirtualLevelOffset>()(out virtualLvlOffset);
         }
 
         public int getVirtualScanLinePoints(IntPtr p)
         {
-            return APIExternFunction.getVirtualScanLinePoints(p);
+            return _apiDelegate == null ? APIExternFunction.getVirtualScanLinePoints(p) : _apiDelegate.Function<APIDelegate.getVirtualScanLinePoints>()(p);
         }
 
         public int Home(int nIdx = 0)
         {
-            return APIExternFunction.Home(nIdx);
+            return _apiDelegate == null ? APIExternFunction.Home(nIdx) : _apiDelegate.Function<APIDelegate.Home>()(nIdx);
         }
 
         public int IndexSearch()
         {
-            return APIExternFunction.IndexSearch();
+            return _apiDelegate == null ? APIExternFunction.IndexSearch() : _apiDelegate.Function<APIDelegate.IndexSearch>()();
         }
 
         public int isADMAvailable(out bool bAvailable)
         {
-            return APIExternFunction.isADMAvailable(out bAvailable);
+            return _apiDelegate == null ? APIExternFunction.isADMAvailable(out bAvailable) : _apiDelegate.Function<APIDelegate.isADMAvailable>()(out bAvailable);
         }
 
         public bool isBeamLockedOnAcc()
         {
-            return APIExternFunction.isBeamLockedOnAcc();
+            return _apiDelegate == null ? APIExternFunction.isBeamLockedOnAcc() : _apiDelegate.Function<APIDelegate.isBeamLockedOnAcc>()();
         }
         /// <summary>
         /// updata REALTIME_INFO, include lib function updataRT
         /// </summary>
         public bool isBeamLockedonAcc(ref REALTIME_INFO rt)
         {
-            return APIExternFunction.isBeamLockedonAcc(ref rt);
+            return _apiDelegate == null ? APIExternFunction.isBeamLockedonAcc(ref rt) : _apiDelegate.Function<APIDelegate.isBeamLockedonAcc>()(ref rt);
         }
 
         public bool IsConnected()
         {
-            return APIExternFunction.IsConnected();
+            return _apiDelegate == null ? APIExternFunction.IsConnected() : _apiDelegate.Function<APIDelegate.IsConnected>()();
         }
 
         public int isHumiditySensorAvailable(out bool bAvailable)
         {
-            return APIExternFunction.isHumiditySensorAvailable(out bAvailable);
+            return _apiDelegate == null ? APIExternFunction.isHumiditySensorAvailable(out bAvailable) : _apiDelegate.Function<APIDelegate.isHumiditySensorAvailable>()(out bAvailable);
         }
 
         public int isIFMAvailable(out bool bAvailable)
         {
-            return APIExternFunction.isIFMAvailable(out bAvailable);
+            return _apiDelegate == null ? APIExternFunction.isIFMAvailable(out bAvailable) : _apiDelegate.Function<APIDelegate.isIFMAvailable>()(out bAvailable);
         }
 
         public bool IsIprobe3()
         {
-            return APIExternFunction.IsIprobe3();
+            return _apiDelegate == null ? APIExternFunction.IsIprobe3() : _apiDelegate.Function<APIDelegate.IsIprobe3>()();
         }
 
         public int isLevelSensorAvailable(out bool bAvailable)
         {
-            return APIExternFunction.isLevelSensorAvailable(out bAvailable);
+            return _apiDelegate == null ? APIExternFunction.isLevelSensorAvailable(out bAvailable) : _apiDelegate.Function<APIDelegate.isLevelSensorAvailable>()(out bAvailable);
         }
 
         public int ISScan(bool bWarning = false, TrackerTaskCallback pScanCallBk = null, IntPtr? p = null)
         {
-            return APIExternFunction.ISScan(bWarning, pScanCallBk, p.GetValueOrDefault());
+            return _apiDelegate == null ? APIExternFunction.ISScan(bWarning, pScanCallBk, p.GetValueOrDefault()) : _apiDelegate.Function<APIDelegate.ISScan>()(bWarning, pScanCallBk, p.GetValueOrDefault());
         }
 
         public bool isScanning()
         {
-            return APIExternFunction.isScanning();
+            return _apiDelegate == null ? APIExternFunction.isScanning() : _apiDelegate.Function<APIDelegate.isScanning>()();
         }
 
         public bool IsTaskSuccessful(out int nRetCode, out bool bAbort)
         {
-            return APIExternFunction.IsTaskSuccessful(out nRetCode, out bAbort);
+            return _apiDelegate == null ? APIExternFunction.IsTaskSuccessful(out nRetCode, out bAbort) : _apiDelegate.Function<APIDelegate.IsTaskSuccessful>()(out nRetCode, out bAbort);
         }
 
         public bool isTTLMode()
         {
-            return APIExternFunction.isTTLMode();
+            return _apiDelegate == null ? APIExternFunction.isTTLMode() : _apiDelegate.Function<APIDelegate.isTTLMode>()();
         }
 
         /// <summary>
@@ -750,7 +761,7 @@ namespace APIInterfaceWrapper
             m_aTarJog.Elevation = jog.Elevation;
             m_aTarJog.InPosition = jog.InPosition;
             m_aTarJog.JogMode = jog.JogMode;
-            int nRes = APIExternFunction.JogBy(ref m_aTarJog);
+            int nRes = _apiDelegate == null ? APIExternFunction.JogBy(ref m_aTarJog) : _apiDelegate.Function<APIDelegate.JogBy>()(ref m_aTarJog);
             jog.Azimuth = m_aTarJog.Azimuth;
             jog.Elevation = m_aTarJog.Elevation;
             jog.InPosition = m_aTarJog.InPosition;
@@ -771,7 +782,7 @@ namespace APIInterfaceWrapper
             m_aTarEx.InPosition = tarEx.InPosition;
             m_aTarEx.JogMode = tarEx.JogMode;
             m_aTarEx.UseCompensated = tarEx.UseCompensated;
-            int nRes = APIExternFunction.JogTo(ref m_aTarEx);
+            int nRes = _apiDelegate == null ? APIExternFunction.JogTo(ref m_aTarEx) : _apiDelegate.Function<APIDelegate.JogTo>()(ref m_aTarEx);
 
             tarEx.ApplyOffset = m_aTarEx.ApplyOffset;
             tarEx.Azimuth = m_aTarEx.Azimuth;
@@ -785,12 +796,12 @@ namespace APIInterfaceWrapper
 
         public int openAccOffsetDlg()
         {
-            return APIExternFunction.openAccOffsetDlg();
+            return _apiDelegate == null ? APIExternFunction.openAccOffsetDlg() : _apiDelegate.Function<APIDelegate.openAccOffsetDlg>()();
         }
 
         public int openCameraDlg(uint nCamerID = 1)
         {
-            return APIExternFunction.openCameraDlg(nCamerID);
+            return _apiDelegate == null ? APIExternFunction.openCameraDlg(nCamerID) : _apiDelegate.Function<APIDelegate.openCameraDlg>()(nCamerID);
         }
 
         public int openIVisionDlg(IntPtr? p = null)
@@ -799,82 +810,85 @@ namespace APIInterfaceWrapper
             // IntPtr.Zero.
             if (!p.HasValue)
                 p = IntPtr.Zero;
-            return APIExternFunction.openIVisionDlg(p.Value);
+            return _apiDelegate == null ? APIExternFunction.openIVisionDlg(p.Value) : _apiDelegate.Function<APIDelegate.openIVisionDlg>()(p.Value);
         }
 
         public int openProbeWirelessStrengthDialog(IntPtr? p = null)
         {
-            return APIExternFunction.openProbeWirelessStrengthDialog(p.GetValueOrDefault());
+            return _apiDelegate == null ? APIExternFunction.openProbeWirelessStrengthDialog(p.GetValueOrDefault()) : _apiDelegate.Function<APIDelegate.openProbeWirelessStrengthDialog>()(p.GetValueOrDefault());
         }
 
         public int PointTo(ref TARGET_Cartesian tg)
         {
-            return APIExternFunction.PointTo(ref tg);
+            return _apiDelegate == null ? APIExternFunction.PointTo(ref tg) : _apiDelegate.Function<APIDelegate.PointTo>()(ref tg);
         }
 
         public int PointTo(ref TARGET_CARTESIAN tg)
         {
-            return APIExternFunction.PointTo(ref tg);
+            return _apiDelegate == null ? APIExternFunction.PointTo(ref tg) : _apiDelegate.Function<APIDelegate.PointTo2>()(ref tg);
         }
 
         public int PowerDisable()
         {
-            return APIExternFunction.PowerDisable();
+            return _apiDelegate == null ? APIExternFunction.PowerDisable() : _apiDelegate.Function<APIDelegate.PowerDisable>()();
         }
 
         public int PowerEnable()
         {
-            return APIExternFunction.PowerEnable();
+            return _apiDelegate == null ? APIExternFunction.PowerEnable() : _apiDelegate.Function<APIDelegate.PowerEnable>()();
         }
 
         public int RemoteHome(ref RESET_CARTESIAN resetPos)
         {
-            return APIExternFunction.RemoteHome(ref resetPos);
+            return _apiDelegate == null ? APIExternFunction.RemoteHome(ref resetPos) : _apiDelegate.Function<APIDelegate.RemoteHome>()(ref resetPos);
         }
 
         public int RemoveRealTimeCallback()
         {
-            return APIExternFunction.RemoveRealTimeCallback();
+            return _apiDelegate == null ? APIExternFunction.RemoveRealTimeCallback() : _apiDelegate.Function<APIDelegate.RemoveRealTimeCallback>()();
         }
 
         public int ResetInspectionPath()
         {
-            return APIExternFunction.ResetInspectionPath();
+            return _apiDelegate == null ? APIExternFunction.ResetInspectionPath() : _apiDelegate.Function<APIDelegate.ResetInspectionPath>()();
         }
 
         public bool ScanReady()
         {
-            return APIExternFunction.ScanReady();
+            return _apiDelegate == null ? APIExternFunction.ScanReady() : _apiDelegate.Function<APIDelegate.ScanReady>()();
         }
 
         public void SetDIDllDirectory(string pszDLLPath = null)
         {
-            APIExternFunction.SetDIDllDirectory(pszDLLPath);
+            if (_apiDelegate == null)
+                APIExternFunction.SetDIDllDirectory(pszDLLPath);
+            else
+                _apiDelegate.Function<APIDelegate.SetDIDllDirectory>()(pszDLLPath);
         }
 
         public int setEnvironment(float fAirPressure, float fAirTemperature, float fHumidity, bool bUseSensorReading, uint dwUpdateRate = 5000)
         {
-            return APIExternFunction.setEnvironment(fAirPressure, fAirTemperature, fHumidity, bUseSensorReading, dwUpdateRate);
+            return _apiDelegate == null ? APIExternFunction.setEnvironment(fAirPressure, fAirTemperature, fHumidity, bUseSensorReading, dwUpdateRate) : _apiDelegate.Function<APIDelegate.setEnvironment>()(fAirPressure, fAirTemperature, fHumidity, bUseSensorReading, dwUpdateRate);
         }
 
         public int SetInspectionPartID(int iPartNumber, bool bReteachPart = false)
         {
-            return APIExternFunction.SetInspectionPartID(iPartNumber, bReteachPart);
+            return _apiDelegate == null ? APIExternFunction.SetInspectionPartID(iPartNumber, bReteachPart) : _apiDelegate.Function<APIDelegate.SetInspectionPartID>()(iPartNumber, bReteachPart);
         }
 
         public int SetInspectionStepID(int iStepNumber, bool bReteachStep = false)
         {
-            return APIExternFunction.SetInspectionStepID(iStepNumber, bReteachStep);
+            return _apiDelegate == null ? APIExternFunction.SetInspectionStepID(iStepNumber, bReteachStep) : _apiDelegate.Function<APIDelegate.SetInspectionStepID>()(iStepNumber, bReteachStep);
         }
 
         public int setLEDState(uint ls)
         {
-            return APIExternFunction.setLEDState(ls);
+            return _apiDelegate == null ? APIExternFunction.setLEDState(ls) : _apiDelegate.Function<APIDelegate.setLEDState>()(ls);
         }
 
         public int setProbingDynamicDistance(double fDistance = 0.0)
         {
-            return APIExternFunction.setProbingDynamicDistance(fDistance);
+            return _apiDelegate == null ? APIExternFunction.setProbingDynamicDistance(fDistance) : _apiDelegate.Function<APIDelegate.setProbingDynamicDistance>()(fDistance);
         }
 
         /// <summary>
@@ -886,38 +900,41 @@ namespace APIInterfaceWrapper
         {
             if (!p.HasValue)
                 p = new IntPtr(0);
-            return APIExternFunction.SetRealTimeDataCallback(pRTCallBack, p.Value);
+            return _apiDelegate == null ? APIExternFunction.SetRealTimeDataCallback(pRTCallBack, p.Value) : _apiDelegate.Function<APIDelegate.SetRealTimeDataCallback>()(pRTCallBack, p.Value);
 
         }
 
         public void setScanLineDensity(uint nFilterNo)
         {
-            APIExternFunction.setScanLineDensity(nFilterNo);
+            if (_apiDelegate == null)
+                APIExternFunction.setScanLineDensity(nFilterNo);
+            else
+                _apiDelegate.Function<APIDelegate.setScanLineDensity>()(nFilterNo);
         }
 
         public int setSMRADMOffset(float offset)
         {
-            return APIExternFunction.setSMRADMOffset(offset);
+            return _apiDelegate == null ? APIExternFunction.setSMRADMOffset(offset) : _apiDelegate.Function<APIDelegate.setSMRADMOffset>()(offset);
         }
 
         public int startDynaDisMeasure(float fDis, bool bWarning = false)
         {
-            return APIExternFunction.startDynaDisMeasure(fDis, bWarning);
+            return _apiDelegate == null ? APIExternFunction.startDynaDisMeasure(fDis, bWarning) : _apiDelegate.Function<APIDelegate.startDynaDisMeasure>()(fDis, bWarning);
         }
 
         public int startDynaTempMeasure(int iPeriod, bool bWarning = false)
         {
-            return APIExternFunction.startDynaTempMeasure(iPeriod, bWarning);
+            return _apiDelegate == null ? APIExternFunction.startDynaTempMeasure(iPeriod, bWarning) : _apiDelegate.Function<APIDelegate.startDynaTempMeasure>()(iPeriod, bWarning);
         }
 
         public int startRateFilterMeasure(int iPeriod, bool bWarning = false)
         {
-            return APIExternFunction.startRateFilterMeasure(iPeriod, bWarning);
+            return _apiDelegate == null ? APIExternFunction.startRateFilterMeasure(iPeriod, bWarning) : _apiDelegate.Function<APIDelegate.startRateFilterMeasure>()(iPeriod, bWarning);
         }
 
         public bool StartScan()
         {
-            return APIExternFunction.StartScan();
+            return _apiDelegate == null ? APIExternFunction.StartScan() : _apiDelegate.Function<APIDelegate.StartScan>()();
         }
 
         /// <summary>
@@ -926,88 +943,88 @@ namespace APIInterfaceWrapper
         /// </summary>
         public int startSigmaMeasure(uint avgTime, HandleRef hDone, int sigma, bool bWarning = false)
         {
-            return APIExternFunction.startSigmaMeasure(avgTime, hDone, sigma, bWarning);
+            return _apiDelegate == null ? APIExternFunction.startSigmaMeasure(avgTime, hDone, sigma, bWarning) : _apiDelegate.Function<APIDelegate.startSigmaMeasure>()(avgTime, hDone, sigma, bWarning);
         }
 
         public int StartStreaming(IntPtr winhandle)
         {
-            return APIExternFunction.StartStreaming(winhandle);
+            return _apiDelegate == null ? APIExternFunction.StartStreaming(winhandle) : _apiDelegate.Function<APIDelegate.StartStreaming>()(winhandle);
         }
 
         public int startSTSDynamicMeasurement()
         {
-            return APIExternFunction.startSTSDynamicMeasurement();
+            return _apiDelegate == null ? APIExternFunction.startSTSDynamicMeasurement() : _apiDelegate.Function<APIDelegate.startSTSDynamicMeasurement>()();
         }
 
         public int startTTL()
         {
-            return APIExternFunction.startTTL();
+            return _apiDelegate == null ? APIExternFunction.startTTL() : _apiDelegate.Function<APIDelegate.startTTL>()();
         }
 
         public int stopMeasure()
         {
-            return APIExternFunction.stopMeasure();
+            return _apiDelegate == null ? APIExternFunction.stopMeasure() : _apiDelegate.Function<APIDelegate.stopMeasure>()();
         }
 
         public bool StopScan()
         {
-            return APIExternFunction.StopScan();
+            return _apiDelegate == null ? APIExternFunction.StopScan() : _apiDelegate.Function<APIDelegate.StopScan>()();
         }
 
         public int StopStreaming()
         {
-            return APIExternFunction.StopStreaming();
+            return _apiDelegate == null ? APIExternFunction.StopStreaming() : _apiDelegate.Function<APIDelegate.StopStreaming>()();
         }
 
         public int stopTTL()
         {
-            return APIExternFunction.stopTTL();
+            return _apiDelegate == null ? APIExternFunction.stopTTL() : _apiDelegate.Function<APIDelegate.stopTTL>()();
         }
 
         public int StsJogBy(ref TARGET_JOG tg)
         {
-            return APIExternFunction.StsJogBy(ref tg);
+            return _apiDelegate == null ? APIExternFunction.StsJogBy(ref tg) : _apiDelegate.Function<APIDelegate.StsJogBy>()(ref tg);
         }
 
         public int StsJogTo(ref TARGET_EXTENDED tg)
         {
-            return APIExternFunction.StsJogTo(ref tg);
+            return _apiDelegate == null ? APIExternFunction.StsJogTo(ref tg) : _apiDelegate.Function<APIDelegate.StsJogTo>()(ref tg);
         }
         /// <summary>
         /// physical back to idle position, include lib function gdirWarmupIdle
         /// </summary>
         public int SwitchToIdle()
         {
-            return APIExternFunction.SwitchToIdle();
+            return _apiDelegate == null ? APIExternFunction.SwitchToIdle() : _apiDelegate.Function<APIDelegate.SwitchToIdle>()();
         }
         /// <summary>
         ///  original interface SetMode to switch. include lib function gdirWarmupIdle and set param control = 6
         /// </summary>
         public int SwitchToPosition()
         {
-            return APIExternFunction.SwitchToPosition();
+            return _apiDelegate == null ? APIExternFunction.SwitchToPosition() : _apiDelegate.Function<APIDelegate.SwitchToPosition>()();
         }
         /// <summary>
         /// set param control = 1
         /// </summary>
         public int SwitchToTrack()
         {
-            return APIExternFunction.SwitchToTrack();
+            return _apiDelegate == null ? APIExternFunction.SwitchToTrack() : _apiDelegate.Function<APIDelegate.SwitchToTrack>()();
         }
 
         public int TargetSearch(float fEstDis, float fEstRadius, float fTimeOut = 40.0F)
         {
-            return APIExternFunction.TargetSearch(fEstDis, fEstRadius, fTimeOut);
+            return _apiDelegate == null ? APIExternFunction.TargetSearch(fEstDis, fEstRadius, fTimeOut) : _apiDelegate.Function<APIDelegate.TargetSearch>()(fEstDis, fEstRadius, fTimeOut);
         }
 
         public int TrackerCapturingOperation(TCK_CAPTUREMODE CaptureMode, ref GDATCAP_TYPE pBuffer, TCKDATAMASK mask, float MinimumTriggerDistance, float VelocityBand, uint Number_of_Points, uint AveragingNumber, int WaitingDelay, HandleRef hEvent)
         {
-            return APIExternFunction.TrackerCapturingOperation(CaptureMode, ref pBuffer, mask, MinimumTriggerDistance, VelocityBand, Number_of_Points, AveragingNumber, WaitingDelay, hEvent);
+            return _apiDelegate == null ? APIExternFunction.TrackerCapturingOperation(CaptureMode, ref pBuffer, mask, MinimumTriggerDistance, VelocityBand, Number_of_Points, AveragingNumber, WaitingDelay, hEvent) : _apiDelegate.Function<APIDelegate.TrackerCapturingOperation>()(CaptureMode, ref pBuffer, mask, MinimumTriggerDistance, VelocityBand, Number_of_Points, AveragingNumber, WaitingDelay, hEvent);
         }
 
         public int TrackerCommandTrigger()
         {
-            return APIExternFunction.TrackerCommandTrigger();
+            return _apiDelegate == null ? APIExternFunction.TrackerCommandTrigger() : _apiDelegate.Function<APIDelegate.TrackerCommandTrigger>()();
         }
 
         /// <summary>
@@ -1015,18 +1032,18 @@ namespace APIInterfaceWrapper
         /// </summary>
         public int TrackerFIFOinformation(out FIFO_INFO FF_Info)
         {
-            return APIExternFunction.TrackerFIFOinformation(out FF_Info);
+            return _apiDelegate == null ? APIExternFunction.TrackerFIFOinformation(out FF_Info) : _apiDelegate.Function<APIDelegate.TrackerFIFOinformation>()(out FF_Info);
         }
 
         public int TriggerProbe()
         {
-            return APIExternFunction.TriggerProbe();
+            return _apiDelegate == null ? APIExternFunction.TriggerProbe() : _apiDelegate.Function<APIDelegate.TriggerProbe>()();
         }
 
 
         public int VirtualLevel(bool applyCalculatedVLFrame = true)
         {
-            return APIExternFunction.VirtualLevel(applyCalculatedVLFrame);
+            return _apiDelegate == null ? APIExternFunction.VirtualLevel(applyCalculatedVLFrame) : _apiDelegate.Function<APIDelegate.VirtualLevel>()(applyCalculatedVLFrame);
         }
 
         #region IAPIDevice
