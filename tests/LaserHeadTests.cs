@@ -182,6 +182,27 @@ namespace Tests
         }
 
         [Fact]
+        public void SyncTaskStoresOneRecordAtEachPulseOfTheHead()
+        {
+            using (Head(13))
+            {
+                CSimMgrLMS mgr = Strapped(13);
+                CSimTask task = Streaming(mgr, APIDataTypes.rTriggerCounter, APIDataTypes.pTimeStamp);
+                Assert.True(task.EXsetNumberExec(3));
+                Assert.True(task.EVsetSyncStore());
+                Run(mgr);
+                List<FIFORecord[]> records = Retrieve(task, 2);
+                // The head pulses every 50 ms; the median's step moves a record by at most 1 ms.
+                for (int i = 1; i < records.Count; i++)
+                {
+                    Assert.Equal(1, records[i][0].Raw - records[i - 1][0].Raw);
+                    Assert.InRange(records[i][1].Processed - records[i - 1][1].Processed, 49, 51);
+                }
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
         public void AutomaticTaskStoresAtEachTargetPosition()
         {
             using (LaserHead head = Head(6, 0))
@@ -238,6 +259,10 @@ namespace Tests
                 Assert.Equal(15, CSimManager.ErrorMessageNumber);
                 Assert.True(mgr.StartSimTask());
                 Assert.True(mgr.DeleteSimTask());
+                Assert.False(mgr.StartSimTask());
+                Assert.Equal((int)ErrorMessage.NullTask, CSimManager.ErrorMessageNumber);
+                Assert.NotSame(task, mgr.CreateSimTask());
+                Assert.Equal((int)ErrorMessage.NoError, CSimManager.ErrorMessageNumber);
                 mgr.Unstrap();
             }
         }

@@ -281,6 +281,12 @@ namespace NordeRio
             if (SimTask != null)
             {
                 flag = SimTask.DeleteSimTask();
+                // A deleted task is let go, with the realtime hand-on CreateSimTask set.
+                if (flag)
+                {
+                    SimTask = null;
+                    transferRealtimeData = null;
+                }
             }
             else
             {

@@ -2462,7 +2462,7 @@ namespace NordeRio
         /// <summary>
         /// Trigger codes: 0 none, 1 software, 2 hardware switch, 3 timer, 4 auto, 5 sync.
         /// </summary>
-        private volatile short triggerFired = 0;
+        protected volatile short triggerFired = 0;
 
         //laser velocity
         private double laserDistance;

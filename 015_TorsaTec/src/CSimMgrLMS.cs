@@ -1195,7 +1195,7 @@ namespace TorsaTec
 
         protected override NordeRio.CSimTask CreateSubTask()
         {
-            return new CSimTaskLMS { housekeeping = m_hskp, Settings = { LaserCommunicationType = (NordeRio.LaserCommunicationType)this.pWinnerDriverModule.GetLaserMode() } };
+            return new CSimTaskLMS { housekeeping = m_hskp, header = pWinnerDriverModule.Header, Settings = { LaserCommunicationType = (NordeRio.LaserCommunicationType)this.pWinnerDriverModule.GetLaserMode() } };
         }
 
 

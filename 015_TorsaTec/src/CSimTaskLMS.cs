@@ -67,6 +67,7 @@ namespace TorsaTec
         public double m_dbRstBracketCompDist;
         public RawData[] m_pDataPacket;
         public Housekeeping housekeeping;
+        public Header header;
         #region 函數
         public CSimTaskLMS()
         {
@@ -877,6 +878,10 @@ namespace TorsaTec
 
         protected override void RealTime_PreProcessing(Object msg, ref DataStorehouse dataStorehouse)
         {
+            // A sample whose header flags the sync trigger (the head's trigger counter changed) gives
+            // code 5. Only under TRIGGER_SYNC, so a pending code 1 or 2 is not overwritten.
+            if (header.Trigger == TrigStatType.SYNC_TRIGGER && TriggerType == TriggerType.TRIGGER_SYNC)
+                triggerFired = 5;
             if (msg == null)
                 return;
 

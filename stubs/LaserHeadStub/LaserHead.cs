@@ -1,6 +1,7 @@
 // A plain stand-in for the laser head, not the device: it speaks the UDP protocol of 004_LaserCom
 // (CommSocket, CLaserCom, MultiChannel) on a loopback address, port 23, streams frames computed from
-// a position it keeps, serves its .cnf text and stores what the SET commands send.
+// a position it keeps, raises their trigger counter (word 15) every SamplesPerPulse (100) samples as
+// a sync pulse, serves its .cnf text and stores what the SET commands send.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -16,6 +17,8 @@ namespace LaserHeadStub
         public const int Port = 23;
         /// <summary>Head clock: 50 MHz; one sample every 0.5 ms, 2000 samples a second.</summary>
         public const long TicksPerSample = 25000;
+        /// <summary>Samples between sync pulses: 100, a pulse every 50 ms.</summary>
+        public const int SamplesPerPulse = 100;
         const int SamplesPerSecond = 2000, CnfChunk = 1000, MaxFramesPerDatagram = 40;
 
         readonly UdpClient socket;
@@ -162,6 +165,7 @@ namespace LaserHeadStub
             w[9] = (ushort)(aqb >> 16); w[10] = (ushort)aqb;
             w[11] = w[9]; w[12] = w[10];
             w[13] = (ushort)(ticks >> 16); w[14] = (ushort)ticks;
+            w[15] = (ushort)(sample / SamplesPerPulse); // trigger counter, one count a pulse
             w[16] = 0xC000;                      // powered, no internal error
             w[17] = (ushort)(ticks / 512);       // hard-check counter, 10.24 µs a count
             w[18] = 3000;
