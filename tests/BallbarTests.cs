@@ -16,6 +16,17 @@ namespace Tests
 
         int Scan() => driver.ScanWbbDevice((name, address, rssi) => { found.Add((name, address, rssi)); return 0; });
 
+        /// <summary>Collects while the driver streams, up to a second, until enough records came.</summary>
+        static void CollectUntil(Func<bool> enough)
+        {
+            for (int i = 0; i < 20 && !enough(); i++)
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Thread.Sleep(50);
+            }
+        }
+
         void Connect()
         {
             driver.OpenWbbDevice();
@@ -89,12 +100,7 @@ namespace Tests
             Assert.Equal(0, driver.StartWbbDeviceDataTransmit(data => { Interlocked.Increment(ref count); return 0; }));
             Assert.Equal(-4, driver.StartWbbDeviceDataTransmit(data => 0));
             int before = count;
-            for (int i = 0; i < 20 && Volatile.Read(ref count) < before + 20; i++)
-            {
-                GC.Collect();
-                GC.WaitForPendingFinalizers();
-                Thread.Sleep(50);
-            }
+            CollectUntil(() => Volatile.Read(ref count) >= before + 20);
             Assert.True(count >= before + 20);
             driver.StopWbbDeviceDataTransmit();
         }
@@ -122,12 +128,7 @@ namespace Tests
             BLEWBBRTDATA last = default;
             Assert.Equal(0, driver.StartWbbDeviceDataTransmit(data => { last = data; Interlocked.Increment(ref count); return 0; }));
             // The driver calls the delegate from its own thread: collections must not free it.
-            for (int i = 0; i < 20 && Volatile.Read(ref count) < 20; i++)
-            {
-                GC.Collect();
-                GC.WaitForPendingFinalizers();
-                Thread.Sleep(50);
-            }
+            CollectUntil(() => Volatile.Read(ref count) >= 20);
             Assert.Equal(0, driver.StopWbbDeviceDataTransmit());
             int stopped = count;
             Assert.True(stopped >= 20);
