@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Text;
 using System.Runtime.InteropServices;
 using APITrackerWrapper;
@@ -39,11 +40,17 @@ namespace APIInterfaceWrapper
         }
 
         /// <summary>
-        /// Binds the export named like the delegate type T.
+        /// The exports bound so far, one delegate a type: a device made from a folder calls through
+        /// them on every call.
+        /// </summary>
+        private readonly ConcurrentDictionary<Type, Delegate> bound = new ConcurrentDictionary<Type, Delegate>();
+
+        /// <summary>
+        /// Binds the export named like the delegate type T, once for this library.
         /// </summary>
         public T Function<T>() where T : Delegate
         {
-            return (T)Invoke(typeof(T).Name, typeof(T));
+            return (T)bound.GetOrAdd(typeof(T), t => Invoke(t.Name, t));
         }
 
         /// <summary>
