@@ -184,14 +184,17 @@ namespace Tests
         [Fact]
         public void SyncTaskStoresOneRecordAtEachPulseOfTheHead()
         {
-            using (Head(13))
+            using (LaserHead head = Head(13))
             {
+                head.FirstPulse = 32760;
                 CSimMgrLMS mgr = Strapped(13);
                 CSimTask task = Streaming(mgr, APIDataTypes.rTriggerCounter, APIDataTypes.pTimeStamp);
-                Assert.True(task.EXsetNumberExec(3));
+                Assert.True(task.EXsetNumberExec(12));
                 Assert.True(task.EVsetSyncStore());
                 Run(mgr);
                 List<FIFORecord[]> records = Retrieve(task, 2);
+                // The records span the 16-bit counter's step from 32767 to 32768.
+                Assert.InRange(32768 - records[0][0].Raw, 1, records.Count - 1);
                 // The head pulses every 50 ms; the median's step moves a record by at most 1 ms.
                 for (int i = 1; i < records.Count; i++)
                 {

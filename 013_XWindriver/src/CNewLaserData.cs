@@ -22,7 +22,7 @@ namespace XWindriver
       public UInt32 m_dwRealTimeAQB;
       public Int32 m_lLatchedAQB;
       public Int32 m_lLatchedTimeStamp;
-      public short m_usTrigCounter;
+      public ushort m_usTrigCounter;
       public UInt16 m_sLaserStatus;
       public UInt16 m_sTubeInt;
       public Int32 m_sIntrTemp;

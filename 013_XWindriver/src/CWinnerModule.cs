@@ -544,7 +544,7 @@ namespace XWindriver
                u4Data.Int32 = (((st16_Data[13]) & 0xFFFF) << 16) | ((st16_Data[14]) & 0xFFFF);
                m_newLaserData.m_lLatchedTimeStamp = u4Data.Int32;
 
-               m_newLaserData.m_usTrigCounter = (short)st16_Data[15];
+               m_newLaserData.m_usTrigCounter = (ushort)st16_Data[15];
 
                // Keeps only the locally set blink bit 0 and takes the other bits from the device.
                m_newLaserData.m_sLaserStatus = (UInt16)(m_newLaserData.m_sLaserStatus & 0x1);

@@ -1,7 +1,7 @@
 // A plain stand-in for the laser head, not the device: it speaks the UDP protocol of 004_LaserCom
 // (CommSocket, CLaserCom, MultiChannel) on a loopback address, port 23, streams frames computed from
-// a position it keeps, raises their trigger counter (word 15) every SamplesPerPulse (100) samples as
-// a sync pulse, serves its .cnf text and stores what the SET commands send.
+// a position it keeps, raises their trigger counter (word 15), from FirstPulse on, every SamplesPerPulse
+// (100) samples as a sync pulse, serves its .cnf text and stores what the SET commands send.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -37,6 +37,8 @@ namespace LaserHeadStub
         /// <summary>Position in interferometer counts, and counts added each sample.</summary>
         public double Position { get; set; }
         public double Velocity { get; set; }
+        /// <summary>Trigger counter at the first sample.</summary>
+        public ushort FirstPulse { get; set; }
 
         public LaserHead(string address, string cnfPath)
         {
@@ -165,7 +167,7 @@ namespace LaserHeadStub
             w[9] = (ushort)(aqb >> 16); w[10] = (ushort)aqb;
             w[11] = w[9]; w[12] = w[10];
             w[13] = (ushort)(ticks >> 16); w[14] = (ushort)ticks;
-            w[15] = (ushort)(sample / SamplesPerPulse); // trigger counter, one count a pulse
+            w[15] = (ushort)(FirstPulse + sample / SamplesPerPulse); // trigger counter, one count a pulse
             w[16] = 0xC000;                      // powered, no internal error
             w[17] = (ushort)(ticks / 512);       // hard-check counter, 10.24 µs a count
             w[18] = 3000;
