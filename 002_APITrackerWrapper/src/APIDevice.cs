@@ -10,7 +10,7 @@ namespace APITrackerWrapper
     {
         /// <summary>
         /// Holds the connect callback so the GC does not collect it while the native side keeps
-        /// only the function pointer. It is kept from the first Connect until Disconnect clears it.
+        /// only the function pointer. It is kept from the latest Connect until Disconnect clears it.
         /// </summary>
         private CallBackDelegate m_connectCallBack;
         /// <summary>
@@ -28,6 +28,8 @@ namespace APITrackerWrapper
         /// is created once in the constructor and reused on every call.
         /// </summary>
         private APIGeneric.REALTIME_INFO m_aRtInfo;
+        private static readonly object s_objectLock = new object();
+        private static int s_objectRefCount;
 
         /// <summary>
         /// Creates the native SDK object. The constructor calls it before any other export.
@@ -242,12 +244,17 @@ namespace APITrackerWrapper
             // executable's folder.
             if (File.Exists(@"API_SDK/APITrackerInterface.dll"))
             {
-                LoadObject();
+                lock (s_objectLock)
+                {
+                    LoadObject();
+                    s_objectRefCount++;
+                }
             }
             else
             {
                 // The message joins the current directory and the file name with no separator
                 // between them.
+                GC.SuppressFinalize(this);
                 throw new Exception(Environment.CurrentDirectory + "APITrackerInterface.dll dose not exists! ");
             }
             // Allocates the reusable real-time buffer before the first GetRTData call.
@@ -255,12 +262,18 @@ namespace APITrackerWrapper
         }
 
         /// <summary>
-        /// Runs on the finalizer thread once the object is collected. It releases the native object
-        /// even if Release was never called.
+        /// Runs on the finalizer thread once the object is collected. When the last loaded instance
+        /// is finalized it releases the native object, even if Release was never called.
         /// </summary>
         ~APIDevice()
         {
-            ReleaseObject();
+            lock (s_objectLock)
+            {
+                if (--s_objectRefCount == 0)
+                {
+                    ReleaseObject();
+                }
+            }
         }
 
         /// <summary>
@@ -290,9 +303,9 @@ namespace APITrackerWrapper
         {
             try
             {
-                // A delegate is stored only when none is held. Only the delegate stored here is
+                // The delegate passed to the latest Connect is stored. Only the delegate stored here is
                 // kept alive by this field.
-                if (null == m_connectCallBack)
+                if (del != m_connectCallBack)
                 {
                     m_connectCallBack = del;//To protect being collected by GC
                 }
