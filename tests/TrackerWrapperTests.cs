@@ -158,23 +158,21 @@ namespace Tests
                 Assert.True(next.Current_Position_Y > first.Current_Position_Y);
                 Assert.Equal(10f, next.Current_Position_X);
                 Assert.Equal(25f, next.MatTemp[0]);
-                // Both wrappers ask APITrackerInterface.dll for diagnostics.
+                // Each wrapper asks its own SDK for diagnostics.
                 var diag = new APIOTIIGeneric.TCKDIAGDATA();
                 Assert.Equal(0, dev.GetRTDiagData(ref diag));
-                Assert.Equal(Rt(api).Air_Pressure, diag.EnvData.y);
+                Assert.Equal(Rt(dev).Air_Pressure, diag.EnvData.y);
             }
 
-            // APIOTIIDevice registers the realtime callback with APITrackerInterface.dll, whose stream it receives.
+            // APIOTIIDevice registers the realtime callback with APITrackerOTIIInterface.dll, whose stream it receives.
             var records = new BlockingCollection<float>();
-            CallBackDelegate stream = (p, _) => records.Add(Marshal.PtrToStructure<APIGeneric.REALTIME_INFO>(p).Current_Position_Y);
-            otii.SetRealTimeDataCallback(stream);
-            Assert.Equal(0, api.StartStreaming(IntPtr.Zero));
+            otii.SetRealTimeDataCallback((p, _) => records.Add(Marshal.PtrToStructure<APIOTIIGeneric.REALTIME_INFO>(p).Current_Position_Y));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Equal(0, otii.StartStreaming(IntPtr.Zero));
             Assert.True(records.TryTake(out float y1, 2000));
             Assert.True(records.TryTake(out float y2, 2000));
             Assert.True(y2 > y1);
-            Assert.Equal(0, api.StopStreaming());
-            GC.KeepAlive(stream);
-            Assert.Equal(0, otii.StartStreaming(IntPtr.Zero));
             Assert.Equal(0, otii.StopStreaming());
             api.Disconnect();
             otii.Disconnect();

@@ -27,6 +27,10 @@ namespace APITrackerWrapper
         /// function pointer handed to native code would dangle.
         /// </summary>
         private CallBackDelegate m_OTII_connectCallBack;
+        private CallBackDelegate m_realTimeDataCallBack;
+        private static readonly object s_objectLock = new object();
+        private static int s_objectRefCount;
+        private bool m_objectLoaded;
 
         [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "LoadObject", CallingConvention = CallingConvention.Cdecl)]
         private static extern void LoadObject();
@@ -231,13 +235,13 @@ namespace APITrackerWrapper
         ///systemStatus : 0- good, 1- bad
         ///videoCamera : 0- good, 1- bad
         /// </param>
-        [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "getRTDiagData", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "getRTDiagData", CallingConvention = CallingConvention.Cdecl)]
         private static extern int GetRTDiagDataCPP(ref APIOTIIGeneric.TCKDIAGDATA tCKDIAGDATA);
 
         /// <summary>
         /// 设置实时数据回调函数
         /// </summary>
-        [DllImport("API_SDK\\APITrackerInterface.dll", EntryPoint = "SetRealTimeDataCallback", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("API_OTII_SDK\\APITrackerOTIIInterface.dll", EntryPoint = "SetRealTimeDataCallback", CallingConvention = CallingConvention.Cdecl)]
         private static extern int SetRealTimeDataCallbackCPP(CallBackDelegate callBack);
 
 
@@ -258,17 +262,31 @@ namespace APITrackerWrapper
 
             // Native object creation runs once per instance. Every other native call assumes it
             // has already happened.
-            LoadObject();
+            lock (s_objectLock)
+            {
+                LoadObject();
+                s_objectRefCount++;
+                m_objectLoaded = true;
+            }
         }
 
         /// <summary>
         /// Runs on the finalizer thread at an unpredictable time, because there is no Dispose.
-        /// ReleaseObject is static, so finalizing any one instance releases the native object for
-        /// every other live instance too.
+        /// ReleaseObject is static, so it runs only when the last loaded instance is finalized.
         /// </summary>
         ~APIOTIIDevice()
         {
-            ReleaseObject();
+            if (!m_objectLoaded)
+            {
+                return;
+            }
+            lock (s_objectLock)
+            {
+                if (--s_objectRefCount == 0)
+                {
+                    ReleaseObject();
+                }
+            }
         }
 
         /// <summary>
@@ -675,7 +693,8 @@ namespace APITrackerWrapper
 
         public int SetRealTimeDataCallback(CallBackDelegate callBack)
         {
-            return SetRealTimeDataCallbackCPP(callBack);
+            m_realTimeDataCallBack = callBack;
+            return SetRealTimeDataCallbackCPP(m_realTimeDataCallBack);
         }
 
         public int GetRTDiagData(ref APIOTIIGeneric.TCKDIAGDATA tCKDIAGDATA)
