@@ -52,13 +52,13 @@ namespace CommonCommand
         }
 
         /// <summary>
-        /// Handlers are discarded and the event never fires, so bound controls query CanExecute
-        /// only when WPF requeries on its own.
+        /// Handlers are forwarded to CommandManager.RequerySuggested, so bound controls query
+        /// CanExecute whenever WPF requeries.
         /// </summary>
         public event EventHandler CanExecuteChanged
         {
-            add { }
-            remove { }
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
         }
 
         public void Execute(object parameter)
