@@ -31,14 +31,15 @@ namespace LaserCom
         /// <param name="dwl">输入数据长度。</param>
         public override bool UpdateData(byte[] p, uint dwl)
         {
-            // Clearing the flag before the write marks the packet as not fresh, so a reader that
+            // Setting the flag to 1 before the write marks the packet as not fresh, so a reader that
             // runs during the update gets nothing instead of half-written data.
-            Interlocked.Exchange(ref m_lFreshData, 0);
+            Interlocked.Exchange(ref m_lFreshData, 1);
             if (base.UpdateData(p, dwl))
             {
                 // The swap runs only after a successful copy. If the mutex wait times out, the
                 // stored bytes are left unswapped and unchanged.
                 SwapEvenOddBytes();
+                Interlocked.Exchange(ref m_lFreshData, 0);
                 return true;
             }
             return false;
