@@ -257,6 +257,8 @@ namespace LaserCom
                 m_dwTotalTime = (int)(nCurrticks1 - nCurrticks);
             }
             catch (Exception e) { 
+                m_dwTotalTime = Environment.TickCount - nCurrticks;
+                System.Diagnostics.Trace.WriteLine(e);
             }
         }
 
@@ -311,7 +313,7 @@ namespace LaserCom
                                     expectedFirstCfg = false;
 
                                 }
-                                if (dwExpectBytes > 0 && nReceived > dwExpectBytes && IsValidChannel(sExpectChannel))
+                                if (dwExpectBytes > 0 && nReceived - totalBytesIterated >= dwExpectBytes && IsValidChannel(sExpectChannel))
                                 {
                                     if (sExpectChannel == 0)
                                         m_pchBuf[sExpectChannel].DwFrameLength = (UInt32)sExpectLen;
@@ -399,8 +401,10 @@ namespace LaserCom
                 nCurrticks1 = (uint)Environment.TickCount;
                 m_dwTotalTime = (int)(nCurrticks1 - nCurrticks);
             }
-            catch
+            catch (Exception e)
             {
+                m_dwTotalTime = (int)((uint)Environment.TickCount - nCurrticks);
+                System.Diagnostics.Trace.WriteLine(e);
             }
         }
 
