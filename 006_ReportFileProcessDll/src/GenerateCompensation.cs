@@ -39,7 +39,8 @@ namespace ReportFileProcessDll
             dataFileType = dataFile;
             // Building the object already writes the file and opens it, because the export runs
             // here with no directory.
-            ExportCompensationFile();
+            if (machineTool != null)
+                ExportCompensationFile();
         }
         
         /// <summary>
