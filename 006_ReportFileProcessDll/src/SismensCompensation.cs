@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace ReportFileProcessDll
@@ -59,12 +60,12 @@ namespace ReportFileProcessDll
                 for (int i = 0; i < nums; i++)
                 {
                     
-                    CompensationLineList.Add( string.Format(AALinStr + "[{0},{1},{2}]={3}", 0, i, AxisStr, arr[i]));
+                    CompensationLineList.Add( string.Format(CultureInfo.InvariantCulture, AALinStr + "[{0},{1},{2}]={3}", 0, i, AxisStr, arr[i]));
                 }
                 // F3 keeps three decimals, e.g. a step of 0.5 is written as 0.500.
-                CompensationLineList.Add( string.Format(AAStepStr + "[{0},{1}]={2}", 0, AxisStr, decreasecompensation.ToString("F3")));
-                CompensationLineList.Add( string.Format(AAMinStr + "[{0},{1}]={2}", 0, AxisStr, min.ToString("F3")));
-                CompensationLineList.Add( string.Format(AAMaxStr + "[{0},{1}]={2}", 0, AxisStr, max.ToString("F3")));
+                CompensationLineList.Add( string.Format(AAStepStr + "[{0},{1}]={2}", 0, AxisStr, decreasecompensation.ToString("F3", CultureInfo.InvariantCulture)));
+                CompensationLineList.Add( string.Format(AAMinStr + "[{0},{1}]={2}", 0, AxisStr, min.ToString("F3", CultureInfo.InvariantCulture)));
+                CompensationLineList.Add( string.Format(AAMaxStr + "[{0},{1}]={2}", 0, AxisStr, max.ToString("F3", CultureInfo.InvariantCulture)));
                 CompensationLineList.Add( string.Format(AAISMODULOStr + "[{0},{1}]={2}", 0, AxisStr, ismodulo));
                 // The label goes in front of the fixed message text.
                 CompensationLineList.Add(string.Format("MSG(\"{0}" + AACommentStr + "\")", settings.LabelAxis));
