@@ -202,7 +202,7 @@ namespace SwivelCheck
                 startTime = DateTime.Now;
                 return false;
             }
-            int ret = this.mcommand_socket.Recv(byteData, size, SocketFlags.Peek);
+            int ret = this.mcommand_socket.Recv(byteData, size, SocketFlags.None);
             if (size == 6)
             {
                 int b0 = System.Convert.ToInt32(byteData[0]);
