@@ -97,10 +97,18 @@ namespace SwivelCheck {
                     rt_data_out_mtx_.ReleaseMutex();
 
                     // The callback runs on the sampling thread without any lock held. A slow
-                    // callback delays the next read, and an exception from it ends the loop.
+                    // callback delays the next read, and an exception from it is caught and
+                    // reported so the loop keeps running.
                     if (realtime_callback_function_ != null)
                     {
-                        realtime_callback_function_(rt_data, realtime_callback_parameter_);
+                        try
+                        {
+                            realtime_callback_function_(rt_data, realtime_callback_parameter_);
+                        }
+                        catch (Exception e)
+                        {
+                            Console.WriteLine("realtime callback: " + e.Message);
+                        }
                     }
                     else
                     {
