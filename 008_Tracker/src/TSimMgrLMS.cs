@@ -55,15 +55,15 @@ namespace Tracker
                     // Exceptions from IsConnected are logged and polling continues until the
                     // timeout.
                     isConnectedTrack = !maPIDevice.IsConnected();
-                    if (st.Elapsed > timeout)
-                    {
-                        return false;
-                    }
 
                 }
                 catch (Exception ep)
                 {
                     Console.WriteLine(ep);
+                }
+                if (st.Elapsed > timeout)
+                {
+                    return false;
                 }
                 Thread.Sleep(100);
             }
@@ -152,7 +152,7 @@ namespace Tracker
                 return;
             }
 
-            streamCts = new CancellationTokenSource();
+            CancellationTokenSource cts = streamCts = new CancellationTokenSource();
             getDatatask = new Task(() =>
             {
                 DateTime st = DateTime.Now;
@@ -162,13 +162,13 @@ namespace Tracker
                 {
                     if ((DateTime.Now - st).TotalMilliseconds > 5000)
                     {
-                        streamCts.Cancel();
+                        cts.Cancel();
                         break;
                     }
                     Thread.Sleep(100);
                 }
 
-                while (!streamCts.IsCancellationRequested)//Unless cancel
+                while (!cts.IsCancellationRequested)//Unless cancel
                 {
                     // Each pass reads under mobject and then hands the struct to subscribers; the
                     // 1 ms sleep keeps the loop from spinning.
@@ -194,12 +194,13 @@ namespace Tracker
         {
             // Reset first so a failed read yields a default struct rather than the previous
             // sample.
-            realTimeInfo = default(REALTIME_INFO);
+            REALTIME_INFO info = default(REALTIME_INFO);
             int rt =- 1;
             lock (mobject)
             {
-                rt = GetRTData(ref realTimeInfo);
+                rt = GetRTData(ref info);
             }
+            realTimeInfo = info;
         }
         /// <summary>
         /// Homes the specified index.
@@ -332,11 +333,12 @@ namespace Tracker
         /// <param name="sigma">The sigma.</param>
         public void StartSigmaMeasurement(ulong time, int sigma)
         {
-            Action<string> sigmaCallback = delegate (string str)
+            SigmaCallback sigmaCallback = delegate (string str)
             {
                 Console.WriteLine("Received:" + str);
             };
-            IntPtr p = sigmaCallback.Method.MethodHandle.GetFunctionPointer();
+            sigmaCallbackRef = sigmaCallback;
+            IntPtr p = Marshal.GetFunctionPointerForDelegate(sigmaCallback);
             Console.WriteLine("start");
             maPIDevice.StartSigmaMeasure(time, p, sigma);
         }
@@ -472,6 +474,8 @@ namespace Tracker
         TASK_RESULT taskResult = default(TASK_RESULT);
 
         Task getDatatask = null;
+        private delegate void SigmaCallback(string str);
+        SigmaCallback sigmaCallbackRef;
         public TSimMgrLMS() : base()
         {
         }
