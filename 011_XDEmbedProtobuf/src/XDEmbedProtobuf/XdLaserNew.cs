@@ -86,6 +86,7 @@ namespace XDEmbedProtobuf
             // already be in use.
             if((udpClient != null) && (udpClient.Client != null))
             {
+                StopRetrieveTask();
                 udpClient.Close();
             }
             try
@@ -532,9 +533,8 @@ namespace XDEmbedProtobuf
         }
 
         /// <summary>
-        /// Starts the long-running receive loop, cancelling any previous one. The loop reads the
-        /// fields udpClient and rcvCts rather than copies, so after a reconnect an old loop may see
-        /// the new token and keep running.
+        /// Starts the long-running receive loop, cancelling any previous one. The loop keeps its
+        /// own copies of udpClient and rcvCts, so an old loop stops once its token is cancelled.
         /// </summary>
         private void CreateRunRetrieveTask()
         {
@@ -543,16 +543,18 @@ namespace XDEmbedProtobuf
                 rcvCts.Cancel();
             }
             rcvCts = new CancellationTokenSource();
+            CancellationTokenSource cts = rcvCts;
+            UdpClient client = udpClient;
             Task task = new Task(() =>
             {
                 byte[] data = null;
-                while (!rcvCts.IsCancellationRequested)
+                while (!cts.IsCancellationRequested)
                 {
                     try
                     {
                         // Blocks with no timeout; cancellation only takes effect after the next
                         // packet or after Close makes Receive throw.
-                        data = udpClient.Receive(ref remoteEndPoint);
+                        data = client.Receive(ref remoteEndPoint);
                         if (data != null)
                         {
                             if (!CheckValidData(data))
