@@ -154,8 +154,8 @@ namespace XDLaserProtoBuf
             }
             xd.FrmData = btRecvBuff.ToList().GetRange(6, xd.DataLen).ToArray();
 
-            // The sum is kept in an int here, but the received checksum is 16 bits, so a payload
-            // whose byte sum passes 65535 never matches and is dropped.
+            // The sum is kept in an int here and reduced to 16 bits before it is compared with the
+            // received checksum, matching the wrap the sender applies.
             int chkcode = 0;
             for (int i = 0; i < xd.DataLen; i++)
             {
@@ -163,7 +163,7 @@ namespace XDLaserProtoBuf
             }
 
             // 校验不通过，丢弃测数据帧
-            if (xd.ChkCode != chkcode)
+            if (xd.ChkCode != (ushort)chkcode)
             {
                 return false;
             }
