@@ -152,7 +152,7 @@ namespace XDLaserProtoBuf
             // Transfer is started first and the data type is set afterwards, so both commands
             // reach the send queue in this order.
             SendTransformCmd(1);  //参数：1 - StartTransformData，0 - StopTransformData
-            SendSetRTDataTypeCmd(2); //0 - Raw；1 - PreProcess；2 - ObjectDetect
+            SendSetRTDataTypeCmd(0); //0 - Raw；1 - PreProcess；2 - ObjectDetect
         }
 
         /// <summary>
