@@ -316,8 +316,8 @@ namespace TorsaTec
                     byte[] cnf_buff = new byte[5 * 1024];
                     bool bResult = false;
                     int lengthCnf = 0;
-                    // All three attempts run even after a success, so the last successful download
-                    // is the one that gets parsed.
+                    // Up to three attempts are made, stopping at the first successful download,
+                    // which is the one that gets parsed.
                     for (int tryCnfCounter = 0; tryCnfCounter < 3; tryCnfCounter++)
                     {
                         Console.WriteLine("Begin DownLoad cnf");
@@ -327,7 +327,7 @@ namespace TorsaTec
                             string str = System.Text.Encoding.ASCII.GetString(cnf_buff, 0, lengthCnf);
                             fileText = new StringReader(str);
                             Console.WriteLine(str);
-
+                            break;
                         }
                         else
                             System.Threading.Thread.Sleep(50);
