@@ -60,6 +60,7 @@ namespace TorsaTec
         public const uint MAX_AMBIENT_ENV_SIZE = 300;
         public FilterUtils m_filter;
         public uint m_dwWsRedundTime;
+        private uint iVebose = 0x00;
 
         public double m_dbLatchAirCompDist;
         public double m_dbLatchBracketCompDist;
@@ -271,7 +272,6 @@ namespace TorsaTec
             long AirTemperature = 0L, AirPressure = 0L, MatTemperature = 0L;
             bool AirTempMiss = false, AirPressMiss = false, MatTempMiss = false;
             uint dwStartTime = 0x0;
-            uint iVebose = 0x00;
 
             SlidWindowProcessWS(ref dataStorehouse);
             double tempValue = 0.0;
@@ -1225,8 +1225,11 @@ namespace TorsaTec
                         // The straightness crosstalk correction is applied after the angle curve
                         // fit, and needs this packet's straightness values, so it must stay after
                         // them.
-                        dataStorehouse.ProcessedData.AngleA -= StrAngleXCom;
-                        dataStorehouse.ProcessedData.AngleB -= StrAngleYCom;
+                        if (dataStorehouse.ProcessedData.AngleIntensity != -1)
+                        {
+                            dataStorehouse.ProcessedData.AngleA -= StrAngleXCom;
+                            dataStorehouse.ProcessedData.AngleB -= StrAngleYCom;
+                        }
                     }
 
                     //Flatness parameter:
@@ -1917,7 +1920,7 @@ namespace TorsaTec
                 dbYY = (ptrAgnlePar[2]) + (ptrAgnlePar[3]) * (StrYYValue);
             }
             double dbComp = dbXX + dbYY; //arcsec
-            if (this.Settings.AngleUnitNo != 1)
+            if (this.Settings.AngleUnitNo == 2 || this.Settings.AngleUnitNo == 3)
                 dbComp = Math.Tan(dbComp / 206264.806029167);
             if (this.Settings.AngleUnitNo == 2)
                 dbComp = dbComp * 12;
