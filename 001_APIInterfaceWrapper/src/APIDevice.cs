@@ -44,6 +44,7 @@ namespace APIInterfaceWrapper
         }
 
         TrackerTaskCallback m_connectCallBack;
+        TrackerTaskCallback m_realTimeDataCallBack;
         #endregion
 
         #region Constructor
@@ -199,12 +200,9 @@ namespace APIInterfaceWrapper
         {
             try
             {
-                // Only the first callback ever passed is kept. A later Connect with another
-                // delegate hands that delegate to the library but leaves this field unchanged.
-                // Holding the delegate in a field keeps it reachable for as long as this instance
-                // lives.
-                if (m_connectCallBack == null)
-                    m_connectCallBack = pTaskCallBk;
+                // The callback of the latest Connect is kept. Holding the delegate in a field keeps
+                // it reachable for as long as this instance lives.
+                m_connectCallBack = pTaskCallBk;
                 return _apiDelegate == null ? APIExternFunction.Connect(sPath, nDev, pTaskCallBk, param.GetValueOrDefault(), ip) : _apiDelegate.Function<APIDelegate.Connect>()(sPath, nDev, pTaskCallBk, param.GetValueOrDefault(), ip);
             }
             catch (Exception exp)
@@ -892,14 +890,14 @@ namespace APIInterfaceWrapper
         }
 
         /// <summary>
-        /// Unlike Connect, this method keeps no reference to pRTCallBack. Keeping the delegate
-        /// reachable while the library may call it, until RemoveRealTimeCallback, is up to the
-        /// caller.
+        /// Like Connect, this method keeps a reference to pRTCallBack, so the delegate stays
+        /// reachable while the library may call it.
         /// </summary>
         public int SetRealTimeDataCallback(TrackerTaskCallback pRTCallBack, IntPtr? p = null)
         {
             if (!p.HasValue)
                 p = new IntPtr(0);
+            m_realTimeDataCallBack = pRTCallBack;
             return _apiDelegate == null ? APIExternFunction.SetRealTimeDataCallback(pRTCallBack, p.Value) : _apiDelegate.Function<APIDelegate.SetRealTimeDataCallback>()(pRTCallBack, p.Value);
 
         }
