@@ -267,10 +267,11 @@ namespace XDEmbedProtobuf
                 {
                     streamCts = new CancellationTokenSource();
                 }
+                CancellationTokenSource cts = streamCts;
 
                 Task.Run(() =>
                 {
-                    while (!streamCts.IsCancellationRequested)
+                    while (!cts.IsCancellationRequested)
                     {
                         try
                         {
@@ -280,7 +281,7 @@ namespace XDEmbedProtobuf
                         {
                             // A send failure, e.g. a closed socket, ends the resend loop instead
                             // of throwing on a worker thread.
-                            streamCts.Cancel();
+                            cts.Cancel();
                             break;
                         }
                         Thread.Sleep(1500);
