@@ -170,10 +170,18 @@ namespace Tracker
 
                 while (!cts.IsCancellationRequested)//Unless cancel
                 {
-                    // Each pass reads under mobject and then hands the struct to subscribers; the
-                    // 1 ms sleep keeps the loop from spinning.
+                    // Each pass reads under mobject and then hands the struct to subscribers, whose
+                    // exceptions are logged so the loop keeps running; the 1 ms sleep keeps the loop
+                    // from spinning.
                     GetRtData(null);
-                    transferRealtimeData?.Invoke(realTimeInfo);
+                    try
+                    {
+                        transferRealtimeData?.Invoke(realTimeInfo);
+                    }
+                    catch (Exception ep)
+                    {
+                        Console.WriteLine(ep);
+                    }
                     Thread.Sleep(1);
                 }
             }, streamCts.Token, TaskCreationOptions.LongRunning);
