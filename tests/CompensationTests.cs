@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using ReportFileProcessDll;
 using Xunit;
@@ -54,8 +55,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ProgramKeepsPointDecimalsUnderACommaCulture()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var generator = new GenerateCompensation(default, MachineToolmanufacturer.Sismens, Settings(0.25f));
+                Assert.Equal(new[] { "$AA_ENC_COMP[0,0,AX1]=0.25", "$AA_ENC_COMP_STEP[0,AX1]=0.500" },
+                    generator.GetCompensationContentToStringList().GetRange(0, 2));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void ExportFailsWithoutValuesOrWithoutAnEditor()
         {
+            new GenerateCompensation(default, MachineToolmanufacturer.FANUC, Settings(0.001f));
+            Assert.False(File.Exists(Path.Combine(dir, FileName)));
             var empty = new GenerateCompensation(default, MachineToolmanufacturer.Sismens, new CompensationSettings());
             Assert.False(File.Exists(Path.Combine(dir, FileName)));
             Assert.Equal(string.Empty, empty.GetCompensationContentToString());
