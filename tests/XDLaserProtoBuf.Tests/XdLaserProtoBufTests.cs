@@ -152,6 +152,9 @@ namespace Tests
         {
             var reply = new Response { MsgType = XdMsgType.XdCmdResponse, CmdID = CtrlCmdID.Connect, ErrCode = 0 };
             reply.RetValue.Add(1);
+            // Values enough that the payload's byte sum passes 65535, so the 16-bit checksum wraps.
+            for (int i = 0; i < 100; i++)
+                reply.RetValue.Add(uint.MaxValue);
             byte[] good = ProtoLaser.Frame(reply);
             var layer = new DataProcessingLayer();
 
