@@ -100,7 +100,14 @@ namespace Tests
             using (var s = new Session("127.0.10.3"))
             {
                 var records = new BlockingCollection<SwivelCheckRealTimeData>();
-                Assert.Equal(Ok, s.Device.SetRealTimeCallback((d, p) => records.Add(d)));
+                // A callback that throws once does not end the sampling.
+                int calls = 0;
+                Assert.Equal(Ok, s.Device.SetRealTimeCallback((d, p) =>
+                {
+                    if (calls++ == 0)
+                        throw new InvalidOperationException("first record");
+                    records.Add(d);
+                }));
                 Assert.True(records.TryTake(out SwivelCheckRealTimeData pushed, 5000));
                 SwivelCheckRealTimeData polled = s.Record();
                 Assert.Equal(1.5f, polled.level_);
