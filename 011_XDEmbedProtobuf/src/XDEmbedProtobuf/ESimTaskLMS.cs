@@ -30,13 +30,13 @@ namespace XDEmbedProtobuf
             velocitySolution = 0.16;
             // Each buffer's size matches MAX_SLID_WINDOW_SIZE_HF. Settings.SlidWindowSize must not
             // exceed it, or indexing throws.
-            Gbuffer_LevelMeasurement = new double[10000u];
-            Gbuffer_LevelReference = new double[10000u];
-            Gbuffer_StrXX = new double[10000u];
-            Gbuffer_StrYY = new double[10000u];
-            Gbuffer_AA = new double[10000u];
-            Gbuffer_BB = new double[10000u];
-            Gbuffer_LIN = new double[10000u];
+            Gbuffer_LevelMeasurement = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_LevelReference = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_StrXX = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_StrYY = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_AA = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_BB = new double[MAX_SLID_WINDOW_SIZE_HF];
+            Gbuffer_LIN = new double[MAX_SLID_WINDOW_SIZE_HF];
             SlidDataIndex4D = 0;
             m_filter = new FilterUtils();
         }
@@ -196,33 +196,34 @@ namespace XDEmbedProtobuf
                     }
                 }
             }
-            // Thermal correction: num is the material temperature minus 20.0, taken from the live
-            // material temperature when a temperature packet came in, else from
-            // Settings.MatTemperature when that is non-zero, else 0. With num = 0 both factors are
-            // 1 and distance is unchanged.
+            // Thermal correction: tempDelta is the material temperature minus 20.0, taken from the
+            // live material temperature when a temperature packet came in, else from
+            // Settings.MatTemperature when that is non-zero, else 0. With tempDelta = 0 both factors
+            // are 1 and distance is unchanged.
             if (sdata.PXdData != null && sdata.PXdData.PXd3D != null && sdata.PXdData.PXd3D.RtData != null)
             {
-                double num = 0.0;
+                double tempDelta = 0.0;
                 if (sdata.PXdData.PXdTemp != null)
                 {
-                    num = dataStorehouse.ProcessedData.MaterialTemperature - 20.0;
+                    tempDelta = dataStorehouse.ProcessedData.MaterialTemperature - 20.0;
                 }
                 else if (base.Settings.MatTemperature != 0.0)
                 {
-                    num = base.Settings.MatTemperature - 20.0;
+                    tempDelta = base.Settings.MatTemperature - 20.0;
                 }
                 // Settings.ExpanCoeff is scaled by 1e-6, so it is read as parts per million per
-                // degree. Example: ExpanCoeff 11.7 at 25 °C gives num2 = 1 - 11.7e-6*5 =
+                // degree. Example: ExpanCoeff 11.7 at 25 °C gives expansionFactor = 1 - 11.7e-6*5 =
                 // 0.9999415.
-                double num2 = 1.0 - base.Settings.ExpanCoeff / 1000000.0 * num;
-                // num3 uses a fixed 11.7e-6 per degree. When ExpanCoeff is 11.7, num2 equals num3
-                // and the distance comes out unchanged; other coefficients scale it by num3/num2.
-                double num3 = 1.0 - 1.17E-05 * num;
+                double expansionFactor = 1.0 - base.Settings.ExpanCoeff / 1000000.0 * tempDelta;
+                // referenceFactor uses a fixed 11.7e-6 per degree. When ExpanCoeff is 11.7,
+                // expansionFactor equals referenceFactor and the distance comes out unchanged; other
+                // coefficients scale it by referenceFactor/expansionFactor.
+                double referenceFactor = 1.0 - 1.17E-05 * tempDelta;
                 // Both distance fields are corrected here, after the copies above.
                 // ProcessedDataNew.LaserDistance has been filled from either FltData or RtData by
                 // this point.
-                dataStorehouse.ProcessedData.LaserDistance = dataStorehouse.ProcessedData.LaserDistance / num2 * num3;
-                dataStorehouse.ProcessedDataNew.LaserDistance = dataStorehouse.ProcessedDataNew.LaserDistance / num2 * num3;
+                dataStorehouse.ProcessedData.LaserDistance = dataStorehouse.ProcessedData.LaserDistance / expansionFactor * referenceFactor;
+                dataStorehouse.ProcessedDataNew.LaserDistance = dataStorehouse.ProcessedDataNew.LaserDistance / expansionFactor * referenceFactor;
             }
             // The sliding window runs where the laser head's task runs its own: with the filter on.
             if (base.Settings.FilterApply && base.Settings.ControllerMode != 0x00 && base.Settings.SlidWindowSize >= 0)
@@ -261,12 +262,12 @@ namespace XDEmbedProtobuf
                         dataStorehouse.ProcessedDataNew.StraightYY = m_filter.Avg(SlidDataIndex4D, Gbuffer_StrYY, null);
                     }
                     // The threshold is taken from the averaged value, not from the raw reading.
-                    double num = 100.0 + dataStorehouse.ProcessedDataNew.LaserDistance / 2000.0;
+                    double jumpLimit = JitterBaseRange + dataStorehouse.ProcessedDataNew.LaserDistance / IIRFilter_K2000;
                     // Jump test: the allowed gap is 100 plus 1/2000 of the averaged distance. At
                     // distance 1,000,000 the limit is 600. A larger gap clears the window and
                     // returns before the new sample is stored, so the next call starts a fresh
                     // fill.
-                    if (Math.Abs(dataStorehouse.ProcessedData.LaserDistance - dataStorehouse.ProcessedDataNew.LaserDistance) > num)
+                    if (Math.Abs(dataStorehouse.ProcessedData.LaserDistance - dataStorehouse.ProcessedDataNew.LaserDistance) > jumpLimit)
                     {
                         SlidDataIndex4D = 0;
                         return;
@@ -283,15 +284,15 @@ namespace XDEmbedProtobuf
                     // Full-window phase: shift every buffer left by one, dropping the oldest
                     // sample, then write the newest sample into the last slot. Each call costs
                     // O(window size).
-                    int num2 = 1;
-                    while (num2 < base.Settings.SlidWindowSize)
+                    int i = 1;
+                    while (i < base.Settings.SlidWindowSize)
                     {
-                        Gbuffer_LIN[num2 - 1] = Gbuffer_LIN[num2];
-                        Gbuffer_AA[num2 - 1] = Gbuffer_AA[num2];
-                        Gbuffer_BB[num2 - 1] = Gbuffer_BB[num2];
-                        Gbuffer_StrXX[num2 - 1] = Gbuffer_StrXX[num2];
-                        Gbuffer_StrYY[num2 - 1] = Gbuffer_StrYY[num2];
-                        num2++;
+                        Gbuffer_LIN[i - 1] = Gbuffer_LIN[i];
+                        Gbuffer_AA[i - 1] = Gbuffer_AA[i];
+                        Gbuffer_BB[i - 1] = Gbuffer_BB[i];
+                        Gbuffer_StrXX[i - 1] = Gbuffer_StrXX[i];
+                        Gbuffer_StrYY[i - 1] = Gbuffer_StrYY[i];
+                        i++;
                     }
                     // The index stays at SlidWindowSize from here on, so AvgStat is given the full
                     // window count.
@@ -304,8 +305,8 @@ namespace XDEmbedProtobuf
                     {
                         // Sy6[0] and Sy6[1] are converted into the current angle and straightness
                         // display units, so they compare with readings in those units.
-                        double num3 = Eng_Unit_Cnv(ANGULAR_UNIT, m_hsp.PLaserParam.Sy6[0]);
-                        double num4 = Eng_Unit_Cnv(LINEAR_UNIT, m_hsp.PLaserParam.Sy6[1]);
+                        double angleStep = Eng_Unit_Cnv(ANGULAR_UNIT, m_hsp.PLaserParam.Sy6[0]);
+                        double straightStep = Eng_Unit_Cnv(LINEAR_UNIT, m_hsp.PLaserParam.Sy6[1]);
                         // This runs only while no measurement is in progress. A step larger than
                         // the threshold refills the whole buffer with the new value, so the
                         // average follows the step at once instead of lagging it.
@@ -314,40 +315,40 @@ namespace XDEmbedProtobuf
                             // Index SlidWindowSize - 2 holds the previous sample, because the new
                             // one was just written to the last slot. This needs a window size of
                             // at least 2.
-                            if (Math.Abs(dataStorehouse.ProcessedData.AngleA - Gbuffer_AA[base.Settings.SlidWindowSize - 2]) >= num3)
+                            if (Math.Abs(dataStorehouse.ProcessedData.AngleA - Gbuffer_AA[base.Settings.SlidWindowSize - 2]) >= angleStep)
                             {
-                                num2 = 0;
-                                while (num2 < base.Settings.SlidWindowSize)
+                                i = 0;
+                                while (i < base.Settings.SlidWindowSize)
                                 {
-                                    Gbuffer_AA[num2] = dataStorehouse.ProcessedData.AngleA;
-                                    num2++;
+                                    Gbuffer_AA[i] = dataStorehouse.ProcessedData.AngleA;
+                                    i++;
                                 }
                             }
-                            if (Math.Abs(dataStorehouse.ProcessedData.AngleB - Gbuffer_BB[base.Settings.SlidWindowSize - 2]) >= num3)
+                            if (Math.Abs(dataStorehouse.ProcessedData.AngleB - Gbuffer_BB[base.Settings.SlidWindowSize - 2]) >= angleStep)
                             {
-                                num2 = 0;
-                                while (num2 < base.Settings.SlidWindowSize)
+                                i = 0;
+                                while (i < base.Settings.SlidWindowSize)
                                 {
-                                    Gbuffer_BB[num2] = dataStorehouse.ProcessedData.AngleB;
-                                    num2++;
+                                    Gbuffer_BB[i] = dataStorehouse.ProcessedData.AngleB;
+                                    i++;
                                 }
                             }
-                            if (Math.Abs(dataStorehouse.ProcessedData.StraightXX - Gbuffer_StrXX[base.Settings.SlidWindowSize - 2]) >= num4)
+                            if (Math.Abs(dataStorehouse.ProcessedData.StraightXX - Gbuffer_StrXX[base.Settings.SlidWindowSize - 2]) >= straightStep)
                             {
-                                num2 = 0;
-                                while (num2 < base.Settings.SlidWindowSize)
+                                i = 0;
+                                while (i < base.Settings.SlidWindowSize)
                                 {
-                                    Gbuffer_StrXX[num2] = dataStorehouse.ProcessedData.StraightXX;
-                                    num2++;
+                                    Gbuffer_StrXX[i] = dataStorehouse.ProcessedData.StraightXX;
+                                    i++;
                                 }
                             }
-                            if (Math.Abs(dataStorehouse.ProcessedData.StraightYY - Gbuffer_StrYY[base.Settings.SlidWindowSize - 2]) >= num4)
+                            if (Math.Abs(dataStorehouse.ProcessedData.StraightYY - Gbuffer_StrYY[base.Settings.SlidWindowSize - 2]) >= straightStep)
                             {
-                                num2 = 0;
-                                while (num2 < base.Settings.SlidWindowSize)
+                                i = 0;
+                                while (i < base.Settings.SlidWindowSize)
                                 {
-                                    Gbuffer_StrYY[num2] = dataStorehouse.ProcessedData.StraightYY;
-                                    num2++;
+                                    Gbuffer_StrYY[i] = dataStorehouse.ProcessedData.StraightYY;
+                                    i++;
                                 }
                             }
                         }
@@ -359,11 +360,11 @@ namespace XDEmbedProtobuf
                     dataStorehouse.ProcessedDataNew.LaserDistance = m_filter.AvgStat(SlidDataIndex4D, Gbuffer_LIN, 2.0);
                     dataStorehouse.ProcessedDataNew.StraightXX = m_filter.AvgStat(SlidDataIndex4D, Gbuffer_StrXX, 2.0);
                     dataStorehouse.ProcessedDataNew.StraightYY = m_filter.AvgStat(SlidDataIndex4D, Gbuffer_StrYY, 2.0);
-                    double num5 = 100.0 + dataStorehouse.ProcessedDataNew.LaserDistance / 2000.0;
+                    double jumpLimit = JitterBaseRange + dataStorehouse.ProcessedDataNew.LaserDistance / IIRFilter_K2000;
                     // Same jump limit as in the fill phase. Here the current sample has already
                     // been stored and averaged; resetting the index only makes the next call begin
                     // a new fill.
-                    if (Math.Abs(dataStorehouse.ProcessedData.LaserDistance - dataStorehouse.ProcessedDataNew.LaserDistance) > num5)
+                    if (Math.Abs(dataStorehouse.ProcessedData.LaserDistance - dataStorehouse.ProcessedDataNew.LaserDistance) > jumpLimit)
                     {
                         SlidDataIndex4D = 0;
                     }
@@ -381,8 +382,7 @@ namespace XDEmbedProtobuf
             double result = Basic_Unit_Data;
             if (Cnv_Type == ANGULAR_UNIT)
             {
-                // The `!= 1u` test adds nothing: only 2 and 3 enter this branch.
-                if (base.Settings.AngleUnitNo != 1u && (base.Settings.AngleUnitNo == 2u || base.Settings.AngleUnitNo == 3u))
+                if (base.Settings.AngleUnitNo == 2u || base.Settings.AngleUnitNo == 3u)
                 {
                     result = Math.Tan(Basic_Unit_Data * 4.848136811095e-06);
                     if (base.Settings.AngleUnitNo == 2u)
