@@ -25,7 +25,7 @@ namespace XDLaserProtoBuf
         Thread recvbuffThread;
 
         /// <summary>
-        /// This is set only when the connect command is built with isConnect false, and this class
+        /// This is set only when the connect command is built with isDisconnect false, and this class
         /// never reads it.
         /// </summary>
         bool isconn = false;
@@ -112,15 +112,15 @@ namespace XDLaserProtoBuf
         /// <summary>
         /// 发送控制激光雷达的命令，用于连接激光雷达或断开激光雷达
         /// </summary>
-        /// <param name="isConnect"></param>
-        public void SendConnectLaserCmd(bool isConnect)
+        /// <param name="isDisconnect"></param>
+        public void SendConnectLaserCmd(bool isDisconnect)
         {
             var msg = new CtrlCmd
             {
                 MsgType = XdMsgType.XdCtrlCmd,
                 CmdID = CtrlCmdID.Connect
             };
-            if (!isConnect)
+            if (!isDisconnect)
             {
                 msg.Parameter.Add(1);
                 // The value is sent as its unsigned bit pattern. The cast only reinterprets the 32
