@@ -1,6 +1,6 @@
 /*
  * Plain stand-in for the tracker vendor's APIInterface2.dll (the second tracker SDK that
- * 001_APIInterfaceWrapper wraps), NOT the real SDK: no tracker is driven. It exports every function
+ * APIInterfaceWrapper wraps), NOT the real SDK: no tracker is driven. It exports every function
  * APIExternFunction imports (Cdecl; a C# bool is a 4-byte int, strings are char*), keeps the state
  * the calls set and answers the getters from it. Angles are in degrees, distances in mm.
  * Tasks end at once and report a TASK_RESULT through the Connect callback; a realtime stream

@@ -1,7 +1,7 @@
 /*
  * A plain stand-in for the laser-tracker SDK DLLs, not the real thing and no tracker behind it:
  * built as API_SDK/APITrackerInterface.dll and, with -DOTII, as API_OTII_SDK/APITrackerOTIIInterface.dll
- * (see stub.mk). It exports every function 002_APITrackerWrapper imports (Cdecl, a C# bool parameter
+ * (see stub.mk). It exports every function APITrackerWrapper imports (Cdecl, a C# bool parameter
  * is a 4-byte int, strings are char*), keeps the state the calls set, answers the getters from it,
  * fills REALTIME_INFO records in the layout the C# declares (APIGeneric, or APIOTIIGeneric with OTII)
  * with a target that, while the tracker is in track mode, moves 0.5 mm along Y per record (Home brings

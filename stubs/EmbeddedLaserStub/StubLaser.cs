@@ -1,4 +1,4 @@
-// A plain stand-in for the embedded protobuf laser that 011_XDEmbedProtobuf (XdLaserNew) talks
+// A plain stand-in for the embedded protobuf laser that XDEmbedProtobuf (XdLaserNew) talks
 // to; not the real device. It binds one loopback address, port 1000, answers each CtrlCmd with a
 // Response from that address and port, and after TransferStart streams RealtimeData of the chosen
 // type, computed from a position it moves. It keeps what the set commands send and answers the

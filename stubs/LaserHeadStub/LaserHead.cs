@@ -1,4 +1,4 @@
-// A plain stand-in for the laser head, not the device: it speaks the UDP protocol of 004_LaserCom
+// A plain stand-in for the laser head, not the device: it speaks the UDP protocol of LaserCom
 // (CommSocket, CLaserCom, MultiChannel) on a loopback address, port 23, streams frames computed from
 // a position it keeps, raises their trigger counter (word 15), from FirstPulse on, every SamplesPerPulse
 // (100) samples as a sync pulse, serves its .cnf text and stores what the SET commands send.

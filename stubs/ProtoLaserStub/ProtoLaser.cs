@@ -1,4 +1,4 @@
-// A plain stand-in for the protobuf laser of 012_XDLaserProtoBuf, not the real device: it listens on
+// A plain stand-in for the protobuf laser of XDLaserProtoBuf, not the real device: it listens on
 // (address, 1000) of a loopback address, answers each CtrlCmd with a Response and, while transfer is on,
 // streams RealtimeData from a position it moves by a fixed step every 10 ms. It keeps the dead path and the
 // weather-station state (0 inactive, 1 active, 2 auto) it is sent.
