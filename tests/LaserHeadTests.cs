@@ -366,6 +366,24 @@ namespace Tests
         }
 
         [Fact]
+        public void PoweredHeadLatchesTheBracketReferenceAfter200AmbientUpdates()
+        {
+            using (Head(14))
+            {
+                CSimMgrLMS mgr = Strapped(14);
+                CSimTask task = mgr.CreateSimTask();
+                EnvironmentConfig sensors = Environment();
+                sensors.ControlSwitch = sensors.ControlSwitch & ~APIDataTypes.USE_MAN_AIR_INFO
+                    | APIDataTypes.USE_SENSOR_AIR_INFO | APIDataTypes.USE_SENSOR_AIRPRESS_INFO;
+                Assert.True(mgr.TaskEnvironment(sensors));
+                mgr.RestartDataTransfer();
+                Housekeeping housekeeping = ((CSimTaskLMS)task).housekeeping;
+                Until(() => housekeeping.ImbStartTemp > -100, 30000);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
         public void FilteredDistanceIsTheWindowMeanUnlessTheFilterIsOff()
         {
             using (Head(11))
