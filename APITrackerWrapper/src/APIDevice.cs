@@ -305,10 +305,7 @@ namespace APITrackerWrapper
             {
                 // The delegate passed to the latest Connect is stored. Only the delegate stored here is
                 // kept alive by this field.
-                if (del != m_connectCallBack)
-                {
-                    m_connectCallBack = del;//To protect being collected by GC
-                }
+                m_connectCallBack = del;//To protect being collected by GC
 
                 // del goes to native code directly. ip may be null.
                 return ConnectCPP(sPath, nDev, del, param, ip);
