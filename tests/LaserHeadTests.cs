@@ -140,6 +140,9 @@ namespace Tests
                 CSimTask task = Streaming(mgr, RawAqb, Distance);
                 Assert.True(task.EXsetNumberExec(3));
                 Assert.True(task.EVsetCommandedStore());
+                // A setter waits for a pending trigger until the stream has cleared it.
+                mgr.CommandedTrigger();
+                Assert.True(System.Threading.Tasks.Task.Run(() => task.EVsetCommandedStore()).Wait(5000));
                 Run(mgr, () =>
                 {
                     for (int i = 0; i < 3; i++) { mgr.CommandedTrigger(); Thread.Sleep(30); }
@@ -381,6 +384,21 @@ namespace Tests
                 Until(() => housekeeping.ImbStartTemp > -100, 30000);
                 mgr.Unstrap();
             }
+        }
+
+        [Fact]
+        public void FrameSplitAcrossTwoReadsIsDecoded()
+        {
+            var channel = new LaserCom.FrameCheckByte(22);
+            var frame = new byte[22];
+            frame[0] = 0x7E;
+            frame[1] = 0x5D;
+            for (int i = 2; i < 20; i++) frame[i] = (byte)i;
+            int sum = frame.Take(20).Sum(b => b);
+            frame[20] = (byte)(sum >> 8);
+            frame[21] = (byte)sum;
+            Assert.Equal(0u, channel.ByteStreamDecode(frame.Take(9).ToArray(), 9));
+            Assert.Equal(1u, channel.ByteStreamDecode(frame.Skip(9).ToArray(), 13));
         }
 
         [Fact]

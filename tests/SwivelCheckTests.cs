@@ -201,6 +201,8 @@ namespace Tests
                 TaskResult both = s.Run(s.Device.GetAveragedLevelAndEncoderData(1), TaskMode.TaskMode_SinglePointLevelEncoder);
                 Assert.Equal(new[] { 2.0, 0.0, 1.5, 0.0, 3400.0, 0.0, 0.0, 0.0, 2.0 }, both.task_parameters);
                 Assert.InRange(s.Device.GetSingPointDumpRawDataList().Count, 2, 11);
+                // A measurement too short for any sample still reports.
+                s.Run(s.Device.GetAveragedLevelAndEncoderData(0), TaskMode.TaskMode_SinglePointLevelEncoder);
             }
         }
 
@@ -219,6 +221,24 @@ namespace Tests
                 Assert.StartsWith("   Timestamp,     Encoder", lines[0]);
                 Assert.True(lines.Length > 5);
                 Assert.Equal("3400", lines[1].Split(',')[4].Trim());
+            }
+        }
+
+        [Fact]
+        public void ReceiveFromASilentPeerEndsAtTheTimeout()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse("127.0.10.11"), 0);
+            listener.Start();
+            try
+            {
+                var socket = new SimpleTCPClientSocket();
+                Assert.True(socket.Connect("127.0.10.11", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port, 200));
+                Assert.True(System.Threading.Tasks.Task.Run(() => socket.Recv(new byte[4], 4, System.Net.Sockets.SocketFlags.None)).Wait(5000));
+                socket.Close();
+            }
+            finally
+            {
+                listener.Stop();
             }
         }
 

@@ -163,6 +163,9 @@ namespace Tests
             Assert.True(level && humidity);
             Assert.Equal(0, dev.VirtualLevel());
             Assert.Equal(0, dev.applyVirtualLevel(true, true, new[] { 0.1, 0.2, 0.3 }));
+            var levelOffset = new double[3];
+            Assert.Equal(0, dev.getVirtualLevelOffset(levelOffset));
+            Assert.Equal(new[] { 0.1, 0.2, 0.3 }, levelOffset);
 
             Assert.Equal(APIGeneric.API_ERROR_INVALIDPARAMETERS, dev.BKSightChecking());
             Assert.Equal(0, dev.BKSightOperation());
@@ -217,7 +220,7 @@ namespace Tests
             Assert.Equal(0, dev.getAccType(text));
             Assert.Equal(0, dev.getActiveProbeStylus(out F_VECTOR4 tipOffset, out float diameter, text.Clear(), out bool vertical, out uint tipPos));
             Assert.Equal(100, tipOffset.z);
-            Assert.Equal(0, dev.getAveragedTipPos(out D_VECTOR3 tip, out D_VECTOR3 deviation, null, out bool fresh));
+            Assert.Equal(0, dev.getAveragedTipPos(out D_VECTOR3 tip, out D_VECTOR3 deviation, new double[4, 4], out bool fresh));
             Assert.Equal(Rt().Current_Position_Z - 100, tip.z, 3);
             Assert.Equal(0, dev.Calibration(RAPIDSCAN_CALIBRATION.TOP3SMRCALIBRATION, 1));
 

@@ -153,12 +153,7 @@ namespace APIInterfaceWrapper
 
         public delegate int GetNumberOfLines();
 
-        /// <summary>
-        /// Jagged arrays are arrays of references, so they do not marshal as one contiguous native
-        /// matrix. Check the export's expected layout before using this or the other double[][]
-        /// signatures.
-        /// </summary>
-        public delegate int GetSMRTransformationMatrix(ref double[][] pMatrix);
+        public delegate int GetSMRTransformationMatrix(double[,] pMatrix);
 
         public delegate int Home(int x);
 
@@ -257,11 +252,11 @@ namespace APIInterfaceWrapper
 
         public delegate int getActiveProbeStylus2(out F_VECTOR4 tipoffset, out float diameter, System.Text.StringBuilder id, out bool isVertical, out UInt32 tipPos);
 
-        public delegate int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[][] ptrMatrix, out bool bNew);
+        public delegate int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew);
 
-        public delegate int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[][] pMatrix, out bool bNew);
+        public delegate int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[,] pMatrix, out bool bNew);
 
-        public delegate int getAveragedTipVectorFrame2(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[][] pMatrix, out bool bNew);
+        public delegate int getAveragedTipVectorFrame2(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew);
 
         public delegate int getBKCheckingResult(out D_VECTOR4 angles, out D_VECTOR2 diff, out bool bChkPass);
 
@@ -297,13 +292,13 @@ namespace APIInterfaceWrapper
 
         public delegate bool getRateFilterMeasurement(out D_VECTOR4 data);
 
-        public delegate int getRotationMatrix(out double[] pRot);
+        public delegate int getRotationMatrix(double[] pRot);
 
         public delegate int getSMRADMOffset(out float offset);
 
         public delegate int getSTSDynamicMeasurement(out D_VECTOR8 data);
 
-        public delegate int getSTSRotationMatrix(out double[] pRot);
+        public delegate int getSTSRotationMatrix(double[] pRot);
 
         public delegate uint getScanLineDensity();
 
@@ -313,33 +308,29 @@ namespace APIInterfaceWrapper
 
         public delegate int getSystemUptime(out int uptime);
 
-        public delegate int getT3VirtualLevelFrame(out double[] pT3LevelFrame, out double[] calcVLFrame, out double[] fixedRxyz);
+        public delegate int getT3VirtualLevelFrame(double[] pT3LevelFrame, double[] calcVLFrame, double[] fixedRxyz);
 
         public delegate int getTaskStatus(out int nCur, out int nTotal);
 
-        public delegate int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] ptrMatrix, out bool bNew);
+        public delegate int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew);
 
         public delegate int getTipVector(out D_VECTOR3 vector);
 
-        public delegate int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] pMatrix, out bool bNew);
+        public delegate int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] pMatrix, out bool bNew);
 
-        public delegate int getTipVectorFrame2(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, out double[][] pMatrix, out bool bNew);
+        public delegate int getTipVectorFrame2(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew);
 
-        public delegate int getTipVectorFrameRT(out double[][] pMatrix);
+        public delegate int getTipVectorFrameRT(double[,] pMatrix);
 
         public delegate int getTrackerID(out int id);
 
-        /// <summary>
-        /// An out array has no size known to the marshaler, so how many bytes come back depends on
-        /// the native side.
-        /// </summary>
-        public delegate int getTrackerIP(out Byte[] pbIPAddress);
+        public delegate int getTrackerIP(Byte[] pbIPAddress);
 
         public delegate int getTrackerType(System.Text.StringBuilder pTrackerType, out TRACKER_TYPE type);
 
-        public delegate int getTransformMatrix(out double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true);
+        public delegate int getTransformMatrix(double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true);
 
-        public delegate int getVirtualLevelOffset(out double[] virtualLvlOffset);
+        public delegate int getVirtualLevelOffset(double[] virtualLvlOffset);
 
         public delegate int getVirtualScanLinePoints(IntPtr p);
 

@@ -300,7 +300,7 @@ namespace APIInterfaceWrapper
         /// Both vectors are read into locals and copied x, y, z into the out parameters. ptrMatrix
         /// is passed through as given.
         /// </summary>
-        public int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[][] ptrMatrix, out bool bNew)
+        public int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew)
         {
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
@@ -314,7 +314,7 @@ namespace APIInterfaceWrapper
             return nResult;
         }
 
-        public int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[][] pMatrix, out bool bNew)
+        public int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[,] pMatrix, out bool bNew)
         {
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
@@ -332,7 +332,7 @@ namespace APIInterfaceWrapper
         /// Same pattern with three vectors: position, deviation and vector each receive their x, y
         /// and z from a local.
         /// </summary>
-        public int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[][] pMatrix, out bool bNew)
+        public int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew)
         {
             D_VECTOR3 a1 = new D_VECTOR3();
             D_VECTOR3 a2 = new D_VECTOR3();
@@ -460,9 +460,9 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getRateFilterMeasurement(out data) : _apiDelegate.Function<APIDelegate.getRateFilterMeasurement>()(out data);
         }
 
-        public int getRotationMatrix(out double[] pRot)
+        public int getRotationMatrix(double[] pRot)
         {
-            return _apiDelegate == null ? APIExternFunction.getRotationMatrix(out pRot) : _apiDelegate.Function<APIDelegate.getRotationMatrix>()(out pRot);
+            return _apiDelegate == null ? APIExternFunction.getRotationMatrix(pRot) : _apiDelegate.Function<APIDelegate.getRotationMatrix>()(pRot);
         }
 
         /// <summary>
@@ -595,9 +595,9 @@ namespace APIInterfaceWrapper
         /// <summary>
         /// pMatrix is passed by ref, so the call may replace the array reference the caller holds.
         /// </summary>
-        public int GetSMRTransformationMatrix(ref double[][] pMatrix)
+        public int GetSMRTransformationMatrix(double[,] pMatrix)
         {
-            return _apiDelegate == null ? APIExternFunction.GetSMRTransformationMatrix(ref pMatrix) : _apiDelegate.Function<APIDelegate.GetSMRTransformationMatrix>()(ref pMatrix);
+            return _apiDelegate == null ? APIExternFunction.GetSMRTransformationMatrix(pMatrix) : _apiDelegate.Function<APIDelegate.GetSMRTransformationMatrix>()(pMatrix);
         }
 
         public int getSTSDynamicMeasurement(out D_VECTOR8 data)
@@ -610,9 +610,9 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getSystemUptime(out uptime) : _apiDelegate.Function<APIDelegate.getSystemUptime>()(out uptime);
         }
 
-        public int getT3VirtualLevelFrame(out double[] pT3LevelFrame, out double[] calcVLFrame, out double[] fixedRxyz)
+        public int getT3VirtualLevelFrame(double[] pT3LevelFrame, double[] calcVLFrame, double[] fixedRxyz)
         {
-            return _apiDelegate == null ? APIExternFunction.getT3VirtualLevelFrame(out pT3LevelFrame, out calcVLFrame, out fixedRxyz) : _apiDelegate.Function<APIDelegate.getT3VirtualLevelFrame>()(out pT3LevelFrame, out calcVLFrame, out fixedRxyz);
+            return _apiDelegate == null ? APIExternFunction.getT3VirtualLevelFrame(pT3LevelFrame, calcVLFrame, fixedRxyz) : _apiDelegate.Function<APIDelegate.getT3VirtualLevelFrame>()(pT3LevelFrame, calcVLFrame, fixedRxyz);
         }
 
         public int getTaskStatus(out int nCur, out int nTotal)
@@ -620,9 +620,9 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getTaskStatus(out nCur, out nTotal) : _apiDelegate.Function<APIDelegate.getTaskStatus>()(out nCur, out nTotal);
         }
 
-        public int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] ptrMatrix, out bool bNew)
+        public int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew)
         {
-            return _apiDelegate == null ? APIExternFunction.getTipPos(out v3, out dev, out ptrMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipPos>()(out v3, out dev, out ptrMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipPos(out v3, out dev, ptrMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipPos>()(out v3, out dev, ptrMatrix, out bNew);
         }
 
         public int getTipVector(out D_VECTOR3 vector)
@@ -630,20 +630,20 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getTipVector(out vector) : _apiDelegate.Function<APIDelegate.getTipVector>()(out vector);
         }
 
-        public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] pMatrix, out bool bNew)
+        public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] pMatrix, out bool bNew)
         {
-            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out dev, out pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame>()(out v3, out dev, out pMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out dev, pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame>()(out v3, out dev, pMatrix, out bNew);
 
         }
 
-        public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, out double[][] pMatrix, out bool bNew)
+        public int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew)
         {
-            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out deviation, out vector, out pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame2>()(out v3, out deviation, out vector, out pMatrix, out bNew);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrame(out v3, out deviation, out vector, pMatrix, out bNew) : _apiDelegate.Function<APIDelegate.getTipVectorFrame2>()(out v3, out deviation, out vector, pMatrix, out bNew);
         }
 
-        public int getTipVectorFrameRT(out double[][] pMatrix)
+        public int getTipVectorFrameRT(double[,] pMatrix)
         {
-            return _apiDelegate == null ? APIExternFunction.getTipVectorFrameRT(out pMatrix) : _apiDelegate.Function<APIDelegate.getTipVectorFrameRT>()(out pMatrix);
+            return _apiDelegate == null ? APIExternFunction.getTipVectorFrameRT(pMatrix) : _apiDelegate.Function<APIDelegate.getTipVectorFrameRT>()(pMatrix);
         }
 
         public int getTrackerID(out int id)
@@ -651,9 +651,9 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getTrackerID(out id) : _apiDelegate.Function<APIDelegate.getTrackerID>()(out id);
         }
 
-        public int getTrackerIP(out byte[] pbIPAddress)
+        public int getTrackerIP(byte[] pbIPAddress)
         {
-            return _apiDelegate == null ? APIExternFunction.getTrackerIP(out pbIPAddress) : _apiDelegate.Function<APIDelegate.getTrackerIP>()(out pbIPAddress);
+            return _apiDelegate == null ? APIExternFunction.getTrackerIP(pbIPAddress) : _apiDelegate.Function<APIDelegate.getTrackerIP>()(pbIPAddress);
         }
 
         public int getTrackerType(System.Text.StringBuilder pTrackerType, out TRACKER_TYPE type)
@@ -661,14 +661,14 @@ namespace APIInterfaceWrapper
             return _apiDelegate == null ? APIExternFunction.getTrackerType(pTrackerType, out type) : _apiDelegate.Function<APIDelegate.getTrackerType>()(pTrackerType, out type);
         }
 
-        public int getTransformMatrix(out double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true)
+        public int getTransformMatrix(double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true)
         {
-            return _apiDelegate == null ? APIExternFunction.getTransformMatrix(out pTransform, mod, bScannerVector) : _apiDelegate.Function<APIDelegate.getTransformMatrix>()(out pTransform, mod, bScannerVector);
+            return _apiDelegate == null ? APIExternFunction.getTransformMatrix(pTransform, mod, bScannerVector) : _apiDelegate.Function<APIDelegate.getTransformMatrix>()(pTransform, mod, bScannerVector);
         }
 
-        public int getVirtualLevelOffset(out double[] virtualLvlOffset)
+        public int getVirtualLevelOffset(double[] virtualLvlOffset)
         {
-            return _apiDelegate == null ? APIExternFunction.getVirtualLevelOffset(out virtualLvlOffset) : _apiDelegate.Function<APIDelegate.getVirtualLevelOffset>()(out virtualLvlOffset);
+            return _apiDelegate == null ? APIExternFunction.getVirtualLevelOffset(virtualLvlOffset) : _apiDelegate.Function<APIDelegate.getVirtualLevelOffset>()(virtualLvlOffset);
         }
 
         public int getVirtualScanLinePoints(IntPtr p)

@@ -145,21 +145,20 @@ namespace APIInterfaceWrapper
         public static extern bool getAPIErrorMessage(StringBuilder str, int errorCode);
 
         /// <summary>
-        /// A jagged double[][] is not blittable and its inner rows are not passed as a native 2-D
-        /// block; whether the native side reads it as expected depends on marshalling not shown
-        /// here.
+        /// A double[,] is blittable: it is pinned for the call and passed as one native 2-D block,
+        /// as are the other matrix parameters.
         /// </summary>
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[][] ptrMatrix, out bool bNew);
+        public static extern int getAveragedTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[][] pMatrix, out bool bNew);
+        public static extern int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, double[,] pMatrix, out bool bNew);
 
         /// <summary>
         /// Maps onto getAveragedTipVectorFrame2, which adds the vector output.
         /// </summary>
         [DllImport("API_SDK\\APIInterface2.dll", EntryPoint = "getAveragedTipVectorFrame2", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[][] pMatrix, out bool bNew);
+        public static extern int getAveragedTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getBKCheckingResult(out D_VECTOR4 angles, out D_VECTOR2 diff, out bool bChkPass);
@@ -227,12 +226,11 @@ namespace APIInterfaceWrapper
         public static extern bool getRateFilterMeasurement(out D_VECTOR4 data);
 
         /// <summary>
-        /// An out array parameter gets no length information for the marshaller, so the managed
-        /// array that comes back may not match the native size; the same holds for the other out
-        /// double[] and out byte[] entries.
+        /// The caller supplies the array the native side fills, sized for the data; the same holds
+        /// for the other double[] and byte[] entries.
         /// </summary>
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getRotationMatrix(out double[] pRot);
+        public static extern int getRotationMatrix(double[] pRot);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getRTData(out REALTIME_INFO_PRO rtInfo);
@@ -252,61 +250,58 @@ namespace APIInterfaceWrapper
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getSMRADMOffset(out float offset);
 
-        /// <summary>
-        /// Passed by ref, so the caller's jagged array reference may be replaced on return.
-        /// </summary>
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int GetSMRTransformationMatrix(ref double[][] pMatrix);
+        public static extern int GetSMRTransformationMatrix(double[,] pMatrix);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getSTSDynamicMeasurement(out D_VECTOR8 data);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getSTSRotationMatrix(out double[] pRot);
+        public static extern int getSTSRotationMatrix(double[] pRot);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getSystemUptime(out int uptime);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getT3VirtualLevelFrame(out double[] pT3LevelFrame, out double[] calcVLFrame, out double[] fixedRxyz);
+        public static extern int getT3VirtualLevelFrame(double[] pT3LevelFrame, double[] calcVLFrame, double[] fixedRxyz);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getTaskStatus(out int nCur, out int nTotal);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] ptrMatrix, out bool bNew);
+        public static extern int getTipPos(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] ptrMatrix, out bool bNew);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getTipVector(out D_VECTOR3 vector);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, out double[][] pMatrix, out bool bNew);
+        public static extern int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 dev, double[,] pMatrix, out bool bNew);
 
         /// <summary>
         /// Maps onto getTipVectorFrame2.
         /// </summary>
         [DllImport("API_SDK\\APIInterface2.dll", EntryPoint = "getTipVectorFrame2", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, out double[][] pMatrix, out bool bNew);
+        public static extern int getTipVectorFrame(out D_VECTOR3 v3, out D_VECTOR3 deviation, out D_VECTOR3 vector, double[,] pMatrix, out bool bNew);
 
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTipVectorFrameRT(out double[][] pMatrix);
+        public static extern int getTipVectorFrameRT(double[,] pMatrix);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getTrackerID(out int id);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTrackerIP(out byte[] pbIPAddress);
+        public static extern int getTrackerIP(byte[] pbIPAddress);
 
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getTrackerType(StringBuilder pTrackerType, out TRACKER_TYPE type);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getTransformMatrix(out double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true);
+        public static extern int getTransformMatrix(double[] pTransform, APIDEVICE_MODEL mod, bool bScannerVector = true);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int getVirtualLevelOffset(out double[] virtualLvlOffset);
+        public static extern int getVirtualLevelOffset(double[] virtualLvlOffset);
 
         [DllImport("API_SDK\\APIInterface2.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int getVirtualScanLinePoints(IntPtr p);

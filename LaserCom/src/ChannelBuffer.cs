@@ -50,12 +50,8 @@ namespace LaserCom
             uint Index = 0;
             uint dwReadBytes = 0;
             byte ucByte = 0;
-            byte ucPreviousByte = 0;
-            uint dwBufferCount = 0;
-            uint dwFrameProc = 0;
-            // The decode state, count and previous byte are locals, so a frame split across two
-            // calls is lost. Each call must hold the whole frame.
-            DecodeStates ucDecodeState = DecodeStates.WAITING_SYNCHEAD;
+            // The decode state, count and previous byte are fields, so a frame split across two
+            // calls is completed by the second.
 
 
             // The requested length is clamped to the array, so a len larger than the buffer cannot
@@ -190,6 +186,11 @@ namespace LaserCom
         };
 
         protected BytePackage m_pDataPackage;
+
+        private byte ucPreviousByte = 0;
+        private uint dwBufferCount = 0;
+        private uint dwFrameProc = 0;
+        private DecodeStates ucDecodeState = DecodeStates.WAITING_SYNCHEAD;
 
         protected Action m_pCallBackFn;
 

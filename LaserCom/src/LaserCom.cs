@@ -629,7 +629,7 @@ namespace LaserCom
                 }
                 else
                 {
-                    if (LASER_COMMAND_SET_INI == response[4])
+                    if (LASER_COMMAND_SET_INI != response[4])
                     {
                         return false;
                     }
@@ -669,7 +669,7 @@ namespace LaserCom
                 }
                 else
                 {
-                    if (LASER_COMMAND_SAVE_INI == response[4])
+                    if (LASER_COMMAND_SAVE_INI != response[4])
                     {
                         return false;
                     }

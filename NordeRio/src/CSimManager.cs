@@ -114,6 +114,8 @@ namespace NordeRio
                 errorMessage = 2;
                 wasPortInitialized = false;
             }
+            // Set before the cold reset, so an error that Reset records stands.
+            ErrorMessageNumber = errorMessage;
 
             // Strapped must be set before Reset below, because Reset refuses to act and reports
             // UnstrappedInController while the port is not strapped.
@@ -128,12 +130,13 @@ namespace NordeRio
                 status = Reset(ResetType.COLD);
             }
 
-            ErrorMessageNumber = errorMessage;
             // Any failure, in Init or in the cold reset, leaves the unit unstrapped and calls Quit
-            // so the port is released.
+            // so the port is released; the next Strap initializes and resets it again.
             if (!status)
             {
                 IsPortStrapped = false;
+                wasPortInitialized = false;
+                wasPortUnstrapped = true;
                 Quit();
             }
 

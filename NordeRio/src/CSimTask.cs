@@ -1523,13 +1523,14 @@ namespace NordeRio
             bool status = true;
             int error_message_number = 0;
 
+            // Waits outside the lock while a trigger is pending, so RecordTaskData can take the lock
+            // and clear it; then the trigger mode changes.
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                // Waits while a trigger is pending before the trigger mode changes.
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 // EXsetNumberExec must have set a positive execution count before any trigger mode
                 // is accepted.
                 if (m_iNumber_of_Task_Execution > 0)
@@ -1550,12 +1551,12 @@ namespace NordeRio
         {
             bool status = true;
             int error_message_number = 0;
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 if (m_iNumber_of_Task_Execution > 0)
                 {
                     TriggerType = TriggerType.TRIGGER_TIMER;
@@ -1614,12 +1615,12 @@ namespace NordeRio
                     unitNum = 1;
                     break;
             }
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 if (m_iNumber_of_Task_Execution > 0)
                 {
                     TriggerType = TriggerType.TRIGGER_TIMER;
@@ -1669,12 +1670,12 @@ namespace NordeRio
             bool status = true;
             int error_message_number = 0;
 
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 if (m_iNumber_of_Task_Execution > 0)
                 {
                     TriggerType = TriggerType.TRIGGER_COMMAND;
@@ -1695,12 +1696,12 @@ namespace NordeRio
             bool status = true;
             int error_message_number = 0;
 
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 if (m_iNumber_of_Task_Execution > 0)
                 {
                     this.TriggerType = TriggerType.TRIGGER_AUTO;
@@ -1749,12 +1750,12 @@ namespace NordeRio
             bool status = true;
             int error_message_number = 0;
 
+            while (triggerFired != 0)
+            {
+                Thread.Sleep(50);
+            }
             lock (this)
             {
-                while (triggerFired != 0)
-                {
-                    Thread.Sleep(50);
-                }
                 if (m_iNumber_of_Task_Execution > 0)
                 {
                     TriggerType = TriggerType.TRIGGER_SYNC;

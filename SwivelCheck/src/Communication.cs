@@ -55,7 +55,16 @@ namespace SwivelCheck
             {
                 /* let's get the message. */
                 byte[] byteData = new byte[1024];
-                int numOfBytes = this.mbroadcast_socket.RecvBroadcast(byteData, 8, 0);
+                int numOfBytes;
+                try
+                {
+                    numOfBytes = this.mbroadcast_socket.RecvBroadcast(byteData, 8, 0);
+                }
+                catch (SocketException)
+                {
+                    // The 1 ms receive timeout ended with nothing waiting; try again.
+                    continue;
+                }
                 limit_count = limit_count + numOfBytes;
                 if (numOfBytes != 8)
                 {
@@ -74,7 +83,7 @@ namespace SwivelCheck
 
             return false;
         }
-        public bool ReceiveVideoMessage(string mes, int size)
+        public bool ReceiveVideoMessage(ref string mes, int size)
         {
             byte[] Desc = new byte[4];
             if (this.mreal_time_data_socket.Recv(Desc, 4, SocketFlags.Peek) == SOCKETERROR)

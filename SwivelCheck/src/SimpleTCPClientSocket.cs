@@ -167,15 +167,15 @@ namespace SwivelCheck
             try
             {
                 // A socket closed by Close or by the error limit is recreated here, which also
-                // resets error_count. The timeout is applied only to a recreated socket.
+                // resets error_count.
                 if (socket_ == null)
                 {
                     Init();
-                    socket_.ReceiveTimeout = recvTimeout;
                 }
 
                 if (socket_ != null)
                 {
+                    socket_.ReceiveTimeout = recvTimeout;
                     // Connecting an already connected socket throws, so Connect then reports
                     // false.
                     socket_.Connect(endpoint);

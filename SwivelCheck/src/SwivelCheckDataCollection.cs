@@ -410,11 +410,19 @@ namespace SwivelCheck
 
         private bool RateFilter2 (Int32 size,Double muldev, Int32 iter, Double[] data,ref Double filtered_data)
         {
-           
+            // The edge mask below needs at least 2 points; with fewer the caller keeps its plain
+            // average.
+            if (size < 2)
+                return false;
 
-            // Both arrays are shared fields, so they are reset on every call; size must not exceed
-            // 600 or later indexing runs past their end.
-            for (int i = 0; i < MAX_FILTER_WINDOW_SIZE; i++)
+            // Both arrays are shared fields, so they are reset on every call; they grow past 600
+            // when a longer measurement brings more points.
+            if (size > filtereddata.Length)
+            {
+                filtereddata = new double[size];
+                activemask = new bool[size];
+            }
+            for (int i = 0; i < filtereddata.Length; i++)
             {
                 filtereddata[i] = 0;
                 activemask[i] = true;
@@ -424,8 +432,7 @@ namespace SwivelCheck
             // block is used and the half-width is 2.
             DataSmoothSg(data, size, 1, 1, filtereddata);
             // The first and last two entries were copied from neighbours rather than convolved, so
-            // they are kept out of the statistics; this also requires size of at least 2 or the
-            // indices go negative.
+            // they are kept out of the statistics.
             activemask[0] = false;
             activemask[1] = false;
             activemask[size - 1] = false;

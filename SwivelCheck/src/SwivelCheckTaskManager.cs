@@ -73,16 +73,13 @@ namespace SwivelCheck
         #region Interface methods
 
         /// <summary>
-        /// Only sets flags. Each running task loop checks abort_task_ once per state step, so a
-        /// hardware call already in progress still completes. Home never checks the flag.
+        /// Only sets the flag. Each running task loop checks abort_task_ once per state step, so a
+        /// hardware call already in progress still completes. Home never checks the flag. The
+        /// manager stays busy until the aborted task's completion callback marks it idle.
         /// </summary>
         public ErrorType AbortCurrentTask()
         {
             abort_task_ = true;
-            // Marking the manager idle here lets AssignTask accept a new task while the aborted
-            // one may still be running. The old completion callback will later reset current_task_
-            // to Idle again.
-            current_task_ = TaskMode.TaskMode_Idle;
             return ErrorType.ErrorType_Success;
         }
 
@@ -1291,7 +1288,7 @@ namespace SwivelCheck
             }
            
             // Lets only one task run at a time. current_task_ goes back to Idle only when the task
-            // completes, just before its callback, or in AbortCurrentTask.
+            // completes, just before its callback.
             if (current_task_ != TaskMode.TaskMode_Idle)
             {
                 return ErrorType.ErrorType_OtherTaskRunning;

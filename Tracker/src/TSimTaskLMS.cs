@@ -68,11 +68,11 @@ namespace Tracker
 
             if (RT_Info.Laser_Path_Error)//Current Laser blocked.
             {
-                laserPath = LaserStateType.NoBlocked;
+                laserPath = LaserStateType.Blocked;
             }
             else
             {
-                laserPath = LaserStateType.Blocked;
+                laserPath = LaserStateType.NoBlocked;
             }
 
             dataStorehouse.ProcessedData.LaserIntensity = RT_Info.Laser_Intensity;

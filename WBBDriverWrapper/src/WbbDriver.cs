@@ -177,7 +177,7 @@ namespace WBBDriverWrapper
         /// This attribute applies to BarLength on the next field: a fixed inline array of 5
         /// elements. BarNum is expected to be at most 5.
         /// </summary>
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5, ArraySubType = UnmanagedType.U4)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 5, ArraySubType = UnmanagedType.R8)]
 
         public double[] BarLength;
     }

@@ -227,11 +227,10 @@ EXPORT int getTrackerType(char *t, int *type) { CONNECTED(); put(t, "T3"); *type
 EXPORT int getTrackerID(int *id) { CONNECTED(); *id = 20241; return OK; }
 EXPORT int getLicenseOwner(char *o) { CONNECTED(); put(o, "stand-in"); return OK; }
 EXPORT int getSystemUptime(int *u) { CONNECTED(); *u = (int)(time(NULL) - since); return OK; }
-EXPORT int getTrackerIP(uint8_t **ip)
+EXPORT int getTrackerIP(uint8_t *ip)
 {
     CONNECTED();
-    *ip = malloc(4);
-    if (sscanf(s.ip, "%hhu.%hhu.%hhu.%hhu", &(*ip)[0], &(*ip)[1], &(*ip)[2], &(*ip)[3]) != 4) memset(*ip, 0, 4);
+    if (sscanf(s.ip, "%hhu.%hhu.%hhu.%hhu", &ip[0], &ip[1], &ip[2], &ip[3]) != 4) memset(ip, 0, 4);
     return OK;
 }
 
@@ -321,20 +320,19 @@ EXPORT int applyVirtualLevel(int enable, int absolute, const double *fixed)
     if (fixed) memcpy(s.vl_fixed, fixed, sizeof s.vl_fixed);
     return OK;
 }
-static double *array(const double *v, int n) { double *a = malloc(n * sizeof(double)); memcpy(a, v, n * sizeof(double)); return a; }
-EXPORT int getVirtualLevelOffset(double **o) { CONNECTED(); *o = array(s.vl_fixed, 3); return OK; }
+EXPORT int getVirtualLevelOffset(double *o) { CONNECTED(); memcpy(o, s.vl_fixed, 3 * sizeof(double)); return OK; }
 static const double unit[9] = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
-EXPORT int getT3VirtualLevelFrame(double **t3, double **calc, double **fixed)
+EXPORT int getT3VirtualLevelFrame(double *t3, double *calc, double *fixed)
 {
     CONNECTED();
-    *t3 = array(unit, 9);
-    *calc = array(unit, 9);
-    *fixed = array(s.vl_fixed, 3);
+    memcpy(t3, unit, sizeof unit);
+    memcpy(calc, unit, sizeof unit);
+    memcpy(fixed, s.vl_fixed, 3 * sizeof(double));
     return OK;
 }
-EXPORT int getRotationMatrix(double **r) { CONNECTED(); *r = array(unit, 9); return OK; }
-EXPORT int getSTSRotationMatrix(double **r) { return getRotationMatrix(r); }
-EXPORT int getTransformMatrix(double **t, int mod, int scanner) { return getRotationMatrix(t); }
+EXPORT int getRotationMatrix(double *r) { CONNECTED(); memcpy(r, unit, sizeof unit); return OK; }
+EXPORT int getSTSRotationMatrix(double *r) { return getRotationMatrix(r); }
+EXPORT int getTransformMatrix(double *t, int mod, int scanner) { return getRotationMatrix(t); }
 EXPORT int BKSightOperation(void) { CONNECTED(); s.bk_done = 1; return task_done(T_BKOP, OK); }
 EXPORT int BKSightChecking(void) { CONNECTED(); s.bk_checked = s.bk_done; return task_done(T_BKCHK, s.bk_done ? OK : E_PARAM); }
 EXPORT int getBKCheckingResult(DV4 *angles, DV2 *diff, int *pass)

@@ -85,7 +85,7 @@ namespace LaserHeadStub
                         byte[] a = IPAddress.TryParse(IpConfig[get], out var ip) ? ip.GetAddressBytes() : new byte[4];
                         Reply(from, Frame(1, 0, 11, new byte[] { c[5], a[3], a[2], a[1], a[0] }));
                         break;
-                    case 12: Ini = Slice(c, 5, c.Length - 7); Reply(from, Frame(1, 0, 0, new byte[5])); break;
+                    case 12: Ini = Slice(c, 5, c.Length - 7); Reply(from, Frame(1, 0, 12, new byte[5])); break;
                     case 13: Reply(from, Frame(1, 1, 13, Ini)); break;
                     case 14:   // WRITE_CNF: chunks of 1000 bytes carry 0 in byte 3, the last one 1 and gets a reply
                         pendingCnf.Write(c, 5, c.Length - 7);
@@ -103,7 +103,7 @@ namespace LaserHeadStub
                         for (int i = 0; i < chunk.Length; i++) chunk[i] = i < length ? cnf[offset + i] : (byte)' ';
                         Reply(from, Frame((byte)(offset + CnfChunk >= cnf.Length ? 1 : 0), (byte)(c[3] + 1), 15, chunk));
                         break;
-                    case 16: SavedIni = Ini; Reply(from, Frame(1, 0, 0, new byte[5])); break;
+                    case 16: SavedIni = Ini; Reply(from, Frame(1, 0, 16, new byte[5])); break;
                 }
             }
         }

@@ -60,9 +60,9 @@ namespace XDLaserProtoBuf
                 try
                 {
                     msocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-                    // The local bind uses the device's IP address, so binding fails unless that
-                    // address belongs to this machine.
-                    miPEndPoint = new IPEndPoint(IPAddress.Parse(gszIP), this.localPort);
+                    // The local bind takes any address of this machine; the device's address is
+                    // the target.
+                    miPEndPoint = new IPEndPoint(IPAddress.Any, this.localPort);
                     targetIPEndPoint = new IPEndPoint(IPAddress.Parse(gszIP), this.targetPort);
                     //绑定需要 
                     msocket.Bind(miPEndPoint);
