@@ -140,9 +140,6 @@ namespace Tests
                 CSimTask task = Streaming(mgr, RawAqb, Distance);
                 Assert.True(task.EXsetNumberExec(3));
                 Assert.True(task.EVsetCommandedStore());
-                // A setter waits for a pending trigger until the stream has cleared it.
-                mgr.CommandedTrigger();
-                Assert.True(System.Threading.Tasks.Task.Run(() => task.EVsetCommandedStore()).Wait(5000));
                 Run(mgr, () =>
                 {
                     for (int i = 0; i < 3; i++) { mgr.CommandedTrigger(); Thread.Sleep(30); }
@@ -161,6 +158,25 @@ namespace Tests
                 Assert.Equal(25, CSimManager.ErrorMessageNumber);
                 Assert.False(task.DRdeleteRecord());
                 Assert.Equal(31, CSimManager.ErrorMessageNumber);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
+        public void SetterWaitingForAPendingTriggerLeavesTheLockToTheStream()
+        {
+            using (Head(15))
+            {
+                CSimMgrLMS mgr = Strapped(15);
+                CSimTask task = mgr.CreateSimTask();
+                Assert.True(mgr.TaskEnvironment(Environment()));
+                Assert.True(task.DCsetup(RawAqb, Distance));
+                Assert.True(task.EXsetNumberExec(1));
+                mgr.CommandedTrigger();
+                var setter = System.Threading.Tasks.Task.Run(() => task.EVsetCommandedStore());
+                Thread.Sleep(100);
+                mgr.RestartDataTransfer();
+                Assert.True(setter.Wait(5000) && setter.Result);
                 mgr.Unstrap();
             }
         }
