@@ -11,8 +11,8 @@ namespace SwivelCheck
 {
     public class SwivelCheckDataCollection : IDataObserver<SwivelCheckRealTimeData>
     {
-        public double[] filtereddata = new double[600];
-        public bool[] activemask = new bool[600];
+        public double[] filtereddata = new double[MAX_FILTER_WINDOW_SIZE];
+        public bool[] activemask = new bool[MAX_FILTER_WINDOW_SIZE];
 
         private const int MAXIMUM_CAPACITY = 10;
         //real time data
@@ -415,8 +415,8 @@ namespace SwivelCheck
             if (size < 2)
                 return false;
 
-            // Both arrays are shared fields, so they are reset on every call; they grow past 600
-            // when a longer measurement brings more points.
+            // Both arrays are shared fields, so they are reset on every call; they grow past
+            // MAX_FILTER_WINDOW_SIZE when a longer measurement brings more points.
             if (size > filtereddata.Length)
             {
                 filtereddata = new double[size];
