@@ -163,6 +163,42 @@ namespace Tests
         }
 
         [Fact]
+        public void MotionChannelsAndTheLowVelocityModeAfterARun()
+        {
+            using (Head(16))
+            {
+                const long Motion = APIDataTypes.pVelocity | APIDataTypes.pAcceleration;
+                CSimMgrLMS mgr = Strapped(16);
+                // Status, distance, velocity, acceleration, gauge, interval and time stamp: the
+                // low-velocity mode reads its record at positions 1 and 6.
+                CSimTask task = Streaming(mgr, 0, 0x7F);
+                EnvironmentConfig positionOnly = Environment();   // the head's 5-word stream, with velocity
+                positionOnly.ControlSwitch ^= APIDataTypes.NORMAL_MODE_ON | APIDataTypes.VELOCITY_MODE_ON;
+                Assert.True(mgr.TaskEnvironment(positionOnly));
+                Thread.Sleep(100);
+                Assert.True(Monitor(task, 0, Motion, 2)[1].Processed > 1);   // the monitor's first acceleration is from rest
+                Assert.True(task.EXsetNumberExec(3));
+                Assert.True(task.EVsetCommandedStore());
+                Run(mgr, () =>
+                {
+                    for (int i = 0; i < 3; i++) { mgr.CommandedTrigger(); Thread.Sleep(30); }
+                });
+                List<FIFORecord[]> records = Retrieve(task, 7);
+                // The head moves at a steady speed.
+                Assert.Equal(records[1][2].Processed, records[2][2].Processed, 6);
+                Assert.Equal(0, records[2][3].Processed, 6);
+
+                Assert.True(task.EVsetTimeStore2(5));
+                Thread.Sleep(200);
+                double vel = 0, dis = 0, time = 0;
+                Assert.True(task.DRretrieveRecordLowVec(ref vel, ref dis, ref time));
+                Assert.True(dis > 0 && time > 0);
+                Assert.Equal(dis / time, vel);
+                mgr.Unstrap();
+            }
+        }
+
+        [Fact]
         public void SetterWaitingForAPendingTriggerLeavesTheLockToTheStream()
         {
             using (Head(15))
@@ -252,7 +288,9 @@ namespace Tests
         {
             using (Head(7))
             {
-                Assert.False(new CSimMgrLMS().StartSimTask());
+                var noTask = new CSimMgrLMS();
+                noTask.CommandedTrigger();
+                Assert.False(noTask.StartSimTask());
                 Assert.Equal((int)ErrorMessage.NullTask, CSimManager.ErrorMessageNumber);
                 CSimMgrLMS mgr = Strapped(7);
                 CSimTask task = mgr.CreateSimTask();
@@ -283,6 +321,7 @@ namespace Tests
                 Assert.True(mgr.DeleteSimTask());
                 Assert.False(mgr.StartSimTask());
                 Assert.Equal((int)ErrorMessage.NullTask, CSimManager.ErrorMessageNumber);
+                Assert.True(mgr.Reset(ResetType.HOT));
                 Assert.NotSame(task, mgr.CreateSimTask());
                 Assert.Equal((int)ErrorMessage.NoError, CSimManager.ErrorMessageNumber);
                 mgr.Unstrap();
@@ -354,6 +393,9 @@ namespace Tests
                 Assert.Equal(0, mgr.SetIPConfig("127.0.3.9", "255.0.0.0", "127.0.3.1"));
                 Assert.Equal(0, mgr.RetrieveIPConfig(out string ip, out string netmask, out string gateway));
                 Assert.Equal(new[] { "127.0.3.9", "255.0.0.0", "127.0.3.1" }, new[] { ip, netmask, gateway });
+                Assert.Equal(-1, mgr.SetIPConfig("127.0.3.9", "no netmask", "127.0.3.1"));
+                Assert.Equal(0, mgr.RetrieveIPConfig(out ip, out netmask, out gateway));
+                Assert.Equal("255.0.0.0", netmask);
 
                 mgr.SetLaserSerialNo(4321);
                 Until(() => head.Serial == 4321);

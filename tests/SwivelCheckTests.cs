@@ -92,6 +92,22 @@ namespace Tests
             Assert.False(result.success);
             Assert.Equal(ErrorType.ErrorType_TaskOperationTimeout, result.error_code);
             Assert.False(device.IsDeviceConnected());
+
+            // A checker whose data port is closed fails the connect.
+            var commandOnly = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Parse("127.0.10.2"), StandInChecker.CommandPort);
+            commandOnly.Start();
+            try
+            {
+                Assert.Equal(Ok, device.Connect((r, p) => results.Add(r), "127.0.10.2"));
+                Assert.True(results.TryTake(out result, 20000));
+                Assert.Equal(ErrorType.ErrorType_FailedToConnectToRealTimeDataPort, result.error_code);
+                Assert.False(device.IsDeviceConnected());
+            }
+            finally
+            {
+                device.Disconnect();
+                commandOnly.Stop();
+            }
         }
 
         [Fact]

@@ -75,6 +75,11 @@ namespace Tests
             Assert.Equal(0, dev.DisConnect());
             Assert.False(dev.IsConnected());
             Assert.Equal(APIGeneric.API_ERROR_NODEVICE_DETECTED, dev.getTrackerID(out int id));
+
+            Assert.Equal(0, dev.Connect(null, 0, callback, null, "127.0.5.20"));
+            var address = new byte[4];
+            Assert.Equal(0, dev.getTrackerIP(address));
+            Assert.Equal(new byte[] { 127, 0, 5, 20 }, address);
         }
 
         [Fact]

@@ -87,6 +87,8 @@ namespace Tests
         public void HomesSwitchesAndMarksTheWarmUp()
         {
             TSimMgrLMS mgr = Strapped(5);
+            Assert.True(mgr.Reset(ResetType.HOT));   // before any task
+            mgr.SetTrackerEnvironmentWhenStartSampling(true);
             TSimTaskLMS task = Task(mgr);
             Assert.Equal(OPERATION_MODE.OP_Position, Raw(mgr).Operation_Mode);
             mgr.Home();

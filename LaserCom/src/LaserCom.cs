@@ -219,7 +219,10 @@ namespace LaserCom
             //set ip
             LaserCommand cmdIPSend = new LaserCommand();
             cmdIPSend.SetCommandID((byte)LASER_COMMAND_SET_IP, (byte)LASER_COMMAND_SET_IP_IP);
-            cmdIPSend.SetIPAddress(ip);
+            if (cmdIPSend.SetIPAddress(ip) != 0)
+            {
+                return -1;
+            }
             m_pChannel.SendCommand(cmdIPSend.GetCommand(), cmdIPSend.GetCommandLength());
             // Waits a second after each IP command, so the whole call blocks for about three
             // seconds.
@@ -227,13 +230,19 @@ namespace LaserCom
 
             //set mask
             cmdIPSend.SetCommandID((byte)LASER_COMMAND_SET_IP, (byte)LASER_COMMAND_SET_IP_NETMASK);
-            cmdIPSend.SetIPAddress(netmask);
+            if (cmdIPSend.SetIPAddress(netmask) != 0)
+            {
+                return -1;
+            }
             m_pChannel.SendCommand(cmdIPSend.GetCommand(), cmdIPSend.GetCommandLength());
             Thread.Sleep(1000);
 
             //set getway
             cmdIPSend.SetCommandID((byte)LASER_COMMAND_SET_IP, (byte)LASER_COMMAND_SET_IP_GATEWAY);
-            cmdIPSend.SetIPAddress(gateway);
+            if (cmdIPSend.SetIPAddress(gateway) != 0)
+            {
+                return -1;
+            }
             m_pChannel.SendCommand(cmdIPSend.GetCommand(), cmdIPSend.GetCommandLength());
             Thread.Sleep(1000);
 

@@ -339,7 +339,14 @@ namespace NordeRio
 
         public void CommandedTrigger(bool bSoftwareTrigger = true)
         {
-            SimTask.CommandedTrigger(bSoftwareTrigger);
+            if (SimTask != null)
+            {
+                SimTask.CommandedTrigger(bSoftwareTrigger);
+            }
+            else
+            {
+                ErrorMessageNumber = (int)ErrorMessage.NullTask;
+            }
         }
 
         public bool Reset(ResetType resetType)
@@ -577,7 +584,14 @@ namespace NordeRio
 
         public virtual void SetTrackerEnvironmentWhenStartSampling(bool flag)
         {
-            SimTask.TrackerEnvironmentFlag = flag;
+            if (SimTask != null)
+            {
+                SimTask.TrackerEnvironmentFlag = flag;
+            }
+            else
+            {
+                ErrorMessageNumber = (int)ErrorMessage.NullTask;
+            }
         }
 
         /// <summary>

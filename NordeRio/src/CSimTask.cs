@@ -992,9 +992,8 @@ namespace NordeRio
                                 }
                                 else
                                 {
-                                    // This branch reuses the monitor results even when the
-                                    // interrupt path did the calculation.
-                                    pBuffer[(index) + i].Processed = this.RunInfoMonitor[2];
+                                    // Channel 66 already did the calculation on this path.
+                                    pBuffer[(index) + i].Processed = Interrupt_Routine ? this.RunInfoInterrupt[2] : this.RunInfoMonitor[2];
                                 }
                             }
                             break;
@@ -1647,7 +1646,7 @@ namespace NordeRio
                     // Seven slots are used because record positions 1 and 6 are read later as
                     // distance and time.
                     m_ptrFIFOrecordIn = new FIFORecord[7];
-                    this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, m_ptrFIFOrecordInIndex);
+                    this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, 0);
                     // Takes a provisional start time. RecordTaskData overwrites it together with
                     // the position on the next sample, because isInitPos is cleared.
                     lowVecIniTime = m_ptrFIFOrecordIn[6].Processed;
@@ -2032,7 +2031,7 @@ namespace NordeRio
                 // Samples the current values into a fresh 7-slot record and compares them with the
                 // reference taken on the first sample.
                 m_ptrFIFOrecordIn = new FIFORecord[7];
-                this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, m_ptrFIFOrecordInIndex);
+                this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, 0);
                 dis = m_ptrFIFOrecordIn[1].Processed - lowVecIniPos;
                 time = m_ptrFIFOrecordIn[6].Processed - lowVecIniTime;
                 // Average velocity over the whole move. Example: 50 distance units over 25 000
@@ -2113,7 +2112,7 @@ namespace NordeRio
                     if (islowVelMode && isInitPos == false)
                     {
                         m_ptrFIFOrecordIn = new FIFORecord[7];
-                        this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, m_ptrFIFOrecordInIndex);
+                        this.BufferFillingRoutine(true, this.m_pSelectedChannelNumbersForSample, this.m_ptrFIFOrecordIn, 0);
                         // Positions 1 and 6 of the filled record are read as distance and time.
                         // The selected channel list must place those channels there.
                         lowVecIniPos = m_ptrFIFOrecordIn[1].Processed;

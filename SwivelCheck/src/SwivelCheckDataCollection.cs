@@ -247,10 +247,11 @@ namespace SwivelCheck
 
                     ErrorType ret = measurement_function_map_[current_measurement_mode_]();
 
-                    // Releases the caller waiting in the matching Get method.
-                    measurement_result_wait_.SetResult(ret);
-
                     current_measurement_mode_ = MeasurementMode.MeasurementMode_Idle;
+
+                    // Releases the caller waiting in the matching Get method, which may then ask
+                    // for the next measurement at once.
+                    measurement_result_wait_.SetResult(ret);
                 }
             }
         }

@@ -247,7 +247,8 @@ namespace SwivelCheck
 
         /// <summary>
         /// Steps through connect, start of real-time data, index search, then encoder mode, and a
-        /// jog to 0. device_connected_ is set only when the last step sees Success.
+        /// jog to 0. The first failing step ends it, and device_connected_ is set only when all
+        /// steps succeed.
         /// </summary>
         private ErrorType Connect()
         {
@@ -272,16 +273,23 @@ namespace SwivelCheck
                         }                        
                         break;
                     case (byte)HardwareConnection.Wait_RTDataSampling:
-                        // Any failure from StartRTData or the mode calls is overwritten by the
-                        // next assignment. Only the result of the final JogTo(0) decides success.
+                        // A failure here or in the mode calls also skips to Connection_Complete.
                         error = hw_comm_.StartRTData();
                         data_sampler_.StartDataSampling();
                         data_collection_.StartDataCollectionProc();
                         measure_task_sm_ = (byte)HardwareConnection.InitializeMotorMode_Level;
+                        if (error != ErrorType.ErrorType_Success)
+                        {
+                            measure_task_sm_ = (byte)HardwareConnection.Connection_Complete;
+                        }
                         break;
                     case (byte)HardwareConnection.InitializeMotorMode_Level:
                         error = hw_comm_.SetOperationMode(OperationMode.OperationMode_IndexSearch);
                         measure_task_sm_ = (byte)HardwareConnection.InitializeMotorMode_Encoder;
+                        if (error != ErrorType.ErrorType_Success)
+                        {
+                            measure_task_sm_ = (byte)HardwareConnection.Connection_Complete;
+                        }
                         break;
                     case (byte)HardwareConnection.InitializeMotorMode_Encoder:
                         // The 3 s pause gives the index search started in the previous state time
@@ -289,7 +297,10 @@ namespace SwivelCheck
                         Thread.Sleep(3000); //do the index search first
                         error = hw_comm_.SetOperationMode(OperationMode.OperationMode_Encoder);
 
-                        error = hw_comm_.JogTo(0);
+                        if (error == ErrorType.ErrorType_Success)
+                        {
+                            error = hw_comm_.JogTo(0);
+                        }
 
                         measure_task_sm_ = (byte)HardwareConnection.Connection_Complete;
                         break;

@@ -213,7 +213,7 @@ namespace TorsaTec
         protected override bool HotReset()
         {
             this.m_hskp.Diff_AQB = 500;
-            (this.SimTask as CSimTaskLMS).ResetLaser();  // 05/05/2005
+            (this.SimTask as CSimTaskLMS)?.ResetLaser();  // 05/05/2005
             return true;
         }
 

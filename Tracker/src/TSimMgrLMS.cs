@@ -134,7 +134,7 @@ namespace Tracker
         protected override bool HotReset()
         {
             bool bRet = true;
-            (base.SimTask as TSimTaskLMS).SetOriginalOffset();
+            (base.SimTask as TSimTaskLMS)?.SetOriginalOffset();
             return bRet;
         }
         bool admauto = true;
